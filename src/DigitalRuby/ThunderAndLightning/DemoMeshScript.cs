@@ -1,0 +1,11 @@
+namespace DigitalRuby.ThunderAndLightning
+{
+    using UnityEngine;
+
+    /// <summary>
+    /// Has no members, so attaching it adds no behaviour.
+    /// </summary>
+    public class DemoMeshScript : MonoBehaviour
+    {
+    }
+}

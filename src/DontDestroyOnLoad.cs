@@ -1,0 +1,13 @@
+using UnityEngine;
+using LannoLin.Controllers;
+
+public class DontDestroyOnLoad : MonoBehaviour {
+
+	/// <summary>
+	/// Keeps this object alive across scene loads.
+	/// </summary>
+	void Awake()
+	{
+		DontDestroyOnLoad (this.gameObject);
+	}
+}
