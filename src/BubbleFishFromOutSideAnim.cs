@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using DigitalWorldSagaTool;
 using LannoLin.Controllers;
 
 /// <summary>

@@ -3,7 +3,6 @@ using Amazon.CognitoIdentity;
 using Amazon.DynamoDBv2;
 using Amazon.DynamoDBv2.DataModel;
 using Amazon.DynamoDBv2.Model;
-using Amazon.DynamoDBv2.Document;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using VelraRio.Common;
 using System;
 using Amazon.DynamoDBv2.Model;
 using Amazon;
@@ -9,7 +8,6 @@ using Amazon.DynamoDBv2;
 using Amazon.Runtime;
 using System.Linq;
 using Amazon.DynamoDBv2.DataModel;
-using ElroNix;
 using System.Text;
 using System.Security.Cryptography;
 

@@ -10,7 +10,6 @@ using Amazon.DynamoDBv2.DocumentModel;
 using Amazon.DynamoDBv2.Model;
 using Amazon.Runtime;
 using Amazon.S3;
-using CyvoNia.GlobalConstants;
 using UnityEngine;
 using LannoLin.Controllers;
 

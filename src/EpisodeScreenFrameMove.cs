@@ -3,7 +3,6 @@ using System.Collections;
 using DG.Tweening;
 using System.Linq;
 using LannoLin.Controllers;
-using LannoLin.Utility;
 using System.Collections.Generic;
 
 public class EpisodeScreenFrameMove : MonoBehaviour

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LannoLin.Controllers;
-using LannoLin.Utilities.RateUsController;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,12 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using LannoLin.Timer;
 using GoogleMobileAds.Api;
 using Facebook.Unity;
 using DG.Tweening;
 using LannoLin;
-using LannoLin.Audio;
 using LannoLin.Controllers;
 using UnityEngine;
 using UnityEngine.SceneManagement;

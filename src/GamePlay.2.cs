@@ -4,8 +4,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using LionStudios.Suite.Analytics;
-using LionStudios.Suite.Debugging;
 using LannoLin.Controllers;
 
 public partial class GamePlay : MonoBehaviour

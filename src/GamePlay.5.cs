@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using LannoLin.Controllers;
 using DG.Tweening;
-using LannoLin.Popups;
-using LannoLin.Save;
 
 public partial class GamePlay : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using LannoLin.Controllers;
-using LannoLin.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
 

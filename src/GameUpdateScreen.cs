@@ -1,6 +1,4 @@
 using LannoLin.Controllers;
-using LannoLin.Memoir;
-using LannoLin.Utilities.RateUsController;
 using UnityEngine;
 
 public class GameUpdateScreen : MonoBehaviour

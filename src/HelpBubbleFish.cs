@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using LannoLin.Controllers;
 using System.Collections.Generic;
-using Candy;
 using UnityEngine.UI;
 
 /// <summary>

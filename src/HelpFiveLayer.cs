@@ -1,12 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using LannoLin.AssetManager;
-using LannoLin.FacebookWrapper;
-using LannoLin.Utils;
 using LannoLin.Controllers;
-using LannoLin.Audio;
-using LannoLin.Users;
 using UnityEngine;
 using UnityEngine.UI; 
 

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using LannoLin.Controllers;
-using LannoLin.Data;
-using HoneyBee;
 
 using UnityEngine.UI;
 

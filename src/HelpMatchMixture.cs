@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using FenvoVan;
-using TorvivikGamePlay;
 using LannoLin.Controllers;
 using UnityEngine;
 using UnityEngine.UI;

@@ -4,8 +4,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using LannoLin.Controllers;
-using LannoLin.GameModel;
-using LannoLin.Utils;
 
 public class HelpMatchSpider: MonoBehaviour
 {

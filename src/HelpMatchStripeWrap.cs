@@ -3,10 +3,7 @@ using System.Collections;
 
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Match3Source.Match3.MatchLogic;
-using GameUtils;
 using LannoLin.Controllers;
-using Match3Source.Match3;
 using LannoLin;
 using DG.Tweening;
 

@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using LannoLin;
-using LannoLin.Candies;
-using LannoLin.Cross;
 using LannoLin.Controllers;
-using LannoLin.ProGamePlay;
 using DG.Tweening;
 
 public class HelpSixLayer : MonoBehaviour {

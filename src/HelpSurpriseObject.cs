@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using LannoLin.Controllers;
-using LannoLin.Utilities;
 using DG.Tweening;
-using LannoLin.Constants;
 
 /// <summary>
 /// Tutorial step for the surprise object. It lifts four tiles above a dark overlay and removes

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using uAdventure;
 using LannoLin.Controllers;
 using UnityEngine;
 using LannoLin;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using LannoLin.Controllers;
-using LannoLin.GameDataController;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using DG.Tweening;
 using LannoLin.Controllers;
-using LannoLin.ScreenManager;
 
 /// <summary>
 /// Level-failed panel: on enable it copies the active gameplay objectives into its own list, then

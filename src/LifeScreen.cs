@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using LannoLin.Controllers;
-using LannoLin.ScreenManager;
 
 /// <summary>
 /// Offers ways to get lives back: coins, asking friends, or a rewarded video.

@@ -7,6 +7,7 @@ using UnityEngine;
 /// </summary>
 public class OrientationDetector : MonoBehaviour {
     public static OrientationDetector instance=null;
+    public static OrientationDetector Instance => instance;
     public ScreenOrientation currentOrientation;
     ScreenOrientation orientation;
     [HideInInspector]

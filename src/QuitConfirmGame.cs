@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using LannoLin.Controllers;
-using ChanceEngine;
 
 public class QuitConfirmGame : MonoBehaviour 
 {

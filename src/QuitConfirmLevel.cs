@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using LannoLin;
-using Funzio.GameKit.Common.Events;
-using GameBasics;
 using DG.Tweening;
 using LannoLin.Controllers;
 using System;

@@ -1,13 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Objectives;
-using LannoLin.ApplicationSetup;
-using LannoLin.Boosters;
 using LannoLin.Controllers;
-using LannoLin.Game;
-using LannoLin.Tournaments;
-using LannoLin.Tournaments.Levels;
-using LannoLin.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

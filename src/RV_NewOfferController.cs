@@ -1,4 +1,3 @@
-using LannoLin.Systems;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -5,7 +5,6 @@ using LannoLin.Controllers;
 using UnityEngine.UI;
 using DG.Tweening;
 using System;
-using LannoLin.TournamentPackage;
 
 public class RescueScreenNew : MonoBehaviour
 {

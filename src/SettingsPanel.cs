@@ -1,7 +1,6 @@
 using LannoLin.Controllers;
 using UnityEngine;
 using DG.Tweening;
-using LannoLin.PlayArea;
 using LannoLin;
 using UnityEngine.UI;
 

@@ -5,7 +5,6 @@ using LannoLin.Controllers;
 using DG.Tweening;
 using UnityEngine.UI;
 using System;
-using LannoLin.Utils;
 
 public class SpinScreen : MonoBehaviour {
 

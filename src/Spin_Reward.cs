@@ -1,7 +1,6 @@
 using LannoLin.Controllers;
 using UnityEngine;
 using UnityEngine.UI;
-using LannoLin.Utils;
 using DG.Tweening;
 
 

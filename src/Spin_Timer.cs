@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using LannoLin.Controllers;
 
 public class Spin_Timer : Singleton<Spin_Timer>
 {

@@ -1,4 +1,3 @@
-using LannoLin.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 

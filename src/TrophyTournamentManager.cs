@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using LannoLin;
 using LannoLin.Controllers;
-using LannoLin.Util;
 using UnityEngine;
 
 public class TrophyTournamentManager : Singleton<TrophyTournamentManager> {

@@ -1,6 +1,5 @@
 using LannoLin;
 using LannoLin.Controllers;
-using LannoLin.Util;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;

@@ -1,5 +1,4 @@
 using LannoLin.Controllers;
-using LannoLin.Util;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

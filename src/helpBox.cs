@@ -1,6 +1,5 @@
 using UnityEngine;
 using LannoLin.Controllers;
-using DigitalWorldSagaTool;
 
 
 /// <summary>

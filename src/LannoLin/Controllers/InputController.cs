@@ -23,6 +23,7 @@ namespace LannoLin.Controllers
                 return _instance;
             }
         }
+        public static InputController Instance => instance;
         static bool _canInput = true;
         public static bool isLoading = false;
 

@@ -32,6 +32,7 @@ namespace LannoLin.Controllers
                 return _instance;
             }
         }
+        public static StackManager Instance => instance;
 
         //this is stack mechanism for Game window
         public Stack<GameObject> GameWindowStack = new Stack<GameObject>();
@@ -543,7 +544,7 @@ namespace LannoLin.Controllers
         /// The name is read from the GameObject itself, so renaming the object changes the key
         /// every lookup by screenName uses.
         /// </summary>
-        public string screenName { get { return screenObject.name; } set { screenName = value; } }
+        public string screenName { get { return screenObject.name; } set { screenObject.name = value; } }
         public GameObject screenObject;
         public bool isScreen = true;
     };

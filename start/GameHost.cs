@@ -1,0 +1,120 @@
+using System;
+using System.Collections;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace GameStartup
+{
+    /// <summary>Boots the first scene, runs the loop and carries out the player's commands.</summary>
+    public class GameHost
+    {
+        readonly TextWriter output;
+        public bool Quit => Engine.QuitRequested;
+
+        public GameHost(string dataFolder, TextWriter output)
+        {
+            this.output = output;
+            Engine.Reset();
+            Application.persistentDataPath = Path.GetFullPath(dataFolder);
+        }
+
+        /// <summary>Registers the scenes and builds the first one (an object carrying LoadingScreen).</summary>
+        public void Boot()
+        {
+            Scenes.Register();
+            SceneLoader.LoadNow(Scenes.First);
+        }
+
+        public void Execute(string line)
+        {
+            var parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0 || parts[0].StartsWith("#")) return;
+            switch (parts[0])
+            {
+                case "wait": Engine.Run(float.Parse(parts[1], CultureInfo.InvariantCulture)); break;
+                case "frames": for (int i = 0, n = int.Parse(parts[1]); i < n && !Quit; i++) Engine.Frame(); break;
+                case "tap": Tap(parts[1], parts.Length > 2 ? parts[2] : null, parts.Length > 3 ? string.Join(" ", parts.Skip(3)) : null); break;
+                case "swipe": Touches.Swipe(Object(parts[1]), Object(parts[2])); break;
+                case "touch": Touches.Touch(Object(parts[1])); break;
+                case "back": Touches.Back(); break;
+                case "show": Show(parts.Length > 1 ? parts[1] : null); break;
+                case "quit": Shutdown(); Engine.QuitRequested = true; break;
+                default: output.WriteLine("unknown command: " + parts[0]); break;
+            }
+        }
+
+        public void Shutdown()
+        {
+            if (shutDown) return;
+            shutDown = true;
+            Engine.Broadcast("OnApplicationQuit");
+        }
+        bool shutDown;
+
+        /// <summary>The active object at a hierarchy path ("Canvas/MainMenu/Play"), or the first active object of that name.</summary>
+        public static GameObject Object(string path)
+        {
+            var go = GameObject.Find(path);
+            if (go == null) throw new ArgumentException("no active object at " + path);
+            return go;
+        }
+
+        /// <summary>A tap: the Button's onClick runs (or a Toggle flips), then what the scene wires: SendMessage of METHOD with ARG.</summary>
+        public void Tap(string path, string method = null, string arg = null)
+        {
+            GameObject go;
+            try { go = Object(path); } catch (ArgumentException e) { output.WriteLine(e.Message); return; }
+            foreach (var c in go.GetComponents<Component>())
+            {
+                if (c is Behaviour b && !b.enabled) continue;
+                var click = Member(c, "onClick");
+                if (click != null && (bool?)Member(c, "interactable") != false) click.GetType().GetMethod("Invoke", Type.EmptyTypes)?.Invoke(click, null);
+                var isOn = c.GetType().GetProperty("isOn");
+                if (isOn != null && isOn.CanWrite) isOn.SetValue(c, !(bool)isOn.GetValue(c));
+            }
+            Touches.Click(go);
+            if (method != null) go.SendMessage(method, arg, SendMessageOptions.RequireReceiver);
+        }
+
+        static object Member(object o, string name)
+        {
+            var t = o.GetType();
+            var p = t.GetProperty(name, BindingFlags.Instance | BindingFlags.Public);
+            if (p != null && p.GetIndexParameters().Length == 0) return p.GetValue(o);
+            return t.GetField(name, BindingFlags.Instance | BindingFlags.Public)?.GetValue(o);
+        }
+
+        /// <summary>Prints the active objects under PATH with their positions, each text and each sprite: the screen as text.</summary>
+        public void Show(string path)
+        {
+            output.WriteLine("--- scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " at " + Time.time.ToString("F2", CultureInfo.InvariantCulture) + "s");
+            if (path != null)
+            {
+                var go = GameObject.Find(path);
+                if (go == null) { output.WriteLine("no active object at " + path); return; }
+                Print(go.transform, 0);
+            }
+            else foreach (var g in Engine.RootObjects()) if (g.activeInHierarchy) Print(g.transform, 0);
+        }
+
+        void Print(Transform t, int depth)
+        {
+            if (!t.gameObject.activeInHierarchy) return;
+            var go = t.gameObject;
+            var line = new string(' ', depth * 2) + go.name + " " + Pos(t.position);
+            foreach (var c in go.GetComponents<Component>())
+            {
+                if (c is Transform || c is Behaviour b && !b.enabled) continue;
+                if (Member(c, "text") is string s) line += " text=\"" + s.Replace("\n", "\\n") + "\"";
+                if (Member(c, "sprite") is UnityEngine.Object sp && sp) line += " sprite=" + sp.name;
+            }
+            output.WriteLine(line);
+            foreach (Transform ch in t) Print(ch, depth + 1);
+        }
+
+        static string Pos(Vector3 p) => string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", p.x, p.y);
+    }
+}
