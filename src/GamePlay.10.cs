@@ -256,7 +256,7 @@ public partial class GamePlay : MonoBehaviour
 	/// and if nothing moved it can try to slide the block's own candy down diagonally. Moves use a
 	/// third of BlockMoveTime.
 	/// </summary>
-	IEnumerator ArrangeThisColumn(BlockManager CurrentColumnBlock, bool doFillEmptyBlocks, bool doCheckNextEmpty)
+	IEnumerator ArrangeThisColumn(BlockManager CurrentColumnBlock, bool doFillEmptyBlocks = true, bool doCheckNextEmpty = false)
 	{
 		List<List<BlockManager>> listOfLists = new List<List<BlockManager>>();
 		bool foundInTeleport = false;
@@ -736,7 +736,7 @@ public partial class GamePlay : MonoBehaviour
 	/// candies stay in the board plane. A null object does nothing, and the target type is then
 	/// left unchanged.
 	/// </summary>
-	void MoveObjectToBlock(GameObject _Object, BlockManager targetBlock, float moveTime, float Delay, bool keepZzero = true)
+	void MoveObjectToBlock(GameObject _Object, BlockManager targetBlock, float moveTime, float Delay = 0f, bool keepZzero = true)
 	{
 		if (_Object != null) {
 			Vector3 currentPos = _Object.transform.localPosition;

@@ -62,21 +62,17 @@ namespace GameStartup
             return go;
         }
 
-        /// <summary>A tap: the Button's onClick runs (or a Toggle flips), then what the scene wires: SendMessage of METHOD with ARG.</summary>
+        /// <summary>A tap: pointer down, up and click go to the object's UI handlers (its Button's onClick runs), the
+        /// finger touches the screen there; with METHOD, also what the scene wires: SendMessage of METHOD with ARG.</summary>
         public void Tap(string path, string method = null, string arg = null)
         {
             GameObject go;
             try { go = Object(path); } catch (ArgumentException e) { output.WriteLine(e.Message); return; }
-            foreach (var c in go.GetComponents<Component>())
-            {
-                if (c is Behaviour b && !b.enabled) continue;
-                var click = Member(c, "onClick");
-                if (click != null && (bool?)Member(c, "interactable") != false) click.GetType().GetMethod("Invoke", Type.EmptyTypes)?.Invoke(click, null);
-                var isOn = c.GetType().GetProperty("isOn");
-                if (isOn != null && isOn.CanWrite) isOn.SetValue(c, !(bool)isOn.GetValue(c));
-            }
-            Touches.Click(go);
+            var why = UnityEngine.EventSystems.EventSystem.WhyNotReachable(go);
+            if (why != null && go.GetComponent<UnityEngine.UI.Selectable>() != null) { output.WriteLine("tap " + path + " not taken: " + why); return; }
+            if (UnityEngine.EventSystems.EventSystem.Tap(go, Touches.ScreenPoint(go)) == null) Touches.Touch(go);
             if (method != null) go.SendMessage(method, arg, SendMessageOptions.RequireReceiver);
+            Engine.Frame();
         }
 
         static object Member(object o, string name)
@@ -110,6 +106,7 @@ namespace GameStartup
                 if (c is Transform || c is Behaviour b && !b.enabled) continue;
                 if (Member(c, "text") is string s) line += " text=\"" + s.Replace("\n", "\\n") + "\"";
                 if (Member(c, "sprite") is UnityEngine.Object sp && sp) line += " sprite=" + sp.name;
+                if (Member(c, "fillAmount") is float fill && fill < 1f) line += " fill=" + fill.ToString("0.##", CultureInfo.InvariantCulture);
             }
             output.WriteLine(line);
             foreach (Transform ch in t) Print(ch, depth + 1);

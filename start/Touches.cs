@@ -2,12 +2,34 @@ using UnityEngine;
 
 namespace GameStartup
 {
-    /// <summary>The player's finger and the device's keys, fed to the engine's Input and the gesture library.</summary>
+    /// <summary>The player's finger and the device's keys, fed to the engine's Input a frame at a time.</summary>
     public static class Touches
     {
-        public static void Swipe(GameObject from, GameObject to) { Debug.Log("swipe " + from.name + " -> " + to.name); }
-        public static void Touch(GameObject on) { Debug.Log("touch " + on.name); }
-        public static void Click(GameObject on) { }
-        public static void Back() { Engine.Frame(); }
+        /// <summary>Where an object shows on the screen, through the main camera.</summary>
+        public static Vector2 ScreenPoint(GameObject go)
+        {
+            var cam = Camera.main;
+            return cam != null ? (Vector2)cam.WorldToScreenPoint(go.transform.position) : new Vector2(Screen.width / 2f, Screen.height / 2f);
+        }
+
+        public static void Swipe(GameObject from, GameObject to)
+        {
+            Input.FeedSwipe(ScreenPoint(from), ScreenPoint(to));
+            RunFed();
+        }
+
+        public static void Touch(GameObject on)
+        {
+            Input.FeedTap(ScreenPoint(on));
+            RunFed();
+        }
+
+        public static void Back()
+        {
+            Input.FeedKey(KeyCode.Escape);
+            RunFed();
+        }
+
+        static void RunFed() { while (Input.PendingFrames > 0 && !Engine.QuitRequested) Engine.Frame(); Engine.Frame(); }
     }
 }

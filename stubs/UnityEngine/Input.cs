@@ -91,6 +91,8 @@ namespace UnityEngine
             return t[index];
         }
         public static bool multiTouchEnabled { get; set; } = true;
+        /// <summary>As on a phone, a fed tap or swipe also moves the mouse and its left button; false feeds touches alone.</summary>
+        public static bool simulateMouseWithTouches { get; set; } = true;
         public static bool touchSupported => true;
         public static bool mousePresent => false;
 
@@ -111,16 +113,24 @@ namespace UnityEngine
         /// <summary>A single touch, given as is, on the next free frame.</summary>
         public static void FeedTouch(Touch touch) => At(NextFree()).touches.Add(touch);
 
+        static void Mouse(Step s, Vector2 p, KeyCode button, bool down)
+        {
+            if (!simulateMouseWithTouches) return;
+            s.mouse = p;
+            if (button == KeyCode.None) return;
+            if (down) s.down.Add(button); else s.up.Add(button);
+        }
+
         /// <summary>
         /// A tap at a screen position: frame 1 touch began, left button down, pointer there; frame 2 touch ended,
-        /// button up.
+        /// button up (the mouse part only while simulateMouseWithTouches is on).
         /// </summary>
         public static void FeedTap(Vector2 screenPosition)
         {
             int f = NextFree();
-            var a = At(f); a.mouse = screenPosition; a.down.Add(KeyCode.Mouse0);
+            var a = At(f); Mouse(a, screenPosition, KeyCode.Mouse0, true);
             a.touches.Add(new Touch { fingerId = 0, position = screenPosition, rawPosition = screenPosition, phase = TouchPhase.Began, tapCount = 1, deltaTime = Time.deltaTime });
-            var b = At(f + 1); b.mouse = screenPosition; b.up.Add(KeyCode.Mouse0);
+            var b = At(f + 1); Mouse(b, screenPosition, KeyCode.Mouse0, false);
             b.touches.Add(new Touch { fingerId = 0, position = screenPosition, rawPosition = screenPosition, phase = TouchPhase.Ended, tapCount = 1, deltaTime = Time.deltaTime });
         }
 
@@ -132,17 +142,17 @@ namespace UnityEngine
         {
             moveFrames = Math.Max(1, moveFrames);
             int f = NextFree();
-            var a = At(f); a.mouse = from; a.down.Add(KeyCode.Mouse0);
+            var a = At(f); Mouse(a, from, KeyCode.Mouse0, true);
             a.touches.Add(new Touch { fingerId = 0, position = from, rawPosition = from, phase = TouchPhase.Began, tapCount = 1, deltaTime = Time.deltaTime });
             var last = from;
             for (int i = 1; i <= moveFrames; i++)
             {
                 var p = Vector2.Lerp(from, to, i / (float)moveFrames);
-                var s = At(f + i); s.mouse = p;
+                var s = At(f + i); Mouse(s, p, KeyCode.None, false);
                 s.touches.Add(new Touch { fingerId = 0, position = p, rawPosition = p, deltaPosition = p - last, phase = TouchPhase.Moved, deltaTime = Time.deltaTime });
                 last = p;
             }
-            var e = At(f + moveFrames + 1); e.mouse = to; e.up.Add(KeyCode.Mouse0);
+            var e = At(f + moveFrames + 1); Mouse(e, to, KeyCode.Mouse0, false);
             e.touches.Add(new Touch { fingerId = 0, position = to, rawPosition = to, phase = TouchPhase.Ended, deltaTime = Time.deltaTime });
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's particles (UnityEngine.ParticleSystem and the legacy ParticleEmitter): nothing is emitted or drawn; plays are recorded and timed by the system's duration.
+// Stand-in for Unity's particles (UnityEngine.ParticleSystem, ParticleCollisionEvent and the legacy ParticleEmitter): nothing is emitted or drawn; plays are recorded and timed by the system's duration.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -74,5 +74,14 @@ namespace UnityEngine
         public void Emit() { History.Add("Emit"); particleCount++; }
         public void Emit(int count) { History.Add("Emit " + count); particleCount += count; }
         public void ClearParticles() { History.Add("Clear"); particleCount = 0; }
+    }
+
+    /// <summary>A particle's hit on a collider (none happen here: no particles fly).</summary>
+    public partial struct ParticleCollisionEvent
+    {
+        public Vector3 intersection { get; set; }
+        public Vector3 normal { get; set; }
+        public Vector3 velocity { get; set; }
+        public Component colliderComponent { get; set; }
     }
 }
