@@ -137,10 +137,10 @@ public class BoostScreen : MonoBehaviour, INavigationController
 			{
                 if (doOverride) //for server checking overriden designers levels
                 {
-                    tempDoc = XDocument.Load("http://leveleditor.example/and-apk/Unity/Match3CristmasLevels/creatorsTestingLevels/" + Constants.currentUser + "/Levels/" + "Level-" + UserProfile.CurrentLevel + "_1.xml");
+                    tempDoc = XDocument.Load(ServerSettings.Host + "/and-apk/Unity/Match3CristmasLevels/creatorsTestingLevels/" + Constants.currentUser + "/Levels/" + "Level-" + UserProfile.CurrentLevel + "_1.xml");
                 }
                 else {
-                    tempDoc = XDocument.Load("http://leveleditor.example/and-apk/Unity/Match3CristmasLevels/creatorsTestingLevels/" + Constants.currentUser + "/Levels/" + "Level-" + UserProfile.CurrentLevel + ".xml");
+                    tempDoc = XDocument.Load(ServerSettings.Host + "/and-apk/Unity/Match3CristmasLevels/creatorsTestingLevels/" + Constants.currentUser + "/Levels/" + "Level-" + UserProfile.CurrentLevel + ".xml");
                 }
             }
         }

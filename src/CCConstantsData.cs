@@ -10,6 +10,6 @@ public class CCConstantsData
     [DynamoDBHashKey]
     public string ConstantName;
 
-    [DynamoDBProperty]
+    [DynamoDBProperty("ConstantValue")]
     public string Value;
 }

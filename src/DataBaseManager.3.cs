@@ -497,9 +497,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager> {
             case "SwapPower":
                 levelServerData.SwapPower = value.S;
                 break;
-            // The stored attribute name VerticleStripe maps onto WrapPower. Renaming either side
-            // breaks the round trip with saved rows.
-            case "VerticleStripe":
+            case "WrapPower":
                 levelServerData.WrapPower = value.S;
                 break;
             case "HVStripePower":
@@ -523,7 +521,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager> {
             case "ShopOpenCount":
                 levelServerData.ShopOpenCount = int.Parse(value.N);
                 break;
-            case "status":
+            case "Status":
                 levelServerData.Status = int.Parse(value.N);
                 break;
             default:

@@ -523,7 +523,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 					document.Add("TotalCoins", new AttributeValue { N = tempData.TotalCoins.ToString() });// integer dataType
 					document.Add("PurchaseCount", new AttributeValue { N = tempData.PurchaseCount.ToString() });// integer dataType
 					document.Add("ShopOpenCount", new AttributeValue { N = tempData.ShopOpenCount.ToString() });// integer dataType
-					document.Add("status", new AttributeValue { N = tempData.Status.ToString() });// integer dataType
+					document.Add("Status", new AttributeValue { N = tempData.Status.ToString() });// integer dataType
 
 					// The timestamp comes from server time, not the device clock, so records from
 					// different devices sort the same way.

@@ -100,7 +100,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 							if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
 								DebugLogs("UpdateUserPurchaseData LoadAsync", result.Exception.Message);
 						}
-					}, null));
+					}), null);
 			}
 			else
 			{
@@ -255,7 +255,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
                                 if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
 									DebugLogs("UpdateUserProfileCoins LoadAsync", result.Exception.Message);
 							}
-						}, null));
+						}), null);
 				}
 				else
 				{
@@ -499,7 +499,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 							if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
 								DebugLogs("UpdateOldInAppWithNewId LoadAsync", result.Exception.Message);
 						}
-					}, null));
+					}), null);
 			}
 			else
 			{
@@ -609,7 +609,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 
 	#region Custom Login
 
-	public static event Action<UserCustomLoginResponse> JalneLia;
+	public static event Action<UserCustomLoginResponse> OnRVLoginResponse;
 
 	#region Email Login
 
@@ -648,17 +648,17 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 					}
 					else
 					{
-						if(JalneLia != null)
+						if(OnRVLoginResponse != null)
 						{
-							JalneLia(UserCustomLoginResponse.SignupSuccessfull);
+							OnRVLoginResponse(UserCustomLoginResponse.SignupSuccessfull);
 						}
 					}
 				}
 				else
 				{
-					if (JalneLia != null)
+					if (OnRVLoginResponse != null)
 					{
-						JalneLia(UserCustomLoginResponse.ConnectionError);
+						OnRVLoginResponse(UserCustomLoginResponse.ConnectionError);
 					}
 				}
 			}), null);
@@ -668,10 +668,10 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 
 	public IEnumerator SendVerificationLinkEmail(string email, bool isCalledFromResendLink = false)
 	{
-		string serverUrl = "https://mail.games.example/games2/gummyparadise/gp_api/email.php";
+		string serverUrl = ServerSettings.Host + "/games2/gummyparadise/gp_api/email.php";
 		if (IpAddressManager.Instance.gameUserType == IpAddressManager.GameUser.Live)
 		{
-			serverUrl = "https://mail.games.example/games/gummyparadise/gp_api/email.php";
+			serverUrl = ServerSettings.Host + "/games/gummyparadise/gp_api/email.php";
 		}
 		WWWForm form = new WWWForm();
 		form.AddField("mailid", email);
@@ -681,12 +681,12 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 		{
 			if (www.text.Trim().ToLower().Contains("true"))
 			{
-				if (!isCalledFromResendLink) {if (JalneLia != null){JalneLia(UserCustomLoginResponse.RequestSuccessfullyDone);}}
+				if (!isCalledFromResendLink) {if (OnRVLoginResponse != null){OnRVLoginResponse(UserCustomLoginResponse.RequestSuccessfullyDone);}}
 				else { if (OnEmailSent != null) { OnEmailSent(true); } }
 			}
 		}
 		else {
-			if (!isCalledFromResendLink) {if (JalneLia != null){JalneLia(UserCustomLoginResponse.ConnectionError);}}
+			if (!isCalledFromResendLink) {if (OnRVLoginResponse != null){OnRVLoginResponse(UserCustomLoginResponse.ConnectionError);}}
 			else{ if (OnEmailSent != null) { OnEmailSent(false); } }
 		}
 	}
@@ -723,9 +723,9 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 				{
 					if(result.Response.Items.Count == 0)
 					{
-						if(JalneLia != null)
+						if(OnRVLoginResponse != null)
 						{
-							JalneLia(UserCustomLoginResponse.UserNotExists);
+							OnRVLoginResponse(UserCustomLoginResponse.UserNotExists);
 						}
 					}
 					else if(result.Response.Items.Count == 1)
@@ -761,17 +761,17 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 								}
 								else
 								{
-									if(JalneLia != null)
+									if(OnRVLoginResponse != null)
 									{
-										JalneLia(UserCustomLoginResponse.VerificationNotDone);
+										OnRVLoginResponse(UserCustomLoginResponse.VerificationNotDone);
 									}
 								}
 							}
 							else
 							{
-								if(JalneLia != null)
+								if(OnRVLoginResponse != null)
 								{
-									JalneLia(UserCustomLoginResponse.WrongPassword);
+									OnRVLoginResponse(UserCustomLoginResponse.WrongPassword);
 								}
 							}
 						}
@@ -784,9 +784,9 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 				}
 				else
 				{
-					if(JalneLia != null)
+					if(OnRVLoginResponse != null)
 					{
-						JalneLia(UserCustomLoginResponse.ConnectionError);
+						OnRVLoginResponse(UserCustomLoginResponse.ConnectionError);
 					}
 					if(IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
 						DebugLogs("GetUserDataWithEmailHelper", result.Exception.Message);
@@ -808,9 +808,9 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 		PlayerPrefs.SetString("UserEmailId", UserProfile.UserEmailId);
 		PlayerPrefs.SetString("PreviousEmailId", UserProfile.UserEmailId);
 
-		if(JalneLia != null)
+		if(OnRVLoginResponse != null)
 		{
-			JalneLia(UserCustomLoginResponse.LoginSuccessfull);
+			OnRVLoginResponse(UserCustomLoginResponse.LoginSuccessfull);
 		}
 
 		EnableCommonSync(true, UserProfile.DefaultThresoldTime);
@@ -819,7 +819,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 		{
 			ClearAllLists(uniqueId);
 
-			LorviLio ();
+			RVLogout ();
 		}
 		else
 		{

@@ -116,10 +116,10 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 	}
 	public IEnumerator SendNewPasswordEmail(string email)
 	{
-		string url="https://icp.studio-api.example/games/gummyparadise/gp_api/forgotpsw.php";
+		string url=ServerSettings.Host + "/games/gummyparadise/gp_api/forgotpsw.php";
 		if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
 		{
-			 url="https://icp.studio-api.example/games2/gummyparadise/gp_api/forgotpsw.php";
+			 url=ServerSettings.Host + "/games2/gummyparadise/gp_api/forgotpsw.php";
 		}
 		WWWForm form = new WWWForm();
 		form.AddField("mailid", email);

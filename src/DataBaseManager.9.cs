@@ -34,22 +34,6 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
     };
 
     /// <summary>
-    /// Results of the custom login and signup flow, including ConnectionError for requests that
-    /// never reached the server.
-    /// </summary>
-    public enum UserCustomLoginResponse
-    {
-        LoginSuccessfull,
-        SignupSuccessfull,
-        RequestSuccessfullyDone,
-        UserNotExists,
-        UserExists,
-        VerificationNotDone,
-        WrongPassword,
-        ConnectionError
-    };
-
-    /// <summary>
     /// Remote-setting keys, presumably looked up by member name, so renaming a member changes the
     /// key it reads.
     /// </summary>

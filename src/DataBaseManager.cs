@@ -35,7 +35,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
     private IAmazonDynamoDB _client;
     private DynamoDBContext _context;
     private IAmazonS3 _s3Client;
-    string FBDatabaseURL = "https://api.gameserver.example/gp_api/";
+    string FBDatabaseURL = ServerSettings.Host + "/gp_api/";
     bool CalledFirstTime = true;
 
     #region User Property table Variables
@@ -175,13 +175,13 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 
     void OnEnable()
     {
-        IpAddressManager.OnIpAddressFetched += IpAddressManager_OnIpAddressFetched;
+        IpAddressManager.OnUserTypeDefined += IpAddressManager_OnIpAddressFetched;
         _client = Client;
     }
 
     void OnDisable()
     {
-        IpAddressManager.OnIpAddressFetched -= IpAddressManager_OnIpAddressFetched;
+        IpAddressManager.OnUserTypeDefined -= IpAddressManager_OnIpAddressFetched;
     }
 
     /// <summary>

@@ -174,7 +174,7 @@ public class EpisodeUnlock : MonoBehaviour {
 
             // The image uses ShareEpisodeId, so it matches the banner shown, including the random
             // pick for episodes above 8.
-            string image = "http://cdn.cookiegame.example/serverdata/christmascookies/Images/Episode_" + ShareEpisodeId + ".jpg";
+            string image = ServerSettings.Host + "/serverdata/christmascookies/Images/Episode_" + ShareEpisodeId + ".jpg";
             string link = "https://play.google.com/store/apps/details?id=com.example.christmascookie";
             FacebookHelper.instance.PostMessageDialog(link, "Episode Unlocked", image, "I've just unlocked " + episodeName + " in Christmas Cookie!", OnShareCompleted);
         }

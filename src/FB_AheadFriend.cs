@@ -121,7 +121,7 @@ public class FB_AheadFriend : MonoBehaviour
 				mDescription = "Passed Level " + LevelNo + " and got ahead of you.";
 				mlink = "Yeah! I got ahead of " + FriendName;
 			}
-			mPhotoUrl = "http://cdn.example/serverdata/game/Images/Banner.jpg";
+			mPhotoUrl = ServerSettings.Host + "/serverdata/game/Images/Banner.jpg";
 			string mName = "https://play.google.com/store/apps/details?id=com.example.game";
 			FacebookHelper.instance.PostMessageDialog(mName, mlink, mPhotoUrl, mDescription, BragFriendResult);
 		}

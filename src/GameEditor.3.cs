@@ -67,7 +67,7 @@ public partial class GameEditor : MonoBehaviour {
         {
             // Any other user loads the level over HTTP with a blocking call. Failure here throws,
             // and the grid stays cleared.
-            xDoc = XDocument.Load("http://levels.example/and-apk/Unity/Match3CristmasLevels/creatorsTestingLevels/" + Constants.currentUser + "/Levels/Level-" + UserProfile.CurrentLevel + ".xml");
+            xDoc = XDocument.Load(ServerSettings.Host + "/and-apk/Unity/Match3CristmasLevels/creatorsTestingLevels/" + Constants.currentUser + "/Levels/Level-" + UserProfile.CurrentLevel + ".xml");
         }
 
         IEnumerable<XElement> xnNodeList_xDoc = from blogTag in xDoc.Descendants("BlockTag")

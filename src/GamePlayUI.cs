@@ -30,6 +30,7 @@ public class GamePlayUI : MonoBehaviour, INavigationController
     [HideInInspector] public int totalMoves = -1;
     [HideInInspector] public int moveCount = -1;
     [HideInInspector] public bool isRescueDone;
+    [HideInInspector] public bool HasWatchedVideoInRescue;
     [HideInInspector] public Text txtLevelScore;
 
     [HideInInspector] public List<PowerDetails> powerDetails = new List<PowerDetails>();
@@ -342,9 +343,9 @@ public class GamePlayUI : MonoBehaviour, INavigationController
 
     public void OnGameRescueFinished(bool result = false)
     {
-        // If the rescue is not marked successful, the level fails after 0.4 s. The flag is reset
-        // either way.
-        if (isRescueStatus == false)
+        // If the rescue is neither reported nor marked successful, the level fails after 0.4 s.
+        // The flag is reset either way.
+        if (result == false && isRescueStatus == false)
         {
             Invoke("OnLevelFail", 0.4f);
         }

@@ -138,11 +138,11 @@ public partial class GameProcess : MonoBehaviour
                     Debug.LogError("Res load else");
                     if (loadAlternate)
                     {
-                        xDoc = XDocument.Load(("http://" + ServerSettings.Host + "/and-apk/Unity/Match3CristmasLevels/creatorsTestingLevels/" + Constants.currentUser + "/Levels/Level-" + UserProfile.CurrentLevel + "_1.xml").ToString());
+                        xDoc = XDocument.Load((ServerSettings.Host + "/and-apk/Unity/Match3CristmasLevels/creatorsTestingLevels/" + Constants.currentUser + "/Levels/Level-" + UserProfile.CurrentLevel + "_1.xml").ToString());
                     }
                     else
                     {
-                        xDoc = XDocument.Load(("http://" + ServerSettings.Host + "/and-apk/Unity/Match3CristmasLevels/creatorsTestingLevels/" + Constants.currentUser + "/Levels/Level-" + UserProfile.CurrentLevel + ".xml").ToString());
+                        xDoc = XDocument.Load((ServerSettings.Host + "/and-apk/Unity/Match3CristmasLevels/creatorsTestingLevels/" + Constants.currentUser + "/Levels/Level-" + UserProfile.CurrentLevel + ".xml").ToString());
                     }
                 }
             }

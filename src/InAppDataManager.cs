@@ -308,7 +308,7 @@ public class InAppDataManager : MonoBehaviour
     void VerifyPurchases(UM_PurchaseResult result)
     {
         responceState = false;
-        string url = "http://purchases.example/verify_google_com.php";
+        string url = ServerSettings.Host + "/verify_google_com.php";
         WWWForm form = new WWWForm();
         form.AddField("data", result.Google_PurchaseInfo.OriginalJson);
         form.AddField("signature", result.Google_PurchaseInfo.Signature);

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class IpAddressManager : Singleton<IpAddressManager>
 {
-	public static event Action OnIpAddressFetched;
+	public static event Action OnUserTypeDefined;
 
 	[HideInInspector] public string IpAddress = string.Empty;
 	private List<string> localIpAddress = new List<string> ();
@@ -17,6 +17,8 @@ public class IpAddressManager : Singleton<IpAddressManager>
 		NotDefined,
 		Local,
 		Live,
+		Null = NotDefined,
+		Unkown = NotDefined,
 	}
 
 	public GameUser gameUserType = GameUser.NotDefined;
@@ -47,8 +49,8 @@ public class IpAddressManager : Singleton<IpAddressManager>
 	{
 		yield return GetIpAddress ();
 
-		if (OnIpAddressFetched != null)
-			OnIpAddressFetched ();
+		if (OnUserTypeDefined != null)
+			OnUserTypeDefined ();
 
 		if (callback != null)
 			callback (gameUserType);
@@ -61,7 +63,7 @@ public class IpAddressManager : Singleton<IpAddressManager>
 
 	IEnumerator GetServerTime ()
 	{
-		string url = "https://api.example/game_api/GetServerTime.php";
+		string url = ServerSettings.Host + "/game_api/GetServerTime.php";
 
 		WWW www = new WWW (url);
 		yield return www;
@@ -89,7 +91,7 @@ public class IpAddressManager : Singleton<IpAddressManager>
 	IEnumerator GetIpAddress ()
 	{
 		StartCoroutine (GetServerTime ());
-		string url = "https://ip.example/myip/";
+		string url = ServerSettings.Host + "/myip/";
 
 		WWW www = new WWW (url);
 		yield return www;

@@ -453,7 +453,7 @@ public class LevelComplete : MonoBehaviour, INavigationController
         // Checked again because the login state may change during the 0.5 second delay.
         if (FacebookHelper.instance.isUserLoggedIn())
         {
-            string postURL = "http://cc.lannolin.net/serverdata/christmascookies/Images/Banner.jpg";
+            string postURL = ServerSettings.Host + "/serverdata/christmascookies/Images/Banner.jpg";
             string applicationURL = "https://play.google.com/store/apps/details?id=com.lannolin.christmascookie";
 
             FacebookHelper.instance.PostMessageDialog(applicationURL, "Level " + FBLevelNo.ToString() + " Completed", postURL,

@@ -20,7 +20,7 @@ public class LevelManager : MonoBehaviour {
     int valueFrom = 1;
     int valueTo = 2000;
 
-    string LevelLocation = "http://levels.example/Test-Levels/ChristmasCookies/";
+    string LevelLocation = ServerSettings.Host + "/Test-Levels/ChristmasCookies/";
 
     private void OnEnable()
     {

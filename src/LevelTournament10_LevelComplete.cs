@@ -170,7 +170,7 @@ public class LevelTournament10_LevelComplete : MonoBehaviour, INavigationControl
 	void ShareDialogCalled ()
 	{
 		if (FacebookHelper.instance.isUserLoggedIn ()) {
-			string url = "http://cc.lannolin.example/serverdata/christmascookies/Images/Banner.jpg";
+			string url = ServerSettings.Host + "/serverdata/christmascookies/Images/Banner.jpg";
 			string link = "https://play.google.com/store/apps/details?id=com.lannolin.christmascookie";
 			FacebookHelper.instance.PostMessageDialog (link, "Level " + FBLevelNo.ToString () + " Completed", url, "I've completed level " + FBLevelNo.ToString () + " in Christmas Cookie by RV AppStudios!", OnShareCompleted);
 		}

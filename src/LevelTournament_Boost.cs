@@ -101,9 +101,9 @@ public class LevelTournament_Boost : MonoBehaviour, INavigationController {
 					}
 				} else {
 					if(isLocalLevel){
-						xmlRoot = XDocument.Load(("http://levels.example/and-apk/Unity/Match3CristmasLevels/creatorsTestingLevels/" + Constants.currentUser + "/Levels/Level-" + UserProfile.CurrentLevel + "_1.xml").ToString());
+						xmlRoot = XDocument.Load((ServerSettings.Host + "/and-apk/Unity/Match3CristmasLevels/creatorsTestingLevels/" + Constants.currentUser + "/Levels/Level-" + UserProfile.CurrentLevel + "_1.xml").ToString());
 					}else{
-						xmlRoot = XDocument.Load(("http://levels.example/and-apk/Unity/Match3CristmasLevels/creatorsTestingLevels/" + Constants.currentUser + "/Levels/Level-" + UserProfile.CurrentLevel + ".xml").ToString());
+						xmlRoot = XDocument.Load((ServerSettings.Host + "/and-apk/Unity/Match3CristmasLevels/creatorsTestingLevels/" + Constants.currentUser + "/Levels/Level-" + UserProfile.CurrentLevel + ".xml").ToString());
 					}
 				}
 			}

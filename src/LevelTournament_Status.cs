@@ -339,7 +339,7 @@ public class LevelTournament_Status : MonoBehaviour
     {
         if (FacebookHelper.instance.isUserLoggedIn())
         {
-            string link = "http://cdn.example/serverdata/christmascookies/Images/Banner.jpg";
+            string link = ServerSettings.Host + "/serverdata/christmascookies/Images/Banner.jpg";
             string appLink = "https://play.google.com/store/apps/details?id=com.example.christmascookie";
             string eventtype = (CurrentActiveType == TournamentTypes.Level_5) ? "Puzzle Palace" : "Treasure Trail";
             string str = "I got some awesome prizes for completing the latest special event in Christmas Cookie. Want some rewards of your own? Come join me!";

@@ -15,6 +15,12 @@ public class LocaleText : MonoBehaviour
         UpdateText();
     }
 
+    void Start()
+    {
+        // Again once every object of the scene is awake, in case LocaleManager came later.
+        UpdateText();
+    }
+
     void OnDisable()
     {
         LocaleManager.OnLocaleChangedEvent -= OnLocaleChanged;

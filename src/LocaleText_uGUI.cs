@@ -18,6 +18,12 @@ public class LocaleText_uGUI : MonoBehaviour
         UpdateText();
     }
 
+    void Start()
+    {
+        // Again once every object of the scene is awake, in case LocaleManager came later.
+        UpdateText();
+    }
+
     void OnDisable()
     {
         LocaleManager.OnLocaleChangedEvent -= OnLocaleChanged;

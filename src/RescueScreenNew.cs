@@ -839,14 +839,13 @@ public class RescueScreenNew : MonoBehaviour
     }
 
     /// <summary>
-    /// This mirrors RescueComplete but also marks that a video was watched and passes the extra
-    /// flag to OnGameRescueFinished.
+    /// This mirrors RescueComplete but also marks that a video was watched.
     /// </summary>
     void WatchAdPlay()
     {
         GamePlayUI.instance.doShowTournamentRescue = true;
         GameProcess.instance.isRescueUsedCount++;
-        GamePlayUI.instance.OnGameRescueFinished(true, true);
+        GamePlayUI.instance.OnGameRescueFinished(true);
         GamePlay.instance.gameOver = false;
         GamePlay.instance.gameComplete = false;
         GamePlay.instance.askedOnce = false;

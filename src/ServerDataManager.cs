@@ -11,7 +11,7 @@ public class ServerDataManager : MonoBehaviour
 	#region Variable
 	public const bool isServerAvaiable = true;
 	public const bool isAlternateLevels = true;
-	public const string ServerUrl = "https://game-server.example/serverdata/christmascookies/";
+	public static string ServerUrl => ServerSettings.Host + "/serverdata/christmascookies/";
 	
 	public string ServerDeatil_XML_Name="ServerDeatils.dat";
 	public static XDocument xdoc_ServerDeatilsData = null;

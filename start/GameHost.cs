@@ -24,6 +24,7 @@ namespace GameStartup
         /// <summary>Registers the scenes and builds the first one (an object carrying LoadingScreen).</summary>
         public void Boot()
         {
+            GameServerStandIn.Start(0);
             Scenes.Register();
             SceneLoader.LoadNow(Scenes.First);
         }
@@ -51,6 +52,7 @@ namespace GameStartup
             if (shutDown) return;
             shutDown = true;
             Engine.Broadcast("OnApplicationQuit");
+            GameServerStandIn.Stop();
         }
         bool shutDown;
 

@@ -1,17 +1,94 @@
+using System;
 using UnityEngine;
 
 namespace GameStartup
 {
-    /// <summary>The root objects that MainScene holds: the managers and the menu.</summary>
+    /// <summary>
+    /// The root objects that MainScene holds: the cameras, the event system, the UI canvas with the prespawned
+    /// screens that StackManager lists, GameUIController with its loading overlays, and the managers.
+    /// </summary>
     public static class MainScene
     {
+        /// <summary>StackManager's prespawned screens: object name, its screen component, and whether it is a screen (not a popup).</summary>
+        static readonly (string name, string component, bool isScreen)[] prespawned =
+        {
+            ("MainMenu", "MainScene", true),
+            ("EpisodeScreen", "EpisodeScreen", true),
+            ("GamePlay", "GamePlayUI", true),
+            ("BoostScreen", "BoostScreen", false),
+            ("LevelComplete", "LevelComplete", false),
+            ("LevelFail", "LevelFail", false),
+        };
+
+        /// <summary>The managers of MainScene, on one object kept across scene loads.</summary>
+        static readonly string[] managers =
+        {
+            "LannoLin.Controllers.StackManager", "LannoLin.Controllers.InputController", "OrientationDetector",
+            "LocaleManager", "UserProfile", "LifeController",
+        };
+
         public static void Build()
         {
-            SceneLoader.Object("Main Camera", null, "UnityEngine.Camera").tag = "MainCamera";
-            SceneLoader.Object("EventSystem", null, "UnityEngine.EventSystems.EventSystem");
-            var canvas = SceneLoader.Object("UICanvas", null, "UnityEngine.Canvas");
-            var menu = SceneLoader.Object("MainMenu", canvas.transform, "MainScene");
-            SceneLoader.Fill(menu);
+            var scene = new SceneLoader();
+            var cam = scene.Object("Main Camera", null, "UnityEngine.Camera");
+            cam.tag = "MainCamera";
+            Orthographic(cam);
+            var uiCamera = scene.Object("UICamera", null, "UnityEngine.Camera");
+            Orthographic(uiCamera);
+            var events = scene.Object("EventSystem", null, "UnityEngine.EventSystems.EventSystem");
+            var canvas = scene.Object("UICanvas", null, "UnityEngine.Canvas", "UnityEngine.UI.CanvasScaler", "UnityEngine.UI.GraphicRaycaster");
+
+            var screens = new System.Collections.Generic.List<object>();
+            var screenType = Resources.FindType("LannoLin.Controllers.PrespawedScreen");
+            foreach (var (name, component, isScreen) in prespawned)
+            {
+                var go = scene.Screen(name, component, canvas.transform, name == "MainMenu");
+                if (screenType == null) continue;
+                var entry = Activator.CreateInstance(screenType);
+                SceneLoader.Set(entry, "screenObject", go);
+                SceneLoader.Set(entry, "isScreen", isScreen);
+                screens.Add(entry);
+            }
+            foreach (var overlay in new[] { "CommonSync", "Facebook-Sync", "Facebook-Sync-Successful" })
+                scene.Object(overlay, canvas.transform).SetActive(false);
+
+            var ui = scene.Object("GameUIController", null, "UnityEngine.AudioSource", "LannoLin.Controllers.GameUIController");
+            var loading = scene.Object("LoadingScreen", canvas.transform, "Loading", "UnityEngine.CanvasGroup");
+            loading.SetActive(false);
+            var tips = scene.Object("LoadingTipsScreen", canvas.transform, "LoadingShowImages");
+            scene.Object("LoadingScreen-Content", tips.transform);
+            scene.Object("LoadingScreen-Text", tips.transform, "UnityEngine.UI.Text");
+            tips.SetActive(false);
+            var wifi = scene.Object("WifiLoadingBar", canvas.transform);
+            scene.Object("Loading-Circle", wifi.transform);
+            scene.Object("img-checkmark", wifi.transform);
+            wifi.SetActive(false);
+            var gameUI = scene.Component(ui, "LannoLin.Controllers.GameUIController");
+            SceneLoader.Set(gameUI, "UICanvas", canvas.GetComponent<Canvas>());
+            SceneLoader.Set(gameUI, "UICamera", uiCamera.GetComponent<Camera>());
+            SceneLoader.Set(gameUI, "LoadingScreen", loading);
+            SceneLoader.Set(gameUI, "LoadingTipsScreen", tips);
+            SceneLoader.Set(gameUI, "WifiLoadingBar", wifi);
+
+            var manager = scene.Object("Managers", null, managers);
+            var stack = scene.Component(manager, "LannoLin.Controllers.StackManager");
+            if (stack != null && screenType != null)
+            {
+                var array = Array.CreateInstance(screenType, screens.Count);
+                for (int i = 0; i < screens.Count; i++) array.SetValue(screens[i], i);
+                SceneLoader.Set(stack, "prespawedScreens", array);
+            }
+            SceneLoader.Set(scene.Component(manager, "LannoLin.Controllers.InputController"), "UIEventSystem", events.GetComponent<UnityEngine.EventSystems.EventSystem>());
+
+            scene.Activate();
+        }
+
+        static void Orthographic(GameObject go)
+        {
+            var cam = go.GetComponent<Camera>();
+            cam.orthographic = true;
+            cam.orthographicSize = Screen.height / 200f;
+            go.transform.position = new Vector3(0, 0, -10);
         }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -20,26 +22,35 @@ namespace GameStartup
         /// <summary>The first scene: the loading screen with its progress bar.</summary>
         static void BuildLoadingScene()
         {
-            var canvas = SceneLoader.Object("LoadingCanvas", null, "UnityEngine.Canvas");
-            var screen = SceneLoader.Object("LoadingScreen", canvas.transform, "LoadingScreen");
-            SceneLoader.Fill(screen);
+            var scene = new SceneLoader();
+            var canvas = scene.Object("LoadingCanvas", null, "UnityEngine.Canvas");
+            scene.Object("LoadingScreen", canvas.transform, "LoadingScreen");
+            scene.Activate();
         }
     }
 
-    /// <summary>Helpers that scene builders use to make their objects the way a scene file would.</summary>
-    public static class SceneLoader
+    /// <summary>
+    /// Makes a scene's objects the way a scene file would: every object is made first, with the fields that the
+    /// scene wires set and the rest filled with blank placeholders, and then the scene wakes (Awake, OnEnable).
+    /// </summary>
+    public class SceneLoader
     {
+        readonly List<GameObject> roots = new List<GameObject>();
+        readonly List<GameObject> made = new List<GameObject>();
+
         public static void LoadNow(string scene)
         {
             SceneManager.LoadScene(scene);
             Engine.Frame();
         }
 
-        /// <summary>A scene object with the named components (types missing from the build are skipped with a note).</summary>
-        public static GameObject Object(string name, Transform parent, params string[] components)
+        /// <summary>A scene object with the named components (a type missing from the build is skipped with a note).</summary>
+        public GameObject Object(string name, Transform parent, params string[] components)
         {
             var go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent, false);
+            if (parent == null) { go.SetActive(false); roots.Add(go); }
+            else go.transform.SetParent(parent, false);
+            made.Add(go);
             foreach (var c in components)
             {
                 var t = Resources.FindType(c);
@@ -49,10 +60,43 @@ namespace GameStartup
             return go;
         }
 
-        /// <summary>Fields the scene file would have wired and that nothing sets get blank placeholders.</summary>
-        public static void Fill(GameObject go)
+        /// <summary>A screen under the canvas: from its prefab description (Prefabs/UIScreeens/NAME) where one ships, else an object carrying its component.</summary>
+        public GameObject Screen(string name, string component, Transform parent, bool active)
         {
-            foreach (var c in go.GetComponents<Component>()) if (!(c is Transform)) Serialization.FillPlaceholders(c);
+            GameObject go;
+            var prefab = Resources.Load<GameObject>("Prefabs/UIScreeens/" + name);
+            if (prefab != null)
+            {
+                go = UnityEngine.Object.Instantiate(prefab, parent, false);
+                go.name = name;
+            }
+            else go = Object(name, parent, component);
+            go.SetActive(active);
+            return go;
+        }
+
+        public Component Component(GameObject go, string type)
+        {
+            var t = Resources.FindType(type);
+            return t == null ? null : go.GetComponent(t);
+        }
+
+        /// <summary>Sets a field (or property) the scene wires.</summary>
+        public static void Set(object target, string field, object value)
+        {
+            if (target == null) return;
+            var t = target.GetType();
+            var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f != null) { f.SetValue(target, value); return; }
+            t.GetProperty(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.SetValue(target, value);
+        }
+
+        /// <summary>Fills what nothing wired, then wakes the scene's root objects in order.</summary>
+        public void Activate()
+        {
+            foreach (var go in made)
+                foreach (var c in go.GetComponents<UnityEngine.Component>()) if (!(c is Transform)) Serialization.FillPlaceholders(c);
+            foreach (var go in roots) go.SetActive(true);
         }
     }
 }

@@ -12,16 +12,25 @@ namespace GameStartup
             return cam != null ? (Vector2)cam.WorldToScreenPoint(go.transform.position) : new Vector2(Screen.width / 2f, Screen.height / 2f);
         }
 
+        /// <summary>A finger down on one object and up on another: the engine's touches, then the gesture library's events.</summary>
         public static void Swipe(GameObject from, GameObject to)
         {
-            Input.FeedSwipe(ScreenPoint(from), ScreenPoint(to));
+            Vector2 a = ScreenPoint(from), b = ScreenPoint(to);
+            Input.FeedSwipe(a, b);
+            Gesture.TouchDown(a);
             RunFed();
+            Gesture.TouchUp(b);
+            Engine.Frame();
         }
 
         public static void Touch(GameObject on)
         {
-            Input.FeedTap(ScreenPoint(on));
+            var p = ScreenPoint(on);
+            Input.FeedTap(p);
+            Gesture.TouchDown(p);
             RunFed();
+            Gesture.TouchUp(p);
+            Engine.Frame();
         }
 
         public static void Back()

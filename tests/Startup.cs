@@ -25,7 +25,7 @@ namespace GameTests
 
         public string Screen(string path = null) { Output.GetStringBuilder().Clear(); Host.Show(path); return Output.ToString(); }
 
-        public void Dispose() { try { Directory.Delete(Data, true); } catch (IOException) { } }
+        public void Dispose() { Host.Shutdown(); try { Directory.Delete(Data, true); } catch (IOException) { } }
     }
 
     public class StartupTests

@@ -14,16 +14,14 @@ namespace Amazon
         RegionEndpoint(string systemName, string displayName) { SystemName = systemName; DisplayName = displayName; }
         public string SystemName { get; }
         public string DisplayName { get; }
-        public override string ToString() => SystemName + " (" + DisplayName + ")";
     }
 }
 
 namespace Amazon.Runtime
 {
-    /// <summary>Options of an async call (unused by the stand-in; kept for the SDK's signatures).</summary>
+    /// <summary>Options of an async call: State comes back in the result.</summary>
     public class AsyncOptions
     {
-        public bool ExecuteCallbackOnMainThread { get; set; } = true;
         public object State { get; set; }
     }
 
@@ -39,19 +37,14 @@ namespace Amazon.Runtime
         public string AccessKey { get; }
         public string SecretKey { get; }
         public string Token { get; }
-        public bool UseToken => !string.IsNullOrEmpty(Token);
     }
 
     public abstract class AmazonWebServiceRequest { }
-    public abstract class AmazonWebServiceResponse
-    {
-        public System.Net.HttpStatusCode HttpStatusCode { get; set; } = System.Net.HttpStatusCode.OK;
-    }
+    public abstract class AmazonWebServiceResponse { }
 
     /// <summary>An error answered by a service (the stand-ins use the SDK's error codes and messages).</summary>
     public class AmazonServiceException : Exception
     {
-        public AmazonServiceException(string message) : base(message) { }
         public AmazonServiceException(string message, Exception inner) : base(message, inner) { }
         public AmazonServiceException(string message, string errorCode, System.Net.HttpStatusCode statusCode) : base(message)
         { ErrorCode = errorCode; StatusCode = statusCode; }

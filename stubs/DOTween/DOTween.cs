@@ -226,14 +226,14 @@ namespace DG.Tweening
         public static T SetId<T>(this T t, object id) where T : Tween { if (t != null && t.active) t.id = id; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
         {
-            if (t == null || !t.active || t.startupDone) return t;
+            if (t == null || !t.active || t.startFired) return t;
             t.loops = loops < -1 ? -1 : loops == 0 ? 1 : loops;
             t.loopType = loopType;
             return t;
         }
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { if (t != null && t.active) { t.easeType = ease; t.customEase = null; } return t; }
         public static T SetEase<T>(this T t, AnimationCurve animCurve) where T : Tween { if (t != null && t.active) { t.easeType = Ease.INTERNAL_Custom; t.customEase = animCurve; } return t; }
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { if (t != null && t.active && !t.startupDone) t.delay = delay; return t; }
+        public static T SetDelay<T>(this T t, float delay) where T : Tween { if (t != null && t.active && !t.startFired) t.delay = delay; return t; }
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (t != null && t.active) t.onStart = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { if (t != null && t.active) t.onUpdate = action; return t; }
         public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null && t.active) t.onStepComplete = action; return t; }

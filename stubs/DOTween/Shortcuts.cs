@@ -217,6 +217,9 @@ namespace DG.Tweening
             return ShortcutExtensions.FloatTo(target, () => target.fillAmount, v => target.fillAmount = v, endValue, duration);
         }
 
+        public static TweenerCore<Color, Color, ColorOptions> DOFade(this Image target, float endValue, float duration)
+            => ShortcutExtensions.ColorTo(target, () => target.color, v => target.color = v, new Color(0, 0, 0, endValue), duration, true);
+
         public static TweenerCore<Vector2, Vector2, VectorOptions> DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
         {
             var t = new TweenerCore<Vector2, Vector2, VectorOptions> { target = target, duration = duration };

@@ -18,6 +18,8 @@ public class Gesture
     public static event Mouse1DownHandler onMouse1DownE;
     public static event Mouse1UpHandler onMouse1UpE;
 
+    static Gesture() => Engine.OnReset += () => { onTouchDownE = null; onTouchUpE = null; onMouse1DownE = null; onMouse1UpE = null; };
+
     public static void TouchDown(Vector2 pos) => onTouchDownE?.Invoke(pos);
     public static void TouchUp(Vector2 pos) => onTouchUpE?.Invoke(pos);
     public static void Mouse1Down(Vector2 pos) => onMouse1DownE?.Invoke(pos);
