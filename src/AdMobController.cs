@@ -43,7 +43,7 @@ public class AdMobController : Singleton<AdMobController>
 	bool isVideoDownload = false;
 
     void Start(){
-
+        Init();
     }
     void OnEnable()
     {
@@ -160,6 +160,7 @@ public class AdMobController : Singleton<AdMobController>
     {
         if (this.lastAdPlacement == AdPlacement.LifeScreen)
         {
+            this.lifeAdShownCount++;
         }
         else if (this.lastAdPlacement == AdPlacement.Rescue)
         {

@@ -16,9 +16,7 @@ public class Bg_Sound : MonoBehaviour {
 	}
 
 	public void StartmainmenuSound () {
-		// Plays when the stored flag is 0, the default, which is the opposite of how
-		// StartEpisodeSound checks AudioManager.
-		if (PlayerPrefs.GetInt("isMusicEnabled",0) == 0) {
+		if (LannoLin.Controllers.AudioManager.isMusicEnabled) {
             if(currentAudio.isPlaying)
                 StartCoroutine(FadeSound(mainMenuSound));
             else

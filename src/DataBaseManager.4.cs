@@ -491,8 +491,8 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 					LevelData tempData = lstLocalData.FindAll(f => f.LevelNo == lstserverLevelNo[i]).FirstOrDefault();
 					var document = new Dictionary<string, AttributeValue>();
 					
-					document.Add("Unique_Id", new AttributeValue { S = tempData.Unique_Id.ToString() }); // string dataType
-					document.Add("FB_Id", new AttributeValue { S = tempData.FB_Id.ToString() });// string dataType
+					document.Add("Unique_Id", new AttributeValue { S = UserProfile.uniqueId }); // string dataType
+					document.Add("FB_Id", new AttributeValue { S = FacebookHelper.instance.MeId });// string dataType
 					document.Add("LevelNo", new AttributeValue { N = tempData.LevelNo.ToString() });// integer dataType
 					// Empty text fields are written as "0", or "NA" for objectives, because
 					// DynamoDB rejects empty string attribute values.

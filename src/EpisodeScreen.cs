@@ -24,6 +24,12 @@ public class EpisodeScreen : MonoBehaviour, INavigationController
 
     public static EpisodeScreen instance = null;
 
+    /// <summary>
+    /// Set while the trophy screen was opened from this map's trophy button; the trophy screens
+    /// read and clear it.
+    /// </summary>
+    public bool isTrophyBtnPressed;
+
     void Awake()
     {
         if (instance == null)

@@ -33,6 +33,7 @@ public class EpisodeScreenManager : MonoBehaviour
 
     public Transform btn_5LevelTournament;
     public Transform btn_10LevelTournament;
+    public Transform btn_TrophyTournament;
 
     public int ResetEventProgress = 0;
     public AudioClip EventCheckMarkLevelAudio;
@@ -903,6 +904,23 @@ public class EpisodeScreenManager : MonoBehaviour
         EpisodeData._swapEpisode = false;
         EpisodeData._unlockEpisode = false;
         EpisodeData._unlockLevel = false;
+    }
+
+    /// <summary>
+    /// Called when a trophy or spot-ad popup closes: the popup queue goes on, ending with the level
+    /// start when no popup is left.
+    /// </summary>
+    public void OnCallBoostEnable()
+    {
+        OpenBoostScreen();
+    }
+
+    /// <summary>
+    /// Called when a trophy or spot-ad popup closes while no level start is pending.
+    /// </summary>
+    public void CallOtherPopupCodeFromTrophy()
+    {
+        OtherPopupCode();
     }
 
     void OpenBoostScreen()

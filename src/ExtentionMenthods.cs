@@ -62,6 +62,12 @@ public static partial class ExtentionMenthods
         }
     }
 
+    /// <summary>The transform as the RectTransform a UI object has.</summary>
+    public static RectTransform GetRectTransform(this Transform transform)
+    {
+        return transform as RectTransform ?? transform.GetComponent<RectTransform>();
+    }
+
     /// <summary>Puts a screen placed under the UI canvas back at the canvas centre, unrotated, at scale one.</summary>
     public static void ResetRectTransform(this GameObject gameObject)
     {

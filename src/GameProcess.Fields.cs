@@ -20,11 +20,18 @@ public partial class GameProcess : MonoBehaviour {
 	public Transform _CandyRoot;
 	public Transform _GarbaseRoot;
 	public Transform _Temp;
+	#endregion
+
+	#region Gameplay screen objects (found on GamePlayUI when the board wakes)
 	/// <summary>The moves (or time) label the move fish fly to.</summary>
+	[System.NonSerialized]
 	public Transform moveortimeCounter;
 	/// <summary>Power buttons: 2 bomb, 3 hammer, 7 swap; each has "count", "count_bg" and "add_power".</summary>
+	[System.NonSerialized]
 	public GameObject power2;
+	[System.NonSerialized]
 	public GameObject power3;
+	[System.NonSerialized]
 	public GameObject power7;
 	#endregion
 

@@ -461,6 +461,28 @@ public class InAppDataManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The price before the discount, in the same form as the given price: "$2.99" at 50 (%) gives
+    /// "$5.98". With no discount, or a price without a number, the price is returned as it is.
+    /// </summary>
+    public string GetActualPriceFromDiscount(string price, string discount)
+    {
+        int first = price.IndexOfAny("0123456789".ToCharArray());
+        int last = price.LastIndexOfAny("0123456789".ToCharArray());
+        float off = 0;
+        float.TryParse(discount, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out off);
+        if (first < 0 || off <= 0 || off >= 100)
+        {
+            return price;
+        }
+        string number = price.Substring(first, last - first + 1);
+        char separator = number.Length > 3 && number[number.Length - 3] == ',' ? ',' : '.';
+        float value = 0;
+        float.TryParse(number.Replace(separator == ',' ? "." : ",", string.Empty).Replace(',', '.'), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value);
+        string actual = (value * 100f / (100f - off)).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).Replace('.', separator);
+        return price.Substring(0, first) + actual + price.Substring(last + 1);
+    }
+
     public SkuData GetSkuDataForDescriptions(string _description)
     {
         if (InAppData.SingleOrDefault(item => item.inappdescription == _description) != null)

@@ -28,7 +28,8 @@ public class LevelGiftEventController : Singleton<LevelGiftEventController>
 	{
 		Wood,
 		Silver,
-		Gold
+		Gold,
+		None
 	}
 
 
@@ -418,6 +419,20 @@ public class LevelGiftEventController : Singleton<LevelGiftEventController>
 		{
 			Singleton<DataBaseManager>.Instance.UpdateGiftEventCompleteUser(PlayerPrefs.GetString("GiftEventId","0"),false);
 		}
+	}
+
+	/// <summary>
+	/// The box of the first gift at or after the level; None when no gift is left there.
+	/// </summary>
+	public GiftboxType GetNextGiftBoxType(int levelNo)
+	{
+		int index = lstLevelGiftDetails.FindIndex(f => f.Level >= levelNo);
+		if(index > -1)
+		{
+			return lstLevelGiftDetails[index].GiftType;
+		}
+
+		return GiftboxType.None;
 	}
 
 	public bool CheckIfGiftLevel(int levelNo)

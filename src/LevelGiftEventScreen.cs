@@ -83,6 +83,7 @@ public class LevelGiftEventScreen : MonoBehaviour
 		{
 			InputController.instance.DisableInputForDelay(0.5f);
 			GameUIController.instance.OnButtonTap((Button)null,true);
+			Singleton<LevelGiftEventController>.Instance.ClaimLevelGift();
 			OnClose();
 		}
 	}

@@ -20,6 +20,11 @@ public class LevelTournamentManager : Singleton<LevelTournamentManager>
 
 	public static event Action<TournamentTypes,bool> OnTournamentStartEvent;
 
+	void Start ()
+	{
+		InitLevelTournament ();
+	}
+
 	public void InitLevelTournament ()
 	{
 		// A saved tournament is restored only when the player is past the minimum level and both
@@ -31,14 +36,17 @@ public class LevelTournamentManager : Singleton<LevelTournamentManager>
 			string RewardDetail = PlayerPrefs.GetString ("LevelTournamentRewardsDetails", string.Empty);
 			List<RewardDetails> RewardDetailsList = Singleton<DataBaseManager>.Instance.GetRewardsList (RewardDetail.Split (','));
 			// The details string is "type:totalLevels:slot:start:end", the order written in
-			// StartLevelTournament; a missing total falls back to 5.
+			// StartLevelTournament; a missing total falls back to 5. The dates hold ':' themselves
+			// and share one format, so the parts after the slot are halved between start and end.
+			string[] parts = Value.Split (':');
+			int dateParts = (parts.Length - 3) / 2;
 			CurrentTournamentDetails = new LevelTournament
-			((TournamentTypes)Enum.Parse (typeof(TournamentTypes), Value.Split (':') [0]),
-				Value.Split (':') [1].TryParseInt (5),
-				Value.Split (':') [2],
-				Value.Split (':') [3],
+			((TournamentTypes)Enum.Parse (typeof(TournamentTypes), parts [0]),
+				parts [1].TryParseInt (5),
+				parts [2],
+				string.Join (":", parts, 3, dateParts),
 				RewardDetailsList, 
-				Value.Split (':') [4]);
+				string.Join (":", parts, 3 + dateParts, parts.Length - 3 - dateParts));
 			// The end time is read from an unbiased completion key, so the countdown follows
 			// stored server time rather than the device clock.
 			DateTime endTimeUn = UserProfile.instance.GetEventCompletionTime (
@@ -50,7 +58,7 @@ public class LevelTournamentManager : Singleton<LevelTournamentManager>
 				// defaulting to 1, and entry i becomes level i + 1.
 				List<int> randomLevels = value.Split (':').Select (o => o.Split ('_') [1].TryParseInt (1)).ToList ();
 				for (int i = 0; i < randomLevels.Count; i++) {
-					TournamentManager.Instance.RandomlevelDetails.Add (i + 1, randomLevels [i]);
+					TournamentManager.Instance.RandomlevelDetails [i + 1] = randomLevels [i];
 				}
 			}
 			TimeSpan timeDiff = endTimeUn - currentTime;

@@ -46,7 +46,7 @@ public class LevelTournamentTimer_Repeat : Singleton<LevelTournamentTimer_Repeat
             {
                 Debug.Log("is Delete LevelTournamentPopup");
                 PlayerPrefs.DeleteKey("LevelTournamentPopup");
-                Singleton<LevelTournamentManager>.Instance.StartLevelTournament_Repeat();
+                Singleton<LevelTournamentManager>.Instance.InitLevelTournament();
             }
         }
     }

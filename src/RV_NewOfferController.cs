@@ -195,7 +195,7 @@ public class OfferController : Singleton<OfferController>
         // mode.
         if (isOfferCountDownStarted && time > 15.0f && Time.realtimeSinceStartup > 10.0f && PlayerPrefs.GetInt("notificationsEnabled", 1) == 1 && !GameEditor.withCreator)
         {
-            NotificationController.instance.setNotification((float)time, Constants.GameName, LocaleManager.instance.GetTextFromID("txtSaleNotification1"), "OFFER", "1", "OFFER");
+            NotificationController.instance.setNotification((float)time, Constants.GameName, LocaleManager.instance.GetTextFromID("txtSaleNotification1"), "OFFER", "1", "OFFER", "lannolin_christmascookie", "Default");
         }
     }
 

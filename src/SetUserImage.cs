@@ -21,6 +21,7 @@ public class SetUserImage : MonoBehaviour
 	void OnEnable()
 	{
 		SelectAvatar.OnDataChanged += UserAvatarChanged;
+		FacebookHelper.OnImageDownloadCompleted += OnImageDownloadCompleted;
 		UserAvatarChanged ();
 	}
 
@@ -89,5 +90,6 @@ public class SetUserImage : MonoBehaviour
 		// The event is static, so unsubscribing keeps disabled or destroyed objects from being
 		// called.
 		SelectAvatar.OnDataChanged -= UserAvatarChanged;
+		FacebookHelper.OnImageDownloadCompleted -= OnImageDownloadCompleted;
 	}
 }

@@ -36,6 +36,8 @@ public class Spin_Reward : MonoBehaviour  {
 		RewardMovesText.text="+"+ transform.gameObject.tag;
 		if(GamePlayUI.instance != null)
 		{
+			GamePlayUI.instance.moveCount = GamePlayUI.instance.moveCount + transform.gameObject.tag.TryParseInt(0);
+			GamePlayUI.instance.MovePanel.transform.Find("txt_moves").GetComponent<Text>().text = GamePlayUI.instance.moveCount.ToString();
 		}
 
 	}

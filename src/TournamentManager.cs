@@ -20,6 +20,8 @@ public class TournamentManager : Singleton<TournamentManager>
 
 	public Dictionary<int, int> RandomlevelDetails = new Dictionary<int, int>();
 
+	public List<int> HardLevels = new List<int>();
+
 
 	/// <summary>
 	/// Returns "seqId_slotId". Any type other than Level_5 or Level_10 gets "1_1" and stores

@@ -35,11 +35,38 @@ public class TrophyTournamentManager : Singleton<TrophyTournamentManager> {
 				PlayerPrefs.DeleteKey ("TrophyLevelStatus");
 			}
 		}
+		StackManager.OnScreenStatusUpdatedEvent += OnScreenStatusUpdated;
 	}
 
 	void OnDisable()
 	{
-		
+		StackManager.OnScreenStatusUpdatedEvent -= OnScreenStatusUpdated;
+	}
+
+	void Start()
+	{
+		InitTrophyTournament ();
+	}
+
+	/// <summary>
+	/// A map level played at the player's progress while the tournament runs counts for the trophy:
+	/// starting it marks it in TrophyLevelStatus, winning it raises the status one step (5 is gold),
+	/// failing or leaving it drops the status to 0, as OnEnable does for a level left unfinished.
+	/// </summary>
+	void OnScreenStatusUpdated(bool isSpawned, string screenName)
+	{
+		if (!isSpawned || !isTrophyRunning || UserProfile.instance.GetCurrentRunningSpecialTheme () != string.Empty) {
+			return;
+		}
+		if (screenName == "GamePlay" && UserProfile.CurrentLevel == UserProfile.LastUnlokedLevel && UserProfile.LastUnlokedLevel > Constants.TrophyTournamentMinlevel) {
+			PlayerPrefs.SetInt ("TrophyLevelStatus", UserProfile.CurrentLevel);
+		} else if (screenName == "LevelComplete" && PlayerPrefs.HasKey ("TrophyLevelStatus")) {
+			PlayerPrefs.SetString ("TrophyStatus", Mathf.Min (GetTrophyStatus () + 1, 5) + "_" + PlayerPrefs.GetInt ("TrophyLevelStatus"));
+			PlayerPrefs.DeleteKey ("TrophyLevelStatus");
+		} else if ((screenName == "LevelFail" || screenName == "EpisodeScreen") && PlayerPrefs.HasKey ("TrophyLevelStatus")) {
+			PlayerPrefs.DeleteKey ("TrophyStatus");
+			PlayerPrefs.DeleteKey ("TrophyLevelStatus");
+		}
 	}
 
 	/// <summary>

@@ -177,11 +177,9 @@ public class TryOtherGameScreen : MonoBehaviour
             }
 
             List<SpotAdIconAndBanner> spriteArr = CrossPromotionBannerManager.Instance.spotAdSpriteList.FindAll(f => f.ImageType == "Banner");
-            // FindAll never returns null; a game with no banner entry makes the Find below return
-            // null and throws.
             if (spriteArr != null)
             {
-                var crossPromoList = spriteArr.Find(f => f.GameName == UserProfile.SpotAdPriorityList[i].GameName).ImageList;
+                var crossPromoList = spriteArr.Find(f => f.GameName == UserProfile.SpotAdPriorityList[i].GameName)?.ImageList;
                 if (crossPromoList != null && crossPromoList.Count > 1)
                 {
                     if (transform.name == "SpotAdPopup_new")
@@ -258,7 +256,7 @@ public class TryOtherGameScreen : MonoBehaviour
                 GameUIController.instance.OnButtonTap(clickedButton, true);
                 // Carousel: the clicked game is the one swiped on screen. List: it is found by the
                 // banner's name.
-                Click_Index = gamePanel.GetComponent<TryOtherGameSwip>().onScreenBannerNumber;
+                Click_Index = gamePanel.GetComponent<TryOtherGameSwip>().CurrentOnScreenimage;
             }else{
                 // Tap animation goes to the banner's first child, not the banner itself.
                 GameUIController.instance.OnButtonTap(clickedButton.GetChild(0), true);
