@@ -20,16 +20,32 @@ namespace GameStartup
             ("LevelFail", "LevelFail", false),
         };
 
-        /// <summary>The managers of MainScene, on one object kept across scene loads.</summary>
+        /// <summary>The managers of MainScene, each on a root object of its own, woken before the screens in this order.</summary>
         static readonly string[] managers =
         {
             "LannoLin.Controllers.StackManager", "LannoLin.Controllers.InputController", "OrientationDetector",
-            "LocaleManager", "UserProfile", "LifeController",
+            "LocaleManager", "UserProfile", "LifeController", "IpAddressManager", "DataBaseManager",
+            "ServerDataManager", "FacebookHelper", "FB_LevelsUpdateManager", "InAppDataManager", "AdvertIdController",
+            "FirebaseController", "RemoteConfig", "Analytics", "FlurryController", "GoogleAnalyticsManager",
+            "appsFlyerManager", "NotificationController", "Messaging", "AdMobController", "AdMobController_Banner",
+            "AdMobController_Interstitial", "AdMobController_BoostScreen", "AdMobController_RescueScreen",
+            "CrossPromotionBannerManager", "Bg_Sound", "PopUpAudio", "BonusManager", "GameServices",
+            "OfferController", "StartupOfferController", "Spin_Timer", "LevelGiftEventController",
+            "LevelGiftEventTimerController", "TournamentManager", "TournamentController", "TournamentTimerController",
+            "LevelTournamentManager", "LevelTournamentTimer", "LevelTournamentTimer_Repeat", "TrophyTournamentManager",
+            "Trophy_Timer", "LeaderBoardManager_LC",
         };
+
+        /// <summary>Managers that play sound through an AudioSource of their own.</summary>
+        static readonly string[] audible = { "Bg_Sound", "PopUpAudio", "LannoLin.Controllers.InputController" };
 
         public static void Build()
         {
             var scene = new SceneLoader();
+            foreach (var m in managers) scene.Object(m.Substring(m.LastIndexOf('.') + 1), null, audible.Contains(m) ? new[] { "UnityEngine.AudioSource", m } : new[] { m });
+            var particles = scene.Object("ParticleSpawnPool", null, "PathologicalGames.SpawnPool", "ParticleSpawner");
+            SceneLoader.Set(scene.Component(particles, "PathologicalGames.SpawnPool"), "poolName", "ParticleSpawn");
+            SceneLoader.Set(scene.Component(particles, "PathologicalGames.SpawnPool"), "prefabsPath", "Prefabs/GamePlay");
             var cam = scene.Object("Main Camera", null, "UnityEngine.Camera");
             cam.tag = "MainCamera";
             Orthographic(cam);
@@ -49,8 +65,8 @@ namespace GameStartup
                 SceneLoader.Set(entry, "isScreen", isScreen);
                 screens.Add(entry);
             }
-            foreach (var overlay in new[] { "CommonSync", "Facebook-Sync", "Facebook-Sync-Successful" })
-                scene.Object(overlay, canvas.transform).SetActive(false);
+            foreach (var overlay in new[] { "CommonSync", "Facebook-Sync", "Facebook-Sync-Successful", "Facebook-Sync-Unsuccessful" })
+                scene.Object(overlay, canvas.transform, "UnityEngine.RectTransform").SetActive(false);
 
             var ui = scene.Object("GameUIController", null, "UnityEngine.AudioSource", "LannoLin.Controllers.GameUIController");
             var loading = scene.Object("LoadingScreen", canvas.transform, "Loading", "UnityEngine.CanvasGroup");
@@ -70,15 +86,17 @@ namespace GameStartup
             SceneLoader.Set(gameUI, "LoadingTipsScreen", tips);
             SceneLoader.Set(gameUI, "WifiLoadingBar", wifi);
 
-            var manager = scene.Object("Managers", null, managers);
-            var stack = scene.Component(manager, "LannoLin.Controllers.StackManager");
+            var stack = scene.Component(scene.Root("StackManager"), "LannoLin.Controllers.StackManager");
             if (stack != null && screenType != null)
             {
                 var array = Array.CreateInstance(screenType, screens.Count);
                 for (int i = 0; i < screens.Count; i++) array.SetValue(screens[i], i);
                 SceneLoader.Set(stack, "prespawedScreens", array);
             }
-            SceneLoader.Set(scene.Component(manager, "LannoLin.Controllers.InputController"), "UIEventSystem", events.GetComponent<UnityEngine.EventSystems.EventSystem>());
+            SceneLoader.Set(scene.Component(scene.Root("InputController"), "LannoLin.Controllers.InputController"), "UIEventSystem", events.GetComponent<UnityEngine.EventSystems.EventSystem>());
+            var database = scene.Component(scene.Root("DataBaseManager"), "DataBaseManager");
+            foreach (var (field, overlay) in new[] { ("CommonSync", "CommonSync"), ("FacebookSync", "Facebook-Sync"), ("FacebookSyncSuccess", "Facebook-Sync-Successful"), ("FacebookSyncUnsuccess", "Facebook-Sync-Unsuccessful") })
+                SceneLoader.Set(database, field, canvas.transform.Find(overlay).gameObject);
 
             scene.Activate();
         }

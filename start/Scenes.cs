@@ -75,6 +75,9 @@ namespace GameStartup
             return go;
         }
 
+        /// <summary>A root object made by this loader.</summary>
+        public GameObject Root(string name) => roots.Find(g => g.name == name);
+
         public Component Component(GameObject go, string type)
         {
             var t = Resources.FindType(type);

@@ -5,10 +5,12 @@ namespace GameStartup
     /// <summary>The player's finger and the device's keys, fed to the engine's Input a frame at a time.</summary>
     public static class Touches
     {
-        /// <summary>Where an object shows on the screen, through the main camera.</summary>
+        /// <summary>Where an object shows on the screen: through the camera drawn last that draws its layer.</summary>
         public static Vector2 ScreenPoint(GameObject go)
         {
-            var cam = Camera.main;
+            Camera cam = null;
+            foreach (var c in Object.FindObjectsOfType<Camera>())
+                if (c.enabled && (c.cullingMask & (1 << go.layer)) != 0 && (cam == null || c.depth > cam.depth)) cam = c;
             return cam != null ? (Vector2)cam.WorldToScreenPoint(go.transform.position) : new Vector2(Screen.width / 2f, Screen.height / 2f);
         }
 
