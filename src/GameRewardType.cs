@@ -12,5 +12,6 @@ public enum GameRewardType
 	Plus,
 	MovesPlus,
 	Rainbow,
-	Bomb
+	Bomb,
+	OnFire
 }

@@ -153,7 +153,7 @@ public class LeaderBoardContainer : MonoBehaviour
         else
         {
                img_avatar.sprite = UserProfile.instance.AvatarDetails.lst_avatarImages
-                .Find(o => o.avatarId == Singleton<DataBaseManager>.Instance.GetUserRandomAvatarId(string.Empty)).avatarImage;
+                .Find(o => o.avatarId == Singleton<DataBaseManager>.Instance.GetUserRandomAvatarId(string.Empty))?.avatarImage;
 
         }
 
@@ -322,7 +322,7 @@ public class LeaderBoardContainer : MonoBehaviour
             else
             {
                  img_avatar.sprite = UserProfile.instance.AvatarDetails.lst_avatarImages
-                     .Find(o => o.avatarId == Singleton<DataBaseManager>.Instance.GetUserRandomAvatarId(string.Empty)).avatarImage;
+                     .Find(o => o.avatarId == Singleton<DataBaseManager>.Instance.GetUserRandomAvatarId(string.Empty))?.avatarImage;
             }
         }
 

@@ -130,7 +130,7 @@ public class SettingsScreen : MonoBehaviour
 		{
 			InputController.instance.DisableInputForDelay(0.5f);
 			GameUIController.instance.OnButtonTap(null, true);
-			StackManager.instance.OnBackButtonPressed();
+			StackManager.instance.OnBackButtonPressed(true);
 		}
 	}
 
@@ -147,7 +147,7 @@ public class SettingsScreen : MonoBehaviour
 				GetComponent<WindowTransition>().doAnimateOnDespawn = false;
 				GetComponent<WindowTransition>().DespawnDelay = 0.0f;
 			}
-			StackManager.instance.OnBackButtonPressed();
+			StackManager.instance.OnBackButtonPressed(true);
 			StackManager.instance.SpawnUIScreen("SelectLanguage", false, 0.7f);
 		}
 	}
@@ -219,7 +219,7 @@ public class SettingsScreen : MonoBehaviour
 
 	void OpenSupportScreen()
 	{
-		StackManager.instance.OnBackButtonPressed();
+		StackManager.instance.OnBackButtonPressed(true);
 		StackManager.instance.SpawnUIScreen("SupportScreen", false);
 	}
 

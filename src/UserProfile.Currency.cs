@@ -177,6 +177,9 @@ public partial class UserProfile
 		case GameRewardType.Bomb:
 			SetPowerCount(8, GetPowerCount(8) + value);
 			break;
+		case GameRewardType.OnFire:
+			SetPowerCount(7, GetPowerCount(7) + value);
+			break;
 		}
 	}
 	#endregion

@@ -87,10 +87,14 @@ namespace Amazon.Runtime
                 new System.Net.WebException("NameResolutionFailure", System.Net.WebExceptionStatus.NameResolutionFailure));
         }
 
-        /// <summary>Folder that holds one service's local data: {persistentDataPath}/aws/{parts...}.</summary>
+        /// <summary>
+        /// Folder that holds one service's local data: {CLOUD_DATA_FOLDER or persistentDataPath/aws}/{parts...}; the
+        /// environment variable lets two runs on different player folders share one cloud.
+        /// </summary>
         internal static string DataFolder(params string[] parts)
         {
-            var path = System.IO.Path.Combine(Application.persistentDataPath, "aws");
+            var path = Environment.GetEnvironmentVariable("CLOUD_DATA_FOLDER");
+            if (string.IsNullOrEmpty(path)) path = System.IO.Path.Combine(Application.persistentDataPath, "aws");
             foreach (var p in parts) path = System.IO.Path.Combine(path, p);
             return path;
         }
