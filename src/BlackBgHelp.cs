@@ -19,6 +19,8 @@ public class BlackBgHelp : MonoBehaviour {
 
 	[HideInInspector] public Vector2 PortraitPosition = Vector2.zero;
 	[HideInInspector] public Vector2 LandScapePosition = Vector2.zero;
+	/// <summary>The cells the hand shows: two for a swap, one for a tap; null once the stage is done.</summary>
+	[HideInInspector] public List<BlockManager> handBlocks;
 
 	void OnEnable()
 	{
@@ -142,6 +144,7 @@ public class BlackBgHelp : MonoBehaviour {
 		}
 		// Clearing the flag lets the next HandAnim place the hand again.
 		handActiveSelf = false;
+		handBlocks = null;
 	}
 
 	/// <summary>
@@ -150,6 +153,7 @@ public class BlackBgHelp : MonoBehaviour {
 	/// </summary>
 	public IEnumerator HandAnim(List<BlockManager> blockViewlist) 
 	{		
+		handBlocks = blockViewlist;
 		if(hand != null && !handActiveSelf && blockViewlist.Count > 0 && blockViewlist[0]._Candy != null)
 		{
 			hand.gameObject.SetActive(true);

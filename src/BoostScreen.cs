@@ -763,7 +763,7 @@ public class BoostScreen : MonoBehaviour, INavigationController
     {
         if (UserProfile.instance.isInternetAvailable())
         {
-            Singleton<AdMobController>.Instance.ShowRewardedVideo(AdMobController.AdPlacement.LifeScreen);
+            Singleton<AdMobController>.Instance.ShowRewardedVideo(AdMobController.AdPlacement.BoostScreen);
         }
         else
         {

@@ -186,6 +186,8 @@ public partial class GamePlay : MonoBehaviour
 			GameObject candy = TakeCandyFromPool();
 			if (ShouldDropIngredient(entry._ColumnID))
 				GenerateIng(candy, target);
+			else if (fromTopIdToFall.Count > 0)
+				DropFromTop(candy);
 			Vector3 top = entry._Block.localPosition;
 			candy.transform.localPosition = new Vector3(top.x, top.y + ObjectBaseScale * (i + 1), 0);
 			List<BlockManager> exits = new List<BlockManager>();
@@ -210,6 +212,71 @@ public partial class GamePlay : MonoBehaviour
 		if (playLandSound)
 			StartCoroutine(PlayClip(LandClip, BlockMoveTime));
 	}
+
+	#region From top
+
+	/// <summary>
+	/// FromTop: after every Interval-th counted move, the next candy to drop in is the level's
+	/// piece No, until Counts of it have dropped.
+	/// </summary>
+	void QueueFromTop()
+	{
+		for (int k = 0; k < topNo.Count && k < topCounts.Count; k++) {
+			int interval;
+			if (k >= topInterval.Count || !int.TryParse(topInterval[k], out interval) || interval < 1)
+				interval = 1;
+			if (topCounts[k] > 0 && moveTimeCounter % interval == 0 && !fromTopIdToFall.Contains(topNo[k]))
+				fromTopIdToFall.Add(topNo[k]);
+		}
+	}
+
+	/// <summary>A dropping candy becomes the next queued FromTop piece (one of each per move).</summary>
+	void DropFromTop(GameObject candy)
+	{
+		int id = fromTopIdToFall[0];
+		fromTopIdToFall.RemoveAt(0);
+		int k = topNo.IndexOf(id);
+		if (k < 0 || topCounts[k] <= 0 || doneFromTopForMove.Contains(id))
+			return;
+		topCounts[k]--;
+		doneFromTopForMove.Add(id);
+		MakeFromTopPiece(candy, id);
+	}
+
+	/// <summary>
+	/// The FromTop piece ids: 4 special rock, 8 bomb, 9 time ball, 10 move fish, 12-18 colour
+	/// blast and 19-25 gift of colours 1-7 (their counter from Counter, in order), 26-32 key of
+	/// colours 1-7, 35 good bug, 36 bad bug, 45-51 candy bag of colours 1-7.
+	/// </summary>
+	void MakeFromTopPiece(GameObject candy, int id)
+	{
+		int counterIndex = topCounterId.IndexOf(id);
+		string counter = counterIndex >= 0 && counterIndex < topCounter.Count ? topCounter[counterIndex] : null;
+		if (id == 4)
+			GenerateSpecialRock(candy);
+		else if (id == 8)
+			GenerateBomb(candy);
+		else if (id == 9)
+			GenerateTimeAddCandy(candy);
+		else if (id == 10)
+			GenerateMovesAddCandy(candy);
+		else if (id >= 12 && id <= 18)
+			GenerateColorBlastCandy(candy, id - 11);
+		else if (id >= 19 && id <= 25)
+			GenerateSurprisePowerCandy(candy, id - 18);
+		else if (id >= 26 && id <= 32)
+			GenerateKey(candy, id - 25);
+		else if (id == 35)
+			GenerateBug(candy, 1);
+		else if (id == 36)
+			GenerateBug(candy, 0);
+		else if (id >= 45 && id <= 51)
+			GenerateCandyBag(candy, id - 44);
+		if (counter != null && candy.transform.Find("main") != null)
+			candy.transform.Find("main").GetComponent<TextMesh>().text = counter;
+	}
+
+	#endregion
 
 	/// <summary>One new candy for a cell a column rearrangement left empty and open to the top.</summary>
 	void AddNewCandySideFill(BlockManager EmptyBlock)

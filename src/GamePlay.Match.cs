@@ -166,6 +166,8 @@ public partial class GamePlay : MonoBehaviour
 	/// </summary>
 	void addToMatchedBlock(List<BlockManager> blocks, bool isMatch, int blastType)
 	{
+		if (isMatch)
+			FillOnFireBar(blocks);
 		foreach (BlockManager b in blocks) {
 			if (b == null)
 				continue;
@@ -203,6 +205,74 @@ public partial class GamePlay : MonoBehaviour
 		downgradedBlocks.Clear();
 		downgradedSticks.Clear();
 		RefreshObjectives();
+		// Gifts whose counter ran out open into their power; locks whose keys have all come
+		// blast, and their cells refill with the rest.
+		if (generateSurprisePower.Count > 0)
+			yield return StartCoroutine(OpenReadyGifts());
+		if (locksReadyToBlast.Count > 0)
+			yield return StartCoroutine(BlastReadyLocks());
+	}
+
+	/// <summary>
+	/// A gift hit MultiMatch times opens where it stands into a power picked by the level's
+	/// SurprisePowerList / SurprisePowerProb odds.
+	/// </summary>
+	IEnumerator OpenReadyGifts()
+	{
+		foreach (GameObject gift in new List<GameObject>(generateSurprisePower)) {
+			generateSurprisePower.Remove(gift);
+			BlockManager b = GetBlockFromCandy(gift);
+			if (b == null || gift.tag != "12")
+				continue;
+			surprisePowerCandyContainer.Remove(gift);
+			gift.tag = "0";
+			surprisePowerCandyCounter++;
+			openedGift();
+			Transform blast = ParticleSpawner.ParticlePool.Spawn("gift" + gift.name.Substring(6, 1));
+			blast.position = new Vector3(gift.transform.position.x, gift.transform.position.y, gift.transform.position.z - 1f);
+			yield return StartCoroutine(AddPowerEffectToCandy(b, PickPower(surprisePowersList, surprisePowersProb), false, -1, true, false, 0));
+		}
+	}
+
+	/// <summary>
+	/// A power from a level's list by its odds (percent, cumulative); with no odds a random one of
+	/// the list, with no list a random power 1 to 4.
+	/// </summary>
+	int PickPower(List<int> powers, List<float> odds)
+	{
+		float roll = UnityEngine.Random.Range(0, 100);
+		float sum = 0f;
+		for (int k = 0; k < odds.Count && k < powers.Count; k++) {
+			sum += odds[k];
+			if (roll < sum)
+				return powers[k];
+		}
+		return powers.Count > 0 ? powers[UnityEngine.Random.Range(0, powers.Count)] : UnityEngine.Random.Range(1, 5);
+	}
+
+	/// <summary>
+	/// Locks whose LockCounter keys have all arrived (their "main" is gone) blast once the last
+	/// key has landed: each counts for the lock objective and is cleared from its cell.
+	/// </summary>
+	IEnumerator BlastReadyLocks()
+	{
+		yield return new WaitForSeconds(0.5f);
+		List<BlockManager> cells = new List<BlockManager>();
+		foreach (GameObject l in new List<GameObject>(locksReadyToBlast)) {
+			locksReadyToBlast.Remove(l);
+			LockContainer.Remove(l);
+			BlockManager b = GetBlockFromCandy(l);
+			if (b == null || l.tag != "15")
+				continue;
+			lockCounter++;
+			l.tag = "0";
+			StartCoroutine(PlayClip(KeyHitLock, 0f));
+			cells.Add(b);
+		}
+		if (cells.Count == 0)
+			yield break;
+		addToMatchedBlock(cells, false, 2);
+		yield return StartCoroutine(UpdateMatchBlocks(0, false));
 	}
 
 	/// <summary>
@@ -307,6 +377,7 @@ public partial class GamePlay : MonoBehaviour
 			return;
 		moveCounted = true;
 		moveTimeCounter++;
+		QueueFromTop();
 		if (mode.Equals("Moves")) {
 			GamePlayUI.instance.moveCount = Mathf.Max(0, GamePlayUI.instance.moveCount - 1);
 			updateMovesCountText(GamePlayUI.instance.moveCount);
@@ -373,6 +444,7 @@ public partial class GamePlay : MonoBehaviour
 		downgradedBlocks.Clear();
 		downgradedSticks.Clear();
 		DoneTeleportForThisCol.Clear();
+		doneFromTopForMove.Clear();
 		affectedEggInThisMove.Clear();
 		cloudLayerDowngraded.Clear();
 		fishCollectCombo = 1;

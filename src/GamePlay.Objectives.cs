@@ -273,8 +273,27 @@ public partial class GamePlay : MonoBehaviour
 	{
 		onFireOn = true;
 		onFireBarFull = false;
+		onFireCounter = 0;
 		yield return new WaitForSeconds(onFireTime);
 		onFireOn = false;
+	}
+
+	/// <summary>
+	/// A match the player made fills the on-fire bar: any match, or with onfireCondition 1 only a
+	/// match of the level's on-fire colour. totalMatchForOnFire matches fill it.
+	/// </summary>
+	void FillOnFireBar(List<BlockManager> group)
+	{
+		if (onFireCondition == 0 || onFireOn || onFireBarFull || group.Count < 3)
+			return;
+		BlockManager first = group.Find(x => x != null && x._Candy != null);
+		if (first == null)
+			return;
+		if (onFireCondition == 1 && first._Candy.name.Substring(0, 7) != "Candy_" + randomColorForOnFire)
+			return;
+		onFireCounter++;
+		if (onFireCounter >= totalMatchForOnFire)
+			onFireBarFull = true;
 	}
 
 	#endregion
@@ -351,13 +370,15 @@ public partial class GamePlay : MonoBehaviour
 	IEnumerator LevelWon()
 	{
 		gameComplete = true;
-		sugerCrushComplete = true;
 		canBeSwiped = false;
 		gameProcess.levelResultCalled = true;
 		gameProcess.StopHint();
 		StopCoroutine("TimerTick");
-		starsInLevel = Mathf.Max(1, starsInLevel);
 		StartCoroutine(PlayClip(merryChristmas, 0f));
+		int movesLeft = mode.Equals("Moves") ? GamePlayUI.instance.moveCount : timeCounter;
+		yield return StartCoroutine(SugarCrush());
+		sugerCrushComplete = true;
+		starsInLevel = Mathf.Max(1, starsInLevel);
 
 		string theme = UserProfile.instance.GetCurrentRunningSpecialTheme();
 		LevelData saved = UserProfile.instance.GetLevelData(UserProfile.CurrentLevel, theme);
@@ -369,7 +390,7 @@ public partial class GamePlay : MonoBehaviour
 		played.LevelNo = UserProfile.CurrentLevel;
 		played.LevelScore = levelScore;
 		played.LevelStar = starsInLevel;
-		played.RemainingMoves = mode.Equals("Moves") ? GamePlayUI.instance.moveCount : timeCounter;
+		played.RemainingMoves = movesLeft;
 		played.CompTime = DateTime.UtcNow.ToString("yyyy-MM-dd HH':'mm':'ss");
 		if (saved != null) {
 			saved.LevelScore = Mathf.Max(saved.LevelScore, levelScore);
@@ -378,6 +399,10 @@ public partial class GamePlay : MonoBehaviour
 			saved.CompTime = played.CompTime;
 			saved.LevelType = GamePlayUI.instance.levelType;
 			UserProfile.instance.UpdateLevelData(saved, true, theme);
+			if (Constants.AWSSync && UserProfile.instance.isInternetAvailable()) {
+				Singleton<DataBaseManager>.Instance.UpdateUserLevelData(saved);
+				Singleton<DataBaseManager>.Instance.UpdateUserProfileData();
+			}
 			played.Unique_Id = saved.Unique_Id;
 			played.EpisodeNumber = saved.EpisodeNumber;
 			played.StartTime = saved.StartTime;
@@ -399,8 +424,68 @@ public partial class GamePlay : MonoBehaviour
 		canBeSwiped = false;
 		gameProcess.levelResultCalled = true;
 		gameProcess.StopHint();
+		// A bomb that went off is spent: after a rescue it does not end the level again.
+		if (bombExploded)
+			SpendGoneOffBombs();
 		yield return new WaitForSeconds(0.5f);
 		GamePlayUI.instance.OpenRescueScreen();
+	}
+
+	/// <summary>
+	/// The bombs whose counter reached zero lose their counter and become plain candies.
+	/// </summary>
+	void SpendGoneOffBombs()
+	{
+		foreach (GameObject counter in new List<GameObject>(allBombCounter)) {
+			if (counter == null || int.Parse(counter.GetComponent<TextMesh>().text) > 0)
+				continue;
+			allBombCounter.Remove(counter);
+			GameObject bomb = counter.transform.parent.gameObject;
+			Destroy(counter);
+			bomb.tag = "0";
+			tk2dSprite sprite = bomb.GetComponent<tk2dSprite>();
+			if (sprite != null)
+				sprite.spriteId = sprite.GetSpriteIdByName(bomb.name.Substring(0, 7));
+		}
+		bombExploded = false;
+	}
+
+	/// <summary>
+	/// Sugar crush: when the level is won with moves left, each move left turns a random plain
+	/// candy into a striped one, and then every power piece on the board goes off, for bonus
+	/// points. A HelpSugerCrush on the board explains it first.
+	/// </summary>
+	IEnumerator SugarCrush()
+	{
+		if (!mode.Equals("Moves") || GamePlayUI.instance.moveCount <= 0)
+			yield break;
+		while (GetComponent<HelpSugerCrush>() != null)
+			yield return null;
+		yield return new WaitForSeconds(0.5f);
+		while (GamePlayUI.instance.moveCount > 0) {
+			List<BlockManager> plain = new List<BlockManager>();
+			foreach (List<BlockManager> rows in _BlockList)
+				foreach (BlockManager b in rows)
+					if (IsSwappable(b) && b._Candy.tag == "0")
+						plain.Add(b);
+			if (plain.Count == 0)
+				break;
+			GamePlayUI.instance.moveCount--;
+			updateMovesCountText(GamePlayUI.instance.moveCount);
+			yield return StartCoroutine(AddPowerEffectToCandy(plain[UnityEngine.Random.Range(0, plain.Count)], UnityEngine.Random.Range(1, 3), false, -1, true, false, 0));
+		}
+		// Each pass sets off the power pieces on the board (a blast can make new ones fall in).
+		for (int pass = 0; pass < 10; pass++) {
+			List<BlockManager> powers = new List<BlockManager>();
+			foreach (List<BlockManager> rows in _BlockList)
+				foreach (BlockManager b in rows)
+					if (IsTriggerable(b))
+						powers.Add(b);
+			if (powers.Count == 0)
+				break;
+			yield return StartCoroutine(BlastBlocks(powers));
+			yield return StartCoroutine(CheckAllAffectedColumns(false, false));
+		}
 	}
 
 	#endregion

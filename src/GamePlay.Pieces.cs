@@ -211,9 +211,9 @@ public partial class GamePlay : MonoBehaviour
 		AddCounter(candy, "damage", "0", false).transform.SetAsFirstSibling();
 		AddCounter(candy, "type", type.ToString(), false).transform.SetAsFirstSibling();
 		if (type == 1)
-			AddPart(candy, "AngleSmall", "Angle");
+			ShowPart(AddPart(candy, "AngleSmall", "Angle"), "egg", false);
 		else if (type == 0)
-			AddPart(candy, "DevilSmall", "Devil");
+			ShowPart(AddPart(candy, "DevilSmall", "Devil"), "egg", false);
 		else {
 			AddPart(candy, "SpiderSmall", "SpiderObject");
 			spiderContainer.Add(candy);
@@ -227,8 +227,17 @@ public partial class GamePlay : MonoBehaviour
 		MakePiece(candy, "19", true, null);
 		AddCounter(candy, "damage", "0", false);
 		AddCounter(candy, "type", type.ToString(), false);
-		AddPart(candy, type == 1 ? "AngleSmall" : "DevilSmall", type == 1 ? "Angle" : "Devil");
+		GameObject part = AddPart(candy, type == 1 ? "AngleSmall" : "DevilSmall", type == 1 ? "Angle" : "Devil");
+		ShowPart(part, type == 1 ? "positive bug animation" : "negative bug animation", false);
 		eggContainer.Add(candy);
+	}
+
+	/// <summary>The bug and egg looks share a prefab: an egg hides the bug, a bug the egg.</summary>
+	void ShowPart(GameObject part, string child, bool show)
+	{
+		Transform t = part.transform.Find(child);
+		if (t != null)
+			t.gameObject.SetActive(show);
 	}
 
 	/// <summary>Toffee plate (objective B): cleared by a match beside it.</summary>

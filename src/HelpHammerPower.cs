@@ -259,9 +259,8 @@ public class HelpHammerPower : MonoBehaviour
 
     void OnDisable()
     {
-        // Resets the stage field, which is helpBombPowerStage even though this is the hammer
-        // tutorial, every time the component is disabled, destroy included.
-        GamePlay.instance.helpBombPowerStage = 0;
+        // Resets the stage field every time the component is disabled, destroy included.
+        GamePlay.instance.helpHammerPowerStage = 0;
 
         Gesture.onTouchUpE -= OnTouchUpEvent;
         Gesture.onMouse1UpE -= OnTouchUpEvent;

@@ -442,8 +442,7 @@ public class HelpSwapPower : MonoBehaviour
 
 	private void OnDisable()
 	{
-		// This resets helpBombPowerStage, not helpPowerSwapStage.
-		GamePlay.instance.helpBombPowerStage = 0;
+		GamePlay.instance.helpPowerSwapStage = 0;
 		Gesture.onTouchUpE -= OnTouchUpEvent;
 		Gesture.onMouse1UpE -= OnTouchUpEvent;
 	}

@@ -74,7 +74,7 @@ public class LevelFail : MonoBehaviour, INavigationController
 	/// </summary>
 	void OnClose()
 	{
-		StackManager.instance.OnBackButtonPressed();
+		StackManager.instance.OnBackButtonPressed(true);
 		if(EpisodeScreenManager.instance != null && !GameEditor.withCreator)
         {
             EpisodeScreenManager.instance.isFromGamePlay = true;

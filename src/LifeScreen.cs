@@ -39,9 +39,9 @@ public class LifeScreen : MonoBehaviour {
 			btnCoins.SetActive(false);
 			btnReload.SetActive(false);
 		}      
-		else if(UserProfile.instance.isInternetAvailable() && Singleton<AdMobController>.Instance.IsAdAvailable(AdMobController.AdPlacement.Rescue, AdMobController.AdType.Video))
+		else if(UserProfile.instance.isInternetAvailable() && Singleton<AdMobController>.Instance.IsAdAvailable(AdMobController.AdPlacement.LifeScreen, AdMobController.AdType.Video))
 		{
-			// The panel is resized to fit the video button when a rescue video is ready online.
+			// The panel is resized to fit the video button when a life video is ready online.
 			transform.Find("MainContent").GetComponent<RectTransform> ().sizeDelta = new Vector2(614,750);
 			btnSendLives.SetActive(false);
 			btnVideo.gameObject.SetActive(true);

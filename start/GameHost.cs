@@ -38,6 +38,7 @@ namespace GameStartup
                 case "wait": Engine.Run(float.Parse(parts[1], CultureInfo.InvariantCulture)); break;
                 case "frames": for (int i = 0, n = int.Parse(parts[1]); i < n && !Quit; i++) Engine.Frame(); break;
                 case "tap": Tap(parts[1], parts.Length > 2 ? parts[2] : null, parts.Length > 3 ? string.Join(" ", parts.Skip(3)) : null); break;
+                case "type": Type(parts[1], string.Join(" ", parts.Skip(2))); break;
                 case "swipe": Touches.Swipe(Object(parts[1]), Object(parts[2])); break;
                 case "touch": Touches.Touch(Object(parts[1])); break;
                 case "back": Touches.Back(); break;
@@ -77,6 +78,18 @@ namespace GameStartup
             Engine.Frame();
         }
 
+        /// <summary>Typing into the input field at PATH: its text is set as the keyboard would, and its events run.</summary>
+        public void Type(string path, string text)
+        {
+            GameObject go;
+            try { go = Object(path); } catch (ArgumentException e) { output.WriteLine(e.Message); return; }
+            var field = go.GetComponent<UnityEngine.UI.InputField>();
+            if (field == null) { output.WriteLine("no input field at " + path); return; }
+            field.text = text;
+            field.onEndEdit?.Invoke(text);
+            Engine.Frame();
+        }
+
         static object Member(object o, string name)
         {
             var t = o.GetType();
@@ -85,7 +98,7 @@ namespace GameStartup
             return t.GetField(name, BindingFlags.Instance | BindingFlags.Public)?.GetValue(o);
         }
 
-        /// <summary>Prints the active objects under PATH with their positions, each text and each sprite: the screen as text.</summary>
+        /// <summary>Prints the active objects under PATH (not those scaled to nothing) with their positions, each text and each sprite: the screen as text.</summary>
         public void Show(string path)
         {
             output.WriteLine("--- scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " at " + Time.time.ToString("F2", CultureInfo.InvariantCulture) + "s");
@@ -100,7 +113,7 @@ namespace GameStartup
 
         void Print(Transform t, int depth)
         {
-            if (!t.gameObject.activeInHierarchy) return;
+            if (!t.gameObject.activeInHierarchy || t.lossyScale.x == 0 || t.lossyScale.y == 0) return;
             var go = t.gameObject;
             var line = new string(' ', depth * 2) + go.name + " " + Pos(t.position);
             foreach (var c in go.GetComponents<Component>())

@@ -26,8 +26,8 @@ namespace GameStartup
             "LannoLin.Controllers.StackManager", "LannoLin.Controllers.InputController", "OrientationDetector",
             "LocaleManager", "UserProfile", "LifeController", "IpAddressManager", "DataBaseManager",
             "ServerDataManager", "FacebookHelper", "FB_LevelsUpdateManager", "InAppDataManager", "AdvertIdController",
-            "FirebaseController", "RemoteConfig", "Analytics", "FlurryController", "GoogleAnalyticsManager",
-            "appsFlyerManager", "NotificationController", "Messaging", "AdMobController", "AdMobController_Banner",
+            "FirebaseController", "FlurryController", "GoogleAnalyticsManager",
+            "appsFlyerManager", "NotificationController", "AdMobController", "AdMobController_Banner",
             "AdMobController_Interstitial", "AdMobController_BoostScreen", "AdMobController_RescueScreen",
             "CrossPromotionBannerManager", "Bg_Sound", "PopUpAudio", "BonusManager", "GameServices",
             "OfferController", "StartupOfferController", "Spin_Timer", "LevelGiftEventController",
@@ -98,8 +98,14 @@ namespace GameStartup
             foreach (var (field, overlay) in new[] { ("CommonSync", "CommonSync"), ("FacebookSync", "Facebook-Sync"), ("FacebookSyncSuccess", "Facebook-Sync-Successful"), ("FacebookSyncUnsuccess", "Facebook-Sync-Unsuccessful") })
                 SceneLoader.Set(database, field, canvas.transform.Find(overlay).gameObject);
 
+            // ScriptableObject data the inspector wires into the managers
+            SceneLoader.Set(scene.Component(scene.Root("UserProfile"), "UserProfile"), "AvatarDetails", Asset("ScriptableObjects/UserAvatar", "UserAvatar"));
+            SceneLoader.Set(scene.Component(scene.Root("TournamentManager"), "TournamentManager"), "TournamentLevelSlotDetails", Asset("ScriptableObjects/TournamentLevelsManager", "TournamentLevelsManager"));
+
             scene.Activate();
         }
+
+        static UnityEngine.Object Asset(string path, string type) => Resources.FindType(type) is Type t ? Resources.Load(path, t) : null;
 
         static void Orthographic(GameObject go)
         {

@@ -84,6 +84,16 @@ namespace GoogleMobileAds.Api
     /// no ad unit id.</summary>
     internal static class AdNetwork
     {
+        /// <summary>A full-screen ad takes the app to the background while it shows, as on a device.</summary>
+        internal static void FullScreen(Action show)
+        {
+            Engine.Broadcast("OnApplicationFocus", false);
+            Engine.Broadcast("OnApplicationPause", true);
+            show();
+            Engine.Broadcast("OnApplicationPause", false);
+            Engine.Broadcast("OnApplicationFocus", true);
+        }
+
         internal static void Load(object sender, string adUnitId, AdRequest request, Action loaded, Action<string> failed)
         {
             Engine.RunLater(() =>
@@ -128,12 +138,12 @@ namespace GoogleMobileAds.Api
         {
             if (!loaded) { Debug.Log("[Ads] rewarded video not ready"); return; }
             loaded = false;
-            Engine.RunLater(() =>
+            Engine.RunLater(() => AdNetwork.FullScreen(() =>
             {
                 Debug.Log("[Ads] rewarded video shown (" + unitId + ")");
                 OnAdRewarded?.Invoke(this, new Reward { Type = UnitReward.Type, Amount = UnitReward.Amount });
                 OnAdClosed?.Invoke(this, EventArgs.Empty);
-            });
+            }));
         }
     }
 
@@ -164,12 +174,12 @@ namespace GoogleMobileAds.Api
         {
             if (!IsLoaded()) { Debug.Log("[Ads] interstitial not ready"); return; }
             loaded = false;
-            Engine.RunLater(() =>
+            Engine.RunLater(() => AdNetwork.FullScreen(() =>
             {
                 Debug.Log("[Ads] interstitial shown (" + unitId + ")");
                 OnAdOpening?.Invoke(this, EventArgs.Empty);
                 OnAdClosed?.Invoke(this, EventArgs.Empty);
-            });
+            }));
         }
 
         public void Destroy() { destroyed = true; loaded = false; }

@@ -89,9 +89,9 @@ namespace UnityEngine
                 foreach (DictionaryEntry e in d) nd[e.Key] = e.Value;
                 return nd;
             }
-            if (t.IsSerializable && t.GetConstructor(Type.EmptyTypes) != null || IsEngineType(t) && t.GetConstructor(Type.EmptyTypes) != null)
+            if (t.IsSerializable || IsEngineType(t) && t.GetConstructor(Type.EmptyTypes) != null)
             {
-                var n = Activator.CreateInstance(t, true);
+                var n = New(t);
                 bool eng = IsEngineType(t);
                 for (var ty = t; ty != null && ty != typeof(object); ty = ty.BaseType)
                     foreach (var f in ty.GetFields(Inst))
@@ -100,6 +100,10 @@ namespace UnityEngine
             }
             return engine ? v : null;
         }
+
+        /// <summary>A new object the way the serializer makes one: through its parameterless constructor, else uninitialized.</summary>
+        static object New(Type t) => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+            ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 
         /// <summary>What a script's fields hold after Unity's serializer made it: strings "", empty arrays and lists, [Serializable] objects.</summary>
         public static void ApplyDefaults(object target) => ApplyDefaults(target, 0);
@@ -114,7 +118,7 @@ namespace UnityEngine
                 if (t == typeof(string)) v = "";
                 else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(t);
-                else if (!typeof(Object).IsAssignableFrom(t) && t.IsClass && t.GetConstructor(Type.EmptyTypes) != null) { v = Activator.CreateInstance(t); ApplyDefaults(v, depth + 1); }
+                else if (!typeof(Object).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && t.IsSerializable) { v = New(t); ApplyDefaults(v, depth + 1); }
                 if (v != null) f.SetValue(target, v);
             }
         }
