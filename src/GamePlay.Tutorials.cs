@@ -19,6 +19,8 @@ public partial class GamePlay : MonoBehaviour
 	{
 		public readonly int row1, col1, row2, col2;
 		public readonly Action<GamePlay, Component> done;
+		/// <summary>For a tap the tutorial shows without the overlay's hand: the stage it is taken at.</summary>
+		public readonly Func<GamePlay, bool> when;
 
 		public TutorialMove(int row1, int col1, int row2, int col2, Action<GamePlay, Component> done)
 		{
@@ -27,7 +29,10 @@ public partial class GamePlay : MonoBehaviour
 		}
 
 		/// <summary>A tap: row2/col2 are -1.</summary>
-		public TutorialMove(int row, int col, Action<GamePlay, Component> done) : this(row, col, -1, -1, done) { }
+		public TutorialMove(int row, int col, Action<GamePlay, Component> done, Func<GamePlay, bool> when = null) : this(row, col, -1, -1, done)
+		{
+			this.when = when;
+		}
 
 		public bool IsTap { get { return row2 < 0; } }
 
@@ -150,6 +155,9 @@ public partial class GamePlay : MonoBehaviour
 		{ typeof(HelpTeddy), new TutorialMove[] {
 			new TutorialMove(2, 2, 3, 2, (g, h) => { g.helpTeddyStage = 7; ((HelpTeddy)h).finish4Start5(); }),
 			new TutorialMove(3, 4, 4, 4, (g, h) => ((HelpTeddy)h).finish5Start6()) } },
+		{ typeof(HelpSwapPower), new TutorialMove[] {
+			new TutorialMove(1, 2, (g, h) => { g.helpPowerSwapStage = 3; ((HelpSwapPower)h).secondHandCall(); }, g => g.helpPowerSwapStage == 2),
+			new TutorialMove(5, 3, (g, h) => { g.helpPowerSwapStage = 4; ((HelpSwapPower)h).finishHelp1(); }, g => g.helpPowerSwapStage == 3) } },
 		{ typeof(HelpTeleport), new TutorialMove[] {
 			new TutorialMove(3, 0, 3, 1, (g, h) => { g.helpTeleportStage = 2; ((HelpTeleport)h).finish1Start2(); }),
 			new TutorialMove(3, 5, 3, 6, (g, h) => { g.helpTeleportStage = 0; ((HelpTeleport)h).finish2End(); }) } },
@@ -169,12 +177,15 @@ public partial class GamePlay : MonoBehaviour
 
 	/// <summary>
 	/// Adds the level's Help component to this object, with its stage at 1. Tutorials run on the
-	/// levels of the map only, and only while help is on.
+	/// levels of the map only, while help is on, and (as the boost screen's help) while the level
+	/// is the newest one unlocked: a level played again after it was passed shows none.
 	/// </summary>
 	void StartTutorial()
 	{
 		Type help;
 		if (!Constants.showHelp || UserProfile.instance.GetCurrentRunningSpecialTheme() != string.Empty)
+			return;
+		if (UserProfile.CurrentLevel != UserProfile.LastUnlokedLevel)
 			return;
 		if (!tutorialOfLevel.TryGetValue(UserProfile.CurrentLevel, out help))
 			return;
@@ -184,8 +195,8 @@ public partial class GamePlay : MonoBehaviour
 		canBeSwiped = false;
 		SetTutorialStage(help, 1);
 		gameObject.AddComponent(help);
-		Gesture.onTouchUpE += OnTutorialTap;
-		Gesture.onMouse1UpE += OnTutorialTap;
+		Gesture.onTouchDownE += OnTutorialTap;
+		Gesture.onMouse1DownE += OnTutorialTap;
 	}
 
 	/// <summary>
@@ -284,26 +295,38 @@ public partial class GamePlay : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A tap on the one tile the hand shows finishes a stage GameProcess does not answer (its
-	/// stage checks cover the others). The handler goes with the tutorial.
+	/// A tap on the tile a tutorial waits for, where GameProcess does not answer it (its stage
+	/// checks cover the others): the one tile the overlay's hand shows, or the tile of the stage the
+	/// tutorial is at. It is taken as the finger goes down, so the stage is finished before the
+	/// release sets the tile off. The handler goes with the tutorial.
 	/// </summary>
 	void OnTutorialTap(Vector2 pos)
 	{
 		Component help = this != null ? CurrentTutorial() : null;
 		if (help == null) {
-			Gesture.onTouchUpE -= OnTutorialTap;
-			Gesture.onMouse1UpE -= OnTutorialTap;
+			Gesture.onTouchDownE -= OnTutorialTap;
+			Gesture.onMouse1DownE -= OnTutorialTap;
 			return;
 		}
-		List<BlockManager> hand = TutorialHandBlocks();
-		if (hand == null || hand.Count != 1 || !canBeSwiped || gameProcess == null)
+		TutorialMove[] moves;
+		if (!canBeSwiped || gameProcess == null || !tutorialMoves.TryGetValue(help.GetType(), out moves))
 			return;
 		Ray ray = gameProcess.boardCam.ScreenPointToRay(pos);
 		RaycastHit2D hit = Physics2D.Raycast(ray.origin, ray.direction, 10f, 1 << 8);
-		if (hit.collider == null || hand[0]._Block != hit.transform)
+		if (hit.collider == null)
 			return;
-		TutorialMove move = FindTutorialMove(help, hand[0], null);
-		if (move != null)
-			move.done(this, help);
+		List<BlockManager> hand = TutorialHandBlocks();
+		foreach (TutorialMove move in moves) {
+			if (!move.IsTap || move.row1 >= _BlockList.Count || move.col1 >= _BlockList[move.row1].Count)
+				continue;
+			BlockManager b = _BlockList[move.row1][move.col1];
+			if (b._Block != hit.transform)
+				continue;
+			bool shown = move.when != null ? move.when(this) : (hand != null && hand.Count == 1 && hand[0] == b);
+			if (shown) {
+				move.done(this, help);
+				return;
+			}
+		}
 	}
 }

@@ -326,7 +326,7 @@ public class LevelGiftEventController : Singleton<LevelGiftEventController>
 	}
 
 	/// <summary>
-	/// Adds each reward's count to the matching power slot (1-6). InfiniteLife grants nothing here.
+	/// Adds each reward's count to the matching power slot (1-8). InfiniteLife grants nothing here.
 	/// </summary>
 	public void ClaimLevelGift()
 	{
@@ -354,6 +354,10 @@ public class LevelGiftEventController : Singleton<LevelGiftEventController>
 					break;
 				case GameRewardType.Rainbow:
 					UserProfile.instance.SetPowerCount(6, UserProfile.instance.GetPowerCount(6) + reward.Value);
+					break;
+				case GameRewardType.Bomb:
+				case GameRewardType.OnFire:
+					UserProfile.instance.UpdateCollectedRewards(reward.Id, reward.Value);
 					break;
 				case GameRewardType.InfiniteLife:
 					break;

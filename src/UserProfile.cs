@@ -50,8 +50,8 @@ public partial class UserProfile : MonoBehaviour
 	public static int CurrentLevel = 1;
 	public static int LastUnlokedLevel = 1;
 	public static int Theme_LastUnlokedLevel = 1;
-	/// <summary>Levels shipped in Resources (Xmls/Levels/Level-1, Level-2, ...).</summary>
-	public static int TotalLevels = 1;
+	/// <summary>Levels shipped in Resources (Xmls/Levels/Level-1, Level-2, ...), known before any screen is built.</summary>
+	public static int TotalLevels = ShippedLevels();
 	public static int EpisodeTotalLevels = 25;
 	/// <summary>Name of the level the level editor opens; empty when none.</summary>
 	public static string LevelName = string.Empty;
@@ -98,12 +98,17 @@ public partial class UserProfile : MonoBehaviour
 	/// TotalLevels is the number of level files shipped, from Level-1 up to the first gap; the
 	/// map cuts them into episodes of EpisodeTotalLevels.
 	/// </summary>
-	void FillEpisodeDetails()
+	static int ShippedLevels()
 	{
 		int levels = 0;
 		while (Resources.Load<TextAsset>("Xmls/Levels/Level-" + (levels + 1)) != null)
 			levels++;
-		TotalLevels = Mathf.Max(1, levels);
+		return Mathf.Max(1, levels);
+	}
+
+	void FillEpisodeDetails()
+	{
+		TotalLevels = ShippedLevels();
 
 		AllEpisodeLastLevelDetails = new List<EpisodeLastLevelDetails>();
 		int episode = 0;
