@@ -92,7 +92,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
             },
             ExpressionAttributeValues = new Dictionary<string, AttributeValue>
             {
-                {":level", new AttributeValue {N = "0"}}
+                {":level", new AttributeValue {N = slotLastLevel.ToString()}}
             }
         };
 

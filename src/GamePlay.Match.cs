@@ -20,7 +20,7 @@ public partial class GamePlay : MonoBehaviour
 	/// <summary>Tags of pieces that line up by colour (name) with their neighbours.</summary>
 	static readonly List<string> matchableTags = new List<string>() { "0", "1", "2", "3", "5", "6", "7", "12", "13", "14", "16", "17", "19", "22", "25", "26" };
 	/// <summary>Tags of the pieces a tap sets off.</summary>
-	static readonly List<string> tapTags = new List<string>() { "1", "2", "3", "4", "20", "27" };
+	static readonly List<string> tapTags = new List<string>() { "1", "2", "3", "20", "27" };
 
 	/// <summary>How each queued block is hurt when cleared: the third argument of addToMatchedBlock.</summary>
 	Dictionary<BlockManager, int> matchedBlast = new Dictionary<BlockManager, int>();
@@ -55,6 +55,7 @@ public partial class GamePlay : MonoBehaviour
 			return;
 		if (isStickUsed && StickInbetween(first, second))
 			return;
+		if (!TutorialAllowsSwipe(first, second)) return;
 		StartCoroutine(SwipeThisCandys(first, second, true, true));
 	}
 

@@ -27,13 +27,6 @@ public partial class GamePlay : MonoBehaviour
 		starBarFill();
 	}
 
-	void OnDestroy()
-	{
-		// A board spawned again (replay) takes over the static handle.
-		if (instance == this)
-			instance = null;
-	}
-
 	#region Counters
 
 	/// <summary>

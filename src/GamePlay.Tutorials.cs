@@ -54,7 +54,8 @@ public partial class GamePlay : MonoBehaviour
 	/// hold-back in AddPowerEffectToProperCandy lets stripes come from level 1 on and wrappers and
 	/// colour bombs from level 2 on); their tutorials go on by themselves (HelpMatch3 adds
 	/// HelpMatch4, HelpMatchLT adds HelpMatch5). The boosters come from level 7, where the second
-	/// tutorial start is logged (SP_Tutorial_Start_2).
+	/// tutorial start is logged (SP_Tutorial_Start_2). HelpTeddy has no level: its stages wait for
+	/// taps on a teddy at [2][2] that are moves, and no piece of the board is a tapped teddy yet.
 	/// </summary>
 	static readonly Dictionary<int, Type> tutorialOfLevel = new Dictionary<int, Type>() {
 		{ 1, typeof(HelpMatch3) },
@@ -67,14 +68,13 @@ public partial class GamePlay : MonoBehaviour
 		{ 8, typeof(HelpGlassBreak) },
 		{ 9, typeof(HelpHammerPower) },
 		{ 10, typeof(HelpKeyLock) },
-		{ 11, typeof(HelpSwapPower) },
+		{ 11, typeof(HelpCandyBug) },
 		{ 12, typeof(HelpMatchSpider) },
-		{ 13, typeof(HelpCandyBug) },
+		{ 13, typeof(HelpSwapPower) },
 		{ 14, typeof(HelpApple) },
 		{ 15, typeof(HelpBubbleFish) },
 		{ 16, typeof(HelpMatchCrystalBall) },
 		{ 17, typeof(HelpPositiveArea) },
-		{ 18, typeof(HelpTeddy) },
 		{ 19, typeof(HelpRocket) },
 		{ 20, typeof(HelpTeleport) },
 		{ 21, typeof(HelpBigBomb) },
@@ -191,8 +191,6 @@ public partial class GamePlay : MonoBehaviour
 			return;
 		helpLevel = true;
 		helpIsOn = true;
-		// The tutorial turns swiping back on once its overlay and hand are up.
-		canBeSwiped = false;
 		SetTutorialStage(help, 1);
 		gameObject.AddComponent(help);
 		Gesture.onTouchDownE += OnTutorialTap;

@@ -103,14 +103,14 @@ public partial class GameProcess : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Swap power: two taps on neighbouring candies swap them, match or not.
+	/// Swap power: two taps on candies swap them, match or not.
 	/// </summary>
 	IEnumerator swappingProcess () {
 		BlockManager b = BlockAtScreenPoint(touchUpPos);
 		doCheckMove = true;
 		if (b == null || !ccms.IsSwappable(b))
 			yield break;
-		if (swapFirstBlock == null || swapFirstBlock == b || !swapFirstBlock._AdjacentBlocks.Contains(b)) {
+		if (swapFirstBlock == null || swapFirstBlock == b) {
 			swapFirstBlock = b;
 			// Once a tile is picked the power can no longer be refunded.
 			canRevertSwapPower = false;
@@ -129,7 +129,7 @@ public partial class GameProcess : MonoBehaviour {
 	/// </summary>
 	IEnumerator triggerThis (GameObject tile) {
 		BlockManager b = BlockOfTile(tile);
-		if (b == null || b._Candy == null || !ccms.canBeSwiped || !ccms.IsTriggerable(b)) {
+		if (b == null || b._Candy == null || !ccms.IsTriggerable(b)) {
 			doCheckMove = true;
 			yield break;
 		}

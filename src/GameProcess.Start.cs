@@ -43,11 +43,6 @@ public partial class GameProcess : MonoBehaviour {
 		}
 	}
 
-	void OnDestroy () {
-		if (instance == this)
-			instance = null;
-	}
-
 	/// <summary>
 	/// Builds the board: the level file, the neighbour links (teleports read them), the teleport
 	/// chains. The board takes touches once the candies have landed.

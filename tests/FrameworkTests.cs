@@ -1,5 +1,3 @@
-using LannoLin.Controllers;
-using UnityEngine;
 using Xunit;
 
 namespace GameTests
@@ -11,26 +9,28 @@ namespace GameTests
         {
             using var run = new Run();
             run.Do("wait 2.5");
-            Assert.DoesNotContain("QuitConfirm-Game", run.Screen());
+            Assert.DoesNotContain("QuitConfirm-Game", run.Screen("UICanvas"));
             run.Do("back", "wait 1");
-            Assert.Contains("QuitConfirm-Game", run.Screen());
+            Assert.Contains("QuitConfirm-Game", run.Screen("UICanvas"));
             run.Do("back", "wait 1");
-            Assert.DoesNotContain("QuitConfirm-Game", run.Screen());
+            Assert.DoesNotContain("QuitConfirm-Game", run.Screen("UICanvas"));
         }
 
         [Fact]
-        public void TextIdResolvesInChosenLanguageAndFallsBackToEnglish()
+        public void ChosenLanguageChangesShownTextAndMissingIdsFallBackToEnglish()
         {
             using var run = new Run();
-            run.Do("wait 2.5");
-            var locale = LocaleManager.instance;
-            string english = locale.GetTextFromID("txt_play");
-            locale.ChangeLocale("Spanish");
-            Assert.NotEqual(english, locale.GetTextFromID("txt_play"));
-            locale.ChangeLocale("English");
-            string helpEnglish = locale.GetTextFromID("helpSC");
-            locale.ChangeLocale("Spanish");
-            Assert.Equal(helpEnglish, locale.GetTextFromID("helpSC"));
+            run.Do("wait 2.5", "back", "wait 1");
+            Assert.Contains("text=\"Quit Game\"", run.Screen("UICanvas/QuitConfirm-Game"));
+            string helpInEnglish = LocaleManager.instance.GetTextFromID("helpSC");
+
+            LocaleManager.instance.ChangeLocale("Spanish");
+            run.Do("frames 1");
+
+            Assert.Contains("text=\"Salir del juego\"", run.Screen("UICanvas/QuitConfirm-Game"));
+            Assert.Equal("Jugar", LocaleManager.instance.GetTextFromID("txt_play"));
+            Assert.NotEqual("helpSC", helpInEnglish);
+            Assert.Equal(helpInEnglish, LocaleManager.instance.GetTextFromID("helpSC"));
         }
     }
 }

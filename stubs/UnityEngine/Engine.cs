@@ -39,7 +39,7 @@ namespace UnityEngine
         /// <summary>Drops every object and state: a fresh engine (used by tests).</summary>
         public static void Reset()
         {
-            foreach (var g in objects.ToList()) g.destroyed = true;
+            foreach (var g in objects.ToList()) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
             objects.Clear(); pendingDestroy.Clear(); lock (later) later.Clear(); asyncLoads.Clear();
             pendingScene = null; activeScene = ""; QuitRequested = false; FrameCount = 0;
             Time.Reset();

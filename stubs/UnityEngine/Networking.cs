@@ -108,8 +108,12 @@ namespace UnityEngine
             catch (Exception ex) { return (Array.Empty<byte>(), ex.Message, new Dictionary<string, string>()); }
         }
 
+        bool waited;
         void Collect()
         {
+            // Game time runs faster than the clock here, so the first look waits (a few seconds at most) for the
+            // answer: a request to this machine is done by the next frame, and runs repeat.
+            if (!collected && !waited) { waited = true; task.Wait(TimeSpan.FromSeconds(5)); }
             if (collected || !task.IsCompleted) return;
             collected = true;
             (body, err, respHeaders) = task.Result;

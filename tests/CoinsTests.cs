@@ -1,0 +1,145 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using LannoLin.Controllers;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace GameTests
+{
+    public class CoinsTests
+    {
+        /// <summary>A run on DATA (null: a folder of its own) whose PlayerPrefs hold these values before the game starts.</summary>
+        static Run Launch(string data, params (string key, object value)[] prefs)
+        {
+            var run = new Run(false, data);
+            foreach (var (key, value) in prefs)
+                if (value is int i) PlayerPrefs.SetInt(key, i); else PlayerPrefs.SetString(key, (string)value);
+            PlayerPrefs.Save();
+            run.Host.Boot();
+            return run;
+        }
+
+        static string Folder() => Path.Combine(Path.GetTempPath(), "match3-test-" + Guid.NewGuid().ToString("N"));
+        static int Power(int id) => UserProfile.instance.GetPowerCount(id);
+        static bool Shows(string path) => GameObject.Find(path) != null;
+        const string Shop = "UICanvas/ShopScreen/Panel/Scroll/Content/Coin-3/btn-buy";
+
+        [Fact]
+        public void ShopListsItsPacksAndAnUnpaidPurchaseGrantsNothing()
+        {
+            using var run = Launch(null, ("isFirstTime", 1), ("CurrencyBalance", 25));
+            run.Do("wait 2.5", "tap UICanvas/MainMenu/btn-play", "wait 5", "tap UICanvas/EpisodeScreen/Top-Panel/btn-coins", "wait 1");
+            var shop = run.Screen("UICanvas/ShopScreen");
+            Assert.Equal(6, Regex.Matches(shop, "btn-buy").Count);
+            Assert.Contains("text=\"100\"", shop);
+            Assert.Contains("text=\"$0.99\"", shop);
+            Assert.Contains("text=\"$49.99\"", shop);
+            run.Do("tap " + Shop, "wait 2");
+            Assert.Contains("The purchase could not be completed.", run.Screen("UICanvas/CommonPopup"));
+            Assert.Equal(25, UserProfile.CurrencyBalance);
+            Assert.Equal(0, UserProfile.GetTotalInAppCount());
+        }
+
+        [Fact]
+        public void AProductOwnedOnTheStoreIsGranted()
+        {
+            using var run = Launch(null, ("isFirstTime", 1), ("CurrencyBalance", 25));
+            UM_InAppPurchaseManager.SetProductBoughtForTests("com.lannolin.christmascookie.coins3");
+            run.Do("wait 2.5", "tap UICanvas/MainMenu/btn-play", "wait 5", "tap UICanvas/EpisodeScreen/Top-Panel/btn-coins", "wait 1", "tap " + Shop, "wait 15");
+            Assert.Equal(625, UserProfile.CurrencyBalance);
+            Assert.Equal(1, UserProfile.GetTotalInAppCount());
+        }
+
+        [Fact]
+        public void FreeSpinAddsItsMovesAndStartsTheCooldownThatLeavesOnlyThePaidWheel()
+        {
+            using var run = Launch(null);
+            run.Do("wait 2.5", "tap UICanvas/MainMenu/btn-play", "wait 6");
+            int moves = GamePlayUI.instance.moveCount;
+            StackManager.instance.SpawnUIScreen("SpinScreen");
+            run.Do("wait 3", "tap UICanvas/SpinScreen/Wheel/btn-FreeStop/Green-Stop", "wait 12");
+            string won = GameObject.Find("UICanvas/Spin_Reward/Panel/Reward/Text").GetComponent<Text>().text;
+            Assert.Equal(moves + int.Parse(won.TrimStart('+')), GamePlayUI.instance.moveCount);
+            Assert.InRange((DateTime.Parse(PlayerPrefs.GetString("PaidSpinEndTime")) - DateTime.UtcNow).TotalHours, 47.9, 48.1);
+            run.Do("tap UICanvas/Spin_Reward/Panel/btn-playon", "wait 2");
+            StackManager.instance.SpawnUIScreen("SpinScreen");
+            run.Do("wait 3");
+            Assert.False(Shows("UICanvas/SpinScreen/Wheel/btn-FreeStop"));
+            Assert.True(Shows("UICanvas/SpinScreen/Wheel/btn-PaidStop/Green-Stop"));
+        }
+
+        [Fact]
+        public void PaidSpinTakesItsCoinsAndOpensTheShopWhenTheyAreShort()
+        {
+            using var run = Launch(null, ("PaidSpinEndTime", DateTime.UtcNow.AddHours(40).ToString()), ("FisrtSpin", 1), ("CurrencyBalance", 15));
+            run.Do("wait 2.5", "tap UICanvas/MainMenu/btn-play", "wait 6");
+            StackManager.instance.SpawnUIScreen("SpinScreen");
+            run.Do("wait 3", "tap UICanvas/SpinScreen/Wheel/btn-PaidStop/Green-Stop", "wait 12");
+            Assert.Equal(5, UserProfile.CurrencyBalance);
+            Assert.True(Shows("UICanvas/Spin_Reward"));
+            run.Do("tap UICanvas/Spin_Reward/Panel/btn-playon", "wait 2");
+            StackManager.instance.SpawnUIScreen("SpinScreen");
+            run.Do("wait 3", "tap UICanvas/SpinScreen/Wheel/btn-PaidStop/Green-Stop", "wait 1");
+            Assert.True(Shows("UICanvas/ShopScreen"));
+            Assert.False(Shows("UICanvas/SpinScreen"));
+            Assert.Equal(5, UserProfile.CurrencyBalance);
+        }
+
+        [Fact]
+        public void DailyRewardIsGivenOnceADay()
+        {
+            string data = Folder();
+            int dayAgo = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 86400 - 60;
+            try
+            {
+                using (var run = Launch(data, ("isFirstTime", 1), ("DailySpinTimeStamp", dayAgo.ToString())))
+                {
+                    run.Do("wait 3", "tap UICanvas/DailyRewards/Boxes/BoxContainer/Box-2/box", "frames 1", "tap UICanvas/DailyRewards/Boxes/BoxContainer/Box-3/box", "wait 6");
+                    Assert.False(Shows("UICanvas/DailyRewards"));
+                    int coins = UserProfile.CurrencyBalance, powers = Power(2) + Power(3);
+                    Assert.True(coins >= 2 && coins <= 5 && powers == 0 || coins == 0 && powers == 1, "coins " + coins + ", powers " + powers);
+                }
+                int before = UserProfile.CurrencyBalance;
+                using (var run = Launch(data))
+                {
+                    run.Do("wait 3");
+                    Assert.False(Shows("UICanvas/DailyRewards"));
+                    Assert.Equal(before, UserProfile.CurrencyBalance);
+                }
+            }
+            finally { Directory.Delete(data, true); }
+        }
+
+        [Fact]
+        public void GiftEventRewardIsClaimedOnce()
+        {
+            string data = Folder();
+            try
+            {
+                // The player passed the wood gift's level 3; the silver and gold gifts lie ahead.
+                using (var run = Launch(data, ("isFirstTime", 1), ("LastUnlokedLevel", 5), ("GiftEventLevels", "3,8,12"), ("GiftEventCompleteTime", DateTime.UtcNow.AddDays(2).ToString())))
+                {
+                    // What the cloud sync calls once it is done (DataBaseManager.CheckForTournaments).
+                    run.Do("wait 2.5");
+                    DataBaseManager.Instance.GetEpisodeLevelEventDetails();
+                    run.Do("tap UICanvas/MainMenu/btn-play", "wait 5");
+                    Assert.True(Shows("UICanvas/LevelGiftEventWinner/Panel/PowerContent/Bomb"));
+                    run.Do("tap UICanvas/LevelGiftEventWinner/Panel/btn-ok", "wait 2");
+                    Assert.Equal(1, Power(8));
+                    Assert.Equal("0,8,12", PlayerPrefs.GetString("GiftEventLevels"));
+                }
+                using (var run = Launch(data))
+                {
+                    run.Do("wait 2.5");
+                    DataBaseManager.Instance.GetEpisodeLevelEventDetails();
+                    run.Do("tap UICanvas/MainMenu/btn-play", "wait 5");
+                    Assert.False(Shows("UICanvas/LevelGiftEventWinner"));
+                    Assert.Equal(1, Power(8));
+                }
+            }
+            finally { Directory.Delete(data, true); }
+        }
+    }
+}

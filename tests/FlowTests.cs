@@ -1,0 +1,154 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace GameTests
+{
+    /// <summary>Runs past the first launch (isFirstTime set, so Play opens the map), driven through the map and the level screens.</summary>
+    static class Flow
+    {
+        public const string Map = "UICanvas/EpisodeScreen/EpisodeScreen-Content/Episode-Level-Data/LevelContainer_Epi1";
+        public const string Boost = "UICanvas/BoostScreen/BoostScreen-Content/MainContent";
+
+        /// <summary>A run on a fresh folder (or DATA) whose PlayerPrefs hold PREFS before boot, left on the main menu.</summary>
+        public static Run Start(string data = null, params (string key, int value)[] prefs)
+        {
+            var run = new Run(false, data);
+            PlayerPrefs.SetInt("isFirstTime", 1);
+            foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
+            PlayerPrefs.Save();
+            run.Host.Boot();
+            run.Do("wait 3");
+            return run;
+        }
+
+        public static void ToMap(Run run) => run.Do("tap UICanvas/MainMenu/btn-play", "wait 4");
+        public static void TapLevel(Run run, int n) => run.Do($"tap {Map}/Level-{n}/txt-level-{n}", "wait 2");
+        public static void PlayLevel(Run run, int n) { TapLevel(run, n); run.Do($"tap {Boost}/Bottom-Panel/btn-play", "wait 3"); }
+
+        /// <summary>Ends the board's level at its next check: out of moves, won when the score meets the target.</summary>
+        public static void EndLevel(bool win)
+        {
+            if (win) GamePlay.instance.levelScore = 1000000;
+            GamePlayUI.instance.moveCount = 0;
+            GamePlay.instance.CheckLevelResult();
+        }
+
+        public static bool WaitFor(Run run, string path, int seconds = 40)
+        {
+            for (int i = 0; i < seconds && GameObject.Find(path) == null; i++) run.Do("wait 1");
+            return GameObject.Find(path) != null;
+        }
+
+        public static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
+        public static string Sprite(string path) => GameObject.Find(path).GetComponent<Image>().sprite?.name;
+        public static bool Shown(string path) => GameObject.Find(path) != null;
+    }
+
+    public class FlowTests
+    {
+        const string Rescue = "UICanvas/Rescue/MainContent/btn-playon";
+        const string Moves = "UICanvas/GamePlay/Top-Panel/Move-Panel/txt_moves";
+
+        [Fact]
+        public void MapShowsLevelOneOpenAndItsBoostScreenPlaysTheBoardForALife()
+        {
+            using var run = Flow.Start();
+            Flow.ToMap(run);
+            Assert.Equal("level-current", Flow.Sprite(Flow.Map + "/Level-1/enable"));
+            Assert.False(Flow.Shown(Flow.Map + "/Level-2/enable"));
+            Flow.TapLevel(run, 1);
+            Assert.Equal("Level 1", Flow.Text(Flow.Boost + "/Top-Panel/txt-level"));
+            run.Do($"tap {Flow.Boost}/Bottom-Panel/btn-play", "wait 3");
+            Assert.NotNull(GamePlay.instance);
+            Assert.Equal("20", Flow.Text(Moves));
+            Assert.Equal(4, LifeController.Instance.livesCount);
+        }
+
+        [Fact]
+        public void WinningLevelOneReturnsToTheMapWithLevelTwoOpenAndLevelOnesStars()
+        {
+            using var run = Flow.Start();
+            Flow.ToMap(run);
+            Flow.PlayLevel(run, 1);
+            Flow.EndLevel(win: true);
+            Assert.True(Flow.WaitFor(run, "UICanvas/LevelComplete/LevelComplete-Content/MainContent/btn-close"));
+            Assert.Equal("Level 1 Complete", Flow.Text("UICanvas/LevelComplete/LevelComplete-Content/MainContent/Top-Panel/txt-title"));
+            run.Do("wait 5");
+            // Level 1 is no review level: closing leaves the result for the map
+            Assert.False(Flow.Shown("UICanvas/ReviewGame"));
+            run.Do("tap UICanvas/LevelComplete/LevelComplete-Content/MainContent/btn-close", "wait 8");
+            Assert.False(Flow.Shown("UICanvas/LevelComplete"));
+            Assert.Equal("level-current", Flow.Sprite(Flow.Map + "/Level-2/enable"));
+            Assert.Equal("level-unlocked", Flow.Sprite(Flow.Map + "/Level-1/enable"));
+            Assert.True(Flow.Shown(Flow.Map + "/Level-1/enable/star/star_1"));
+        }
+
+        [Fact]
+        public void OutOfMovesRescueSellsFiveMovesThenCostsMoreAndSendsAShortPlayerToTheShop()
+        {
+            using var run = Flow.Start(null, ("LastUnlokedLevel", 3), ("CurrencyBalance", 20));
+            Flow.ToMap(run);
+            Flow.PlayLevel(run, 2);
+            Flow.EndLevel(win: false);
+            run.Do("wait 3");
+            Assert.Equal("15", Flow.Text(Rescue + "/txt-coins"));
+            run.Do($"tap {Rescue}", "wait 3");
+            Assert.Equal(5, UserProfile.CurrencyBalance);
+            Assert.Equal("5", Flow.Text(Moves));
+            Assert.False(Flow.Shown("UICanvas/Rescue"));
+
+            Flow.EndLevel(win: false);
+            run.Do("wait 3");
+            Assert.Equal("18", Flow.Text(Rescue + "/txt-coins"));
+            run.Do($"tap {Rescue}", "wait 3");
+            Assert.True(Flow.Shown("UICanvas/ShopScreen"));
+            Assert.Equal(5, UserProfile.CurrencyBalance);
+        }
+
+        [Fact]
+        public void DecliningTheRescueFailsTheLevelAndTheMapShowsOneLifeFewer()
+        {
+            using var run = Flow.Start(null, ("LastUnlokedLevel", 3));
+            Flow.ToMap(run);
+            Flow.PlayLevel(run, 2);
+            Flow.EndLevel(win: false);
+            run.Do("wait 3", "tap UICanvas/Rescue/btn-close", "wait 3");
+            Assert.Equal("Level 2 Failed", Flow.Text("UICanvas/LevelFail/LevelFailed-Content/MainContent/Top-Panel/Image-Header/Text"));
+            run.Do("tap UICanvas/LevelFail/LevelFailed-Content/MainContent/btn-close", "wait 5");
+            Assert.False(Flow.Shown("UICanvas/LevelFail"));
+            Assert.Equal("4", Flow.Text("UICanvas/EpisodeScreen/Top-Panel/life-button-panel/btn-life/Image-heart/Text-LivesCount"));
+            Assert.Equal(4, PlayerPrefs.GetInt("livesCount"));
+        }
+
+        [Fact]
+        public void QuittingALevelFromItsSettingsFailsIt()
+        {
+            using var run = Flow.Start(null, ("LastUnlokedLevel", 3));
+            Flow.ToMap(run);
+            Flow.PlayLevel(run, 2);
+            run.Do("wait 3", "tap UICanvas/GamePlay/Settings-Panel/btn-settings-main", "wait 1",
+                "tap UICanvas/GamePlay/Settings-Panel/SettingContent/btn-quit", "wait 1",
+                "tap UICanvas/QuitConfirm-Level/MainContent/Content/btn-quit", "wait 3");
+            Assert.Equal("Level 2 Failed", Flow.Text("UICanvas/LevelFail/LevelFailed-Content/MainContent/Top-Panel/Image-Header/Text"));
+        }
+
+        [Theory]
+        [InlineData(10, 5, 0)]
+        [InlineData(9, 0, 9)]
+        public void WithNoLivesALevelOpensTheRefillWhichSellsFullLivesForTenCoins(int coins, int livesAfter, int coinsAfter)
+        {
+            using var run = Flow.Start(null, ("LastUnlokedLevel", 3), ("livesCount", 0), ("CurrencyBalance", coins));
+            Flow.ToMap(run);
+            Flow.TapLevel(run, 2);
+            Assert.False(Flow.Shown("UICanvas/BoostScreen"));
+            Assert.Matches(new Regex(@"^\d\d:\d\d$"), Flow.Text("UICanvas/Life-Refill/MainContent/NextLife/txt-refill-time"));
+            run.Do("tap UICanvas/Life-Refill/MainContent/btn-reload", "wait 3");
+            Assert.Equal(livesAfter, LifeController.Instance.livesCount);
+            Assert.Equal(coinsAfter, UserProfile.CurrencyBalance);
+            Assert.Equal(livesAfter == 0, Flow.Shown("UICanvas/ShopScreen"));
+        }
+    }
+}

@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using System.Linq;
+using LannoLin.Controllers;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace GameTests
+{
+    public class SettingsTests
+    {
+        const string Drawer = "UICanvas/EpisodeScreen/Settings-Panel";
+        const string Avatars = "UICanvas/UserAvatarSelection/Panel";
+        const string Feedback = "UICanvas/ReviewFeedback/Panel";
+
+        static bool MusicPlaying => Bg_Sound.instance.GetComponent<AudioSource>().isPlaying;
+
+        [Fact]
+        public void MusicTurnedOffInSettingsFromTheMapStaysOffInTheNextRun()
+        {
+            string data = Path.Combine(Path.GetTempPath(), "match3-test-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                using (var run = Flow.Start(data))
+                {
+                    Assert.True(MusicPlaying);
+                    Flow.ToMap(run);
+                    run.Do($"tap {Drawer}/btn-settings-main", "wait 1", $"tap {Drawer}/SettingContent/btn-settings", "wait 2",
+                        "tap UICanvas/Settings/Panel/Toggle-Music", "wait 1");
+                    Assert.False(MusicPlaying);
+                }
+                using (var run = new Run(data: data))
+                {
+                    run.Do("wait 3");
+                    Assert.Contains("MainMenu", run.Screen("UICanvas"));
+                    Assert.False(MusicPlaying);
+                }
+            }
+            finally { Directory.Delete(data, true); }
+        }
+
+        [Fact]
+        public void AvatarAndNameChosenInTheAvatarPopupAreSavedAndShownOnTheMap()
+        {
+            using var run = Flow.Start();
+            Flow.ToMap(run);
+            // What the own leaderboard row's edit button does (LeaderBoardContainer.OpenAvatarPopup); nothing opens that
+            // leaderboard, and its rows get the button only in UpdateUserDetailsWithSpecificRank, which nothing calls.
+            StackManager.instance.SpawnUIScreen("UserAvatarSelection", false, 0.7f, false);
+            run.Do("wait 2", $"tap {Avatars}/ScrollRect/Content/avatar_4", $"type {Avatars}/NameField Frosty Elf", $"tap {Avatars}/btn-save", "wait 1");
+            Assert.Equal(4, PlayerPrefs.GetInt("AvatarID"));
+            Assert.Equal("Frosty Elf", PlayerPrefs.GetString("GameUserName"));
+            const string me = "UICanvas/EpisodeScreen/EpisodeScreen-Content/Episode-Level-Data/MovingObject/user_Image";
+            Assert.Equal("avatar_4", Flow.Sprite(me));
+            Assert.Equal("Frosty ..", Flow.Text(me + "/txt-name"));
+        }
+
+        [Fact]
+        public void ReviewNoOpensFeedbackWhichRefusesTooShortTextAndSavesAText()
+        {
+            using var run = Flow.Start(null, ("LastUnlokedLevel", 12));
+            Flow.ToMap(run);
+            Flow.PlayLevel(run, 12);
+            Flow.EndLevel(win: true);
+            Assert.True(Flow.WaitFor(run, "UICanvas/ReviewGame/Panel/btn-no"));
+            run.Do("wait 3", "tap UICanvas/ReviewGame/Panel/btn-no", "wait 2");
+            var ok = GameObject.Find(Feedback + "/btn-ok").GetComponent<Button>();
+            Assert.False(ok.interactable);
+            run.Do($"type {Feedback}/InputField x", $"tap {Feedback}/btn-ok", "wait 3");
+            Assert.False(ok.interactable);
+            Assert.True(Flow.Shown("UICanvas/ReviewFeedback"));
+            Assert.False(File.Exists(Path.Combine(run.Data, "aws/us-west-2/dynamodb/cc_feedbackdata.json")));
+            run.Do($"type {Feedback}/InputField More levels please", $"tap {Feedback}/btn-ok", "wait 3");
+            Assert.False(Flow.Shown("UICanvas/ReviewFeedback"));
+            var rows = JArray.Parse(File.ReadAllText(Path.Combine(run.Data, "aws/us-west-2/dynamodb/cc_feedbackdata.json")));
+            var row = Assert.Single(rows);
+            Assert.Equal("More levels please", (string)row["Comment"]["S"]);
+            Assert.Equal(UserProfile.uniqueId, (string)row["Unique_Id"]["S"]);
+        }
+
+        [Fact]
+        public void QuitConfirmOnTheMainMenuKeepsPlayingOrEndsTheRun()
+        {
+            using var run = Flow.Start();
+            run.Do("back", "wait 1", "tap UICanvas/QuitConfirm-Game/Panel/btn-keepplaying", "wait 1");
+            Assert.False(Flow.Shown("UICanvas/QuitConfirm-Game"));
+            run.Do("back", "wait 1", "tap UICanvas/QuitConfirm-Game/Panel/btn-quit", "wait 0.5");
+            Assert.False(Engine.QuitRequested);
+            run.Do("wait 1");
+            Assert.True(Engine.QuitRequested);
+        }
+    }
+}
