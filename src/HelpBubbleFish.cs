@@ -156,11 +156,11 @@ public class HelpBubbleFish : MonoBehaviour
 
         // Only LandscapeRight and Portrait are handled. In any other orientation the box keeps the
         // anchored position that the localPosition line above gave it.
-        if (OrientationDetector.instance.currentOrientation == ScreenOrientation.LandscapeRight)
+        if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.LandscapeRight)
         {
             helpDialog.transform.GetComponent<RectTransform>().anchoredPosition = BlackBgHelp.instance.LandScapePosition;
         }
-        else if (OrientationDetector.instance.currentOrientation == ScreenOrientation.Portrait)
+        else if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.Portrait)
         {
             helpDialog.transform.GetComponent<RectTransform>().anchoredPosition = BlackBgHelp.instance.PortraitPosition;
         }
@@ -371,11 +371,11 @@ public class HelpBubbleFish : MonoBehaviour
         BlackBgHelp.instance.PortraitPosition = new Vector2(-320,300);
         BlackBgHelp.instance.LandScapePosition = new Vector2(-220, 85);
 
-        if (OrientationDetector.instance.currentOrientation == ScreenOrientation.LandscapeRight)
+        if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.LandscapeRight)
         {
             helpDialog.transform.GetComponent<RectTransform>().anchoredPosition = BlackBgHelp.instance.LandScapePosition;
         }
-        else if (OrientationDetector.instance.currentOrientation == ScreenOrientation.Portrait)
+        else if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.Portrait)
         {
             helpDialog.transform.GetComponent<RectTransform>().anchoredPosition = BlackBgHelp.instance.PortraitPosition;
         }

@@ -121,11 +121,11 @@ public class HelpFiveLayer : MonoBehaviour
         BlackBgHelp.instance.LandScapePosition = new Vector2(-230, -350);
         // Only LandscapeLeft and Portrait reposition the box. Any other orientation keeps the
         // localPosition set just above.
-        if (OrientationDetector.instance.currentOrientation == ScreenOrientation.LandscapeLeft)
+        if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.LandscapeLeft)
         {
             helpDialog.transform.GetComponent<RectTransform>().anchoredPosition = BlackBgHelp.instance.LandScapePosition;
         }
-        else if (OrientationDetector.instance.currentOrientation == ScreenOrientation.Portrait)
+        else if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.Portrait)
         {
             helpDialog.transform.GetComponent<RectTransform>().anchoredPosition = BlackBgHelp.instance.PortraitPosition;
         }

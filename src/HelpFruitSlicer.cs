@@ -136,11 +136,11 @@ public class HelpFruitSlicer : MonoBehaviour
         BlackBgHelp.instance.LandScapePosition = new Vector2(-230, -350);
         // Orientations other than LandscapeLeft and Portrait leave the box at the localPosition
         // set above.
-        if (OrientationDetector.instance.currentOrientation == ScreenOrientation.LandscapeLeft)
+        if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.LandscapeLeft)
         {
             helpDialog.transform.GetComponent<RectTransform>().anchoredPosition = BlackBgHelp.instance.LandScapePosition;
         }
-        else if (OrientationDetector.instance.currentOrientation == ScreenOrientation.Portrait)
+        else if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.Portrait)
         {
             helpDialog.transform.GetComponent<RectTransform>().anchoredPosition = BlackBgHelp.instance.PortraitPosition;
         }

@@ -25,7 +25,7 @@ public class HelpPopupDismiss:MonoBehaviour
         // Taps are ignored while input is locked, so a double tap cannot run the close twice.
         if(InputController.canInput)
         {
-            InputController.instance.DisableInputForDelay(0.5f);
+            InputController.Instance.DisableInputForDelay(0.5f);
             GameUIController.instance.OnButtonTap(clickedButton, true);
             GamePlay.instance.helpIsOn = false;
             GamePlay.instance.helpLevel = false;
@@ -39,7 +39,7 @@ public class HelpPopupDismiss:MonoBehaviour
     
     private void OnClose()
     {
-        StackManager.instance.OnBackButtonPressed(true);
+        StackManager.Instance.OnBackButtonPressed(true);
     }
     /// <summary>
     /// Clears every flag again and restores the setting and power panels, so play resumes however

@@ -286,11 +286,11 @@ public class HelpPowerBreaker:MonoBehaviour
 		BlackBgHelp.instance.LandScapePosition=new Vector2(-600,-100);
 		// Only LandscapeLeft and Portrait move the dialog; any other orientation keeps the prefab
 		// position.
-		if(OrientationDetector.instance.currentOrientation==ScreenOrientation.LandscapeLeft)
+		if(OrientationDetector.Instance.currentOrientation==ScreenOrientation.LandscapeLeft)
 		{
 			helpDialog.transform.GetComponent<RectTransform>().anchoredPosition=BlackBgHelp.instance.LandScapePosition;
 		}
-		else if(OrientationDetector.instance.currentOrientation==ScreenOrientation.Portrait)
+		else if(OrientationDetector.Instance.currentOrientation==ScreenOrientation.Portrait)
 		{
 			helpDialog.transform.GetComponent<RectTransform>().anchoredPosition=BlackBgHelp.instance.PortraitPosition;
 		}

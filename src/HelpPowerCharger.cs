@@ -138,11 +138,11 @@ public class HelpPowerCharger : MonoBehaviour
 
 		// Only LandscapeLeft and Portrait move the box; any other orientation keeps the prefab's
 		// own position.
-		if (OrientationDetector.instance.currentOrientation == ScreenOrientation.LandscapeLeft)
+		if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.LandscapeLeft)
 		{
 			helpDialog.transform.GetComponent<RectTransform>().anchoredPosition = BlackBgHelp.instance.LandScapePosition;
 		}
-		else if (OrientationDetector.instance.currentOrientation == ScreenOrientation.Portrait)
+		else if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.Portrait)
 		{
 			helpDialog.transform.GetComponent<RectTransform>().anchoredPosition = BlackBgHelp.instance.PortraitPosition;
 		}

@@ -152,11 +152,11 @@ public class HelpSpreadObject : MonoBehaviour
         BlackBgHelp.instance.LandScapePosition = new Vector2(-250, -340);
         // Only LandscapeLeft and Portrait are handled. In any other orientation the dialog keeps
         // the position set above.
-        if (OrientationDetector.instance.currentOrientation == ScreenOrientation.LandscapeLeft)
+        if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.LandscapeLeft)
         {
             helpDialog.transform.GetComponent<RectTransform>().anchoredPosition = BlackBgHelp.instance.LandScapePosition;
         }
-        else if (OrientationDetector.instance.currentOrientation == ScreenOrientation.Portrait)
+        else if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.Portrait)
         {
             helpDialog.transform.GetComponent<RectTransform>().anchoredPosition = BlackBgHelp.instance.PortraitPosition;
         }

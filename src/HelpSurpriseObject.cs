@@ -136,11 +136,11 @@ public class HelpSurpriseObject:MonoBehaviour
         BlackBgHelp.instance.LandScapePosition = new Vector2(-230, -350);
         // Only LandscapeLeft and Portrait move the dialog. Any other orientation keeps the
         // localPosition (0, 350) set above.
-        if (OrientationDetector.instance.currentOrientation == ScreenOrientation.LandscapeLeft)
+        if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.LandscapeLeft)
         {
             helpDialog.transform.GetComponent<RectTransform>().anchoredPosition = BlackBgHelp.instance.LandScapePosition;
         }
-        else if (OrientationDetector.instance.currentOrientation == ScreenOrientation.Portrait)
+        else if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.Portrait)
         {
             helpDialog.transform.GetComponent<RectTransform>().anchoredPosition = BlackBgHelp.instance.PortraitPosition;
 
@@ -302,11 +302,11 @@ public class HelpSurpriseObject:MonoBehaviour
 		}
 
 		BlackBgHelp.instance.LandScapePosition = new Vector2(-230, -80);
-		if (OrientationDetector.instance.currentOrientation == ScreenOrientation.LandscapeLeft)
+		if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.LandscapeLeft)
 		{
 			helpDialog.transform.GetComponent<RectTransform>().anchoredPosition = BlackBgHelp.instance.LandScapePosition;
 		}
-		else if (OrientationDetector.instance.currentOrientation == ScreenOrientation.Portrait)
+		else if (OrientationDetector.Instance.currentOrientation == ScreenOrientation.Portrait)
 		{
 			helpDialog.transform.GetComponent<RectTransform>().anchoredPosition = BlackBgHelp.instance.PortraitPosition;
 
@@ -382,7 +382,7 @@ public class HelpSurpriseObject:MonoBehaviour
 			// twice.
 			if (ht.transform.name.Equals ("btnPurple(Clone)" ) && InputController.canInput) {
 				
-				InputController.instance.DisableInputForDelay (0.5f);
+				InputController.Instance.DisableInputForDelay (0.5f);
 				GamePlay.instance.helpSurpriseObject = 0;
 				GameUIController.instance.OnButtonTap(ht.transform, true);
 				StartCoroutine("callMe");
