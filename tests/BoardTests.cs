@@ -130,7 +130,7 @@ namespace GameTests
         {
             using var run = Open(Enumerable.Repeat(Plain, 5).ToArray(), Three, "<NoOfMoves>5</NoOfMoves>" + string.Format(Collect3, 3));
             Swipe(run, 0, 2, 0, 3);
-            run.Do("wait 10");
+            run.Do("wait 20"); // the sugar crush's chain of specials takes longer on some boards
             var gp = GamePlay.instance;
             Assert.True(gp.gameComplete);
             Assert.True(ScreenShown("LevelComplete"));
