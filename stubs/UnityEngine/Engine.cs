@@ -42,7 +42,7 @@ namespace UnityEngine
             foreach (var g in objects.ToList()) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
             objects.Clear(); pendingDestroy.Clear(); lock (later) later.Clear(); asyncLoads.Clear();
             pendingScene = null; activeScene = ""; QuitRequested = false; FrameCount = 0;
-            Time.Reset();
+            Time.Reset(); Random.InitState(12345);
             try { OnReset?.Invoke(); } catch (Exception ex) { Debug.LogException(ex); }
             PlayerPrefs.Reload();
         }
