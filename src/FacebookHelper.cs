@@ -124,27 +124,11 @@ public class FacebookHelper : MonoBehaviour
     }
 
     /// <summary>The inbox's own copy of an app request.</summary>
-    public class FbAppRequestData1
+    public class FbAppRequestData1 : FbAppRequestData
     {
-        public string request_id;
-        public string sender_uid;
-        public string data;
-        public string SenderName;
-        public string message;
-        public string createdTime;
-        public string requestType;
-        public string DataValue;
-
         public FbAppRequestData1(string request_id, string sender_uid, string data, string SenderName, string message, string createdTime, string requestType, string DataValue)
+            : base(request_id, sender_uid, data, SenderName, message, createdTime, requestType, DataValue)
         {
-            this.request_id = request_id;
-            this.sender_uid = sender_uid;
-            this.data = data;
-            this.SenderName = SenderName;
-            this.message = message;
-            this.createdTime = createdTime;
-            this.requestType = requestType;
-            this.DataValue = DataValue;
         }
     }
     #endregion
