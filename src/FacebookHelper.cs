@@ -160,11 +160,14 @@ public class FacebookHelper : MonoBehaviour
     }
 
     /// <summary>
-    /// A login kept by the SDK from an earlier run signs the player in again without the dialog.
+    /// A login kept by the SDK from an earlier run signs the player in again without the dialog; with
+    /// cloud sync on, the player's cloud profile is read a second later, logged in or not.
     /// </summary>
     void OnInitComplete()
     {
         FB.ActivateApp();
+        if (Constants.AWSSync && DataBaseManager.Instance != null)
+            DataBaseManager.Instance.GetProfileInAWS(1f);
         if (FB.IsLoggedIn)
         {
             FetchMe(false);

@@ -257,6 +257,8 @@ public partial class GamePlay : MonoBehaviour
 			starsInLevel = stars;
 			StartCoroutine(PlayClip(starApear, 0f));
 		}
+		if (scoreProgress == null)
+			scoreProgress = GamePlayUI.instance.TopPanel.transform.Find("Score-Bar/fill");
 		if (scoreProgress != null && starTarget.Length > 2 && starTarget[2] > 0)
 			scoreProgress.localScale = new Vector3(Mathf.Clamp01(levelScore / (float)starTarget[2]), 1f, 1f);
 	}

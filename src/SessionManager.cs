@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// Counts the player's sessions: each launch is a new session, and so is a return to the game
 /// after it was paused for longer than the "SessionDuration" setting (minutes, sent by the
-/// server; 30 when not set). The count is kept in PlayerPrefs under "SessionCount".
+/// server; 30 when not set). The count is kept in PlayerPrefs under "SessionCount", and the
+/// launches alone under "appLaunchCount", which the ads wait on.
 /// </summary>
 public class SessionManager : MonoBehaviour
 {
@@ -45,6 +46,7 @@ public class SessionManager : MonoBehaviour
 		if (!counted)
 		{
 			counted = true;
+			PlayerPrefs.SetInt("appLaunchCount", PlayerPrefs.GetInt("appLaunchCount", 0) + 1);
 			StartNewSession();
 		}
 	}

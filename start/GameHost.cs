@@ -98,7 +98,7 @@ namespace GameStartup
             return t.GetField(name, BindingFlags.Instance | BindingFlags.Public)?.GetValue(o);
         }
 
-        /// <summary>Prints the active objects under PATH (not those scaled to nothing) with their positions, each text and each sprite: the screen as text.</summary>
+        /// <summary>Prints the active objects under PATH (not those scaled to nothing) with their positions, stretched scales, each text and each sprite: the screen as text.</summary>
         public void Show(string path)
         {
             output.WriteLine("--- scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " at " + Time.time.ToString("F2", CultureInfo.InvariantCulture) + "s");
@@ -116,6 +116,8 @@ namespace GameStartup
             if (!t.gameObject.activeInHierarchy || t.lossyScale.x == 0 || t.lossyScale.y == 0) return;
             var go = t.gameObject;
             var line = new string(' ', depth * 2) + go.name + " " + Pos(t.position);
+            // A bar drawn by stretching (the board's score bar) shows its length as its scale.
+            if (t.localScale.x != t.localScale.y) line += " scale=" + Pos(t.localScale);
             foreach (var c in go.GetComponents<Component>())
             {
                 if (c is Transform || c is Behaviour b && !b.enabled) continue;

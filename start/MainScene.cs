@@ -26,7 +26,7 @@ namespace GameStartup
             "LannoLin.Controllers.StackManager", "LannoLin.Controllers.InputController", "OrientationDetector",
             "LocaleManager", "UserProfile", "LifeController", "IpAddressManager", "DataBaseManager",
             "ServerDataManager", "FacebookHelper", "FB_LevelsUpdateManager", "InAppDataManager", "AdvertIdController",
-            "FirebaseController", "FlurryController", "GoogleAnalyticsManager",
+            "SessionManager", "FirebaseController", "FlurryController", "GoogleAnalyticsManager",
             "appsFlyerManager", "NotificationController", "AdMobController", "AdMobController_Banner",
             "AdMobController_Interstitial", "AdMobController_BoostScreen", "AdMobController_RescueScreen",
             "CrossPromotionBannerManager", "Bg_Sound", "PopUpAudio", "BonusManager", "GameServices",

@@ -11,8 +11,8 @@ namespace GameTests
     {
         const string Video = Flow.Boost + "/Bottom-Panel/btn-video";
 
-        /// <summary>A player on level 12 on a later launch: level 11's boost screen may offer videos.</summary>
-        static Run VideoPlayer(int launches = 2) => Flow.Start(null, ("LastUnlokedLevel", 12), ("appLaunchCount", launches));
+        /// <summary>A player on level 12 on launch LAUNCHES (the second by default): level 11's boost screen may offer videos.</summary>
+        static Run VideoPlayer(int launches = 2) => Flow.Start(null, ("LastUnlokedLevel", 12), ("appLaunchCount", launches - 1));
 
         [Fact]
         public void BoostVideoGivesOneFreePowerEachTimeUntilTheSessionCapHidesIt()

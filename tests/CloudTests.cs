@@ -88,6 +88,7 @@ namespace GameTests
             run.Do("wait 2.5");
             var database = DataBaseManager.Instance;
             typeof(DataBaseManager).GetField("UserLevelTableName", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(database, "cc_no_such_table");
+            database.isSyncBefore = false;
             database.EnableCommonSync(false);
             Assert.True(database.CommonSync.activeSelf);
 

@@ -15,9 +15,9 @@ namespace GameTests
         static string TestData([CallerFilePath] string file = null) => Path.Combine(Path.GetDirectoryName(file), "data", "tournament");
 
         /// <summary>A run on a copy of tests/data/tournament (the player at level 5 with stored scores; in the cloud a
-        /// Level_5 tournament, rivals and their scores), or on DATA again; the tournament's minimum level is lowered,
-        /// as only five map levels ship.</summary>
-        static Run Start(string data = null)
+        /// Level_5 tournament, rivals and their scores), or on DATA again; the level tournament's minimum level (or
+        /// with TROPHY the trophy tournament's) is lowered, as only five map levels ship.</summary>
+        static Run Start(string data = null, bool trophy = false)
         {
             var run = new Run(false, data);
             if (data == null)
@@ -27,7 +27,7 @@ namespace GameTests
                     Directory.CreateDirectory(Path.GetDirectoryName(to));
                     File.Copy(f, to);
                 }
-            Constants.LevelTournament_Minlevel = 4;
+            if (trophy) Constants.TrophyTournamentMinlevel = 4; else Constants.LevelTournament_Minlevel = 4;
             run.Host.Boot();
             run.Do("wait 3");
             return run;
@@ -44,8 +44,8 @@ namespace GameTests
             run.Do("wait 10");
         }
 
-        /// <summary>The cloud's tournament started by the step that ends the cloud sync, and the map opened.</summary>
-        static void OpenMap(Run run) { DataBaseManager.Instance.CheckForTournaments(); run.Do("wait 1", "tap UICanvas/MainMenu/btn-play", "wait 4"); }
+        /// <summary>The map opened, with the cloud's tournament started by the launch's cloud sync.</summary>
+        static void OpenMap(Run run) { run.Do("tap UICanvas/MainMenu/btn-play", "wait 4"); }
         /// <summary>From the map: the tournament's start popup accepted and its first level opened.</summary>
         static readonly string[] Enter = { "tap UICanvas/LevelTournament_5_Start/btn-ok", "wait 3", "tap " + TournamentMap + "Level-1", "wait 2" };
 
@@ -112,9 +112,7 @@ namespace GameTests
         [Fact]
         public void TrophyStatusRisesWithEachLevelWonAtTheProgressAndDropsOnALoss()
         {
-            using var run = Start();
-            Constants.LevelTournament_Minlevel = 30;
-            Constants.TrophyTournamentMinlevel = 4;
+            using var run = Start(trophy: true);
             TrophyTournamentManager.Instance.StartTropyTournament(new TrophyTournamentDetails { Id = 3, StartDate = "2020-01-01 00:00:00", EndDate = "2099-12-31 00:00:00", Rewards = "Wrap_1;Wrap_1,Plus_1;Wrap_2,Plus_1,Rainbow_1" });
             run.Do("tap UICanvas/MainMenu/btn-play", "wait 4", "tap " + Map + "EpisodeScreen-Content/Episode-Level-Data/LevelContainer_Epi1/Level-5/txt-level-5", "wait 2");
             for (int status = 1; status <= 2; status++)
