@@ -95,6 +95,7 @@ namespace GameTests
             Assert.DoesNotContain(cells, b => b._Candy == null);
             Assert.Equal(9, GamePlayUI.instance.moveCount);
             Assert.True(GamePlay.instance.levelScore > 0);
+            Assert.Equal(Mathf.Clamp01(GamePlay.instance.levelScore / 150f), GameObject.Find("UICanvas/GamePlay/Top-Panel/Score-Bar/fill").transform.localScale.x, 3); // the score bar, to the third star
             Assert.Equal(before - size + (pieceTag == null ? 0 : 1), Ones()); // the refills are of other colours
             if (pieceTag == null)
                 Assert.Empty(pieces);
