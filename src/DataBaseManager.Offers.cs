@@ -280,6 +280,43 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
     #region Spot Ads
 
     /// <summary>
+    /// Reads the studio's other games (other_game_bannernew) into UserProfile.SpotAdPriorityList,
+    /// lowest OtherGamePriority first, without the games recorded as installed; then onDone runs.
+    /// </summary>
+    public void GetOtherGamesBanners(Action onDone)
+    {
+        if (!UserProfile.instance.isInternetAvailable())
+        {
+            return;
+        }
+
+        _client.ScanAsync(new ScanRequest { TableName = "other_game_bannernew" }, result =>
+        {
+            if (result.Exception != null)
+            {
+                DebugLogs("GetOtherGamesBanners", result.Exception.Message);
+                return;
+            }
+
+            List<OtherGamesBanner> games = new List<OtherGamesBanner>();
+            foreach (Dictionary<string, AttributeValue> item in result.Response.Items)
+            {
+                Func<string, string> text = key => item.ContainsKey(key) ? (item[key].S ?? item[key].N) : null;
+                games.Add(new OtherGamesBanner
+                {
+                    GameName = text("GameName"), PackageName = text("PackageName"), IosAppId = text("IosAppId"),
+                    IconName = text("IconName"), BannerName = text("BannerName"),
+                    OtherGamePriority = text("OtherGamePriority"), ID = text("ID").TryParseInt(0)
+                });
+            }
+            games.Sort((x, y) => x.OtherGamePriority.TryParseInt(int.MaxValue).CompareTo(y.OtherGamePriority.TryParseInt(int.MaxValue)));
+            UserProfile.SpotAdPriorityList = games;
+            UserProfile.instance.CheckIfOtherGameInstalled(true);
+            onDone();
+        });
+    }
+
+    /// <summary>
     /// How many cross-promotion banner images the Banners folder must hold before the banners are
     /// shown.
     /// </summary>

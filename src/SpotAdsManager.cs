@@ -47,6 +47,12 @@ public class SpotAdsManager : MonoBehaviour
 
 	List<SpotAdsClass> spotAds = new List<SpotAdsClass>();
 
+	/// <summary>The games come from the cloud; the listeners hear once the game to show is chosen.</summary>
+	void Start()
+	{
+		DataBaseManager.Instance.GetOtherGamesBanners(() => DisplayIndexinScreen(true));
+	}
+
 	public List<SpotAdsClass> lstSpotAdsDisplay
 	{
 		get

@@ -47,6 +47,23 @@ namespace GameTests
             Assert.False(Flow.Shown(Video));
         }
 
+        [Fact]
+        public void SpotAdButtonShowsTheCloudsFirstGameAndOpensTheOtherGamesList()
+        {
+            using var run = new Run(false);
+            string tables = Path.Combine(run.Data, "aws", "us-west-2", "dynamodb");
+            Directory.CreateDirectory(tables);
+            File.WriteAllText(Path.Combine(tables, "other_game_bannernew.json"),
+                "[{\"GameName\":{\"S\":\"Gummy\"},\"PackageName\":{\"S\":\"com.example.gummy\"},\"OtherGamePriority\":{\"S\":\"2\"}},"
+                + "{\"GameName\":{\"S\":\"Fruit\"},\"PackageName\":{\"S\":\"com.example.fruit\"},\"OtherGamePriority\":{\"S\":\"1\"}}]");
+            run.Host.Boot();
+            run.Do("wait 3");
+            Assert.Contains("sprite=Spritefruit", run.Screen("UICanvas/MainMenu/btn-spotad"));
+            run.Do("tap UICanvas/MainMenu/btn-spotad/btn-spotad", "wait 2");
+            var games = GameObject.Find("UICanvas/TryOtherGameScreen/Main-Content/ScrollView/Viewport/GamePanel").transform;
+            Assert.Equal(new[] { "Fruit", "Gummy" }, Enumerable.Range(0, games.childCount).Select(i => games.GetChild(i).name));
+        }
+
         [Theory]
         [InlineData(null, 10, 48)]
         [InlineData("{\"spin_purchase_coin\":25,\"spin_timer\":12}", 25, 12)]
