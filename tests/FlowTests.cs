@@ -87,6 +87,17 @@ namespace GameTests
         }
 
         [Fact]
+        public void MapOfAPlayerInTheSecondEpisodeOpensOnTheirLevelThere()
+        {
+            using var run = Flow.Start(null, ("LastUnlokedLevel", 27));
+            Flow.ToMap(run);
+            string level = "UICanvas/EpisodeScreen/EpisodeScreen-Content/Episode-Level-Data/LevelContainer_Epi2/Level-2";
+            Assert.Equal("27", Flow.Text(level + "/txt-level-2"));
+            Assert.Equal("level-current", Flow.Sprite(level + "/enable"));
+            Assert.True(LannoLin.Controllers.InputController.canInput); // the map's opening steps ran to their end
+        }
+
+        [Fact]
         public void OutOfMovesRescueSellsFiveMovesThenCostsMoreAndSendsAShortPlayerToTheShop()
         {
             using var run = Flow.Start(null, ("LastUnlokedLevel", 3), ("CurrencyBalance", 20));
