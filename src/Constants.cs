@@ -22,7 +22,7 @@ public static class Constants
     public static bool isRescueUsed = false;
     public static bool hasSetOrthosizeFor9x9 = false;
 
-    // Last unlocked level above which each event opens (the remote config defaults).
+    // Last unlocked level above which each event opens: the remote config's defaults until its fetch sets them.
     public static int GiftTournament_Minlevel = 15;
     public static int TrophyTournamentMinlevel = 20;
     public static int LevelTournament_Minlevel = 30;

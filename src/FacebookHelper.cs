@@ -161,13 +161,14 @@ public class FacebookHelper : MonoBehaviour
 
     /// <summary>
     /// A login kept by the SDK from an earlier run signs the player in again without the dialog; with
-    /// cloud sync on, the player's cloud profile is read a second later, logged in or not.
+    /// cloud sync on, the player's cloud profile is read three seconds later, once the remote config
+    /// (fetched 2.5 s after launch) has set the minimum levels of the events the sync starts.
     /// </summary>
     void OnInitComplete()
     {
         FB.ActivateApp();
         if (Constants.AWSSync && DataBaseManager.Instance != null)
-            DataBaseManager.Instance.GetProfileInAWS(1f);
+            DataBaseManager.Instance.GetProfileInAWS(3f);
         if (FB.IsLoggedIn)
         {
             FetchMe(false);

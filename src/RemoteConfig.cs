@@ -184,6 +184,10 @@ public class RemoteConfig : MonoBehaviour {
         minlevel_gift = (int) FirebaseController.remoteConfig.GetLongValue ("minlevel_gift", 15);
         minlevel_blast = (int) FirebaseController.remoteConfig.GetLongValue ("minlevel_blast", 30);
         minlevel_trophy = (int) FirebaseController.remoteConfig.GetLongValue ("minlevel_trophy", 20);
+        Constants.LevelTournament_Minlevel = minlevel_leveltournament;
+        Constants.GiftTournament_Minlevel = minlevel_gift;
+        Constants.BlastTournament_Minlevel = minlevel_blast;
+        Constants.TrophyTournamentMinlevel = minlevel_trophy;
         spotad_icon_popupcolor = FirebaseController.remoteConfig.GetStringValue ("spotad_icon_popupcolor", "yellow");
         // int.Parse throws on any non-numeric entry, including an empty value. An exception here
         // stops the fields assigned after it from updating.

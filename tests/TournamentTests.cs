@@ -15,9 +15,9 @@ namespace GameTests
         static string TestData([CallerFilePath] string file = null) => Path.Combine(Path.GetDirectoryName(file), "data", "tournament");
 
         /// <summary>A run on a copy of tests/data/tournament (the player at level 5 with stored scores; in the cloud a
-        /// Level_5 tournament, rivals and their scores), or on DATA again; the level tournament's minimum level (or
-        /// with TROPHY the trophy tournament's) is lowered, as only five map levels ship.</summary>
-        static Run Start(string data = null, bool trophy = false)
+        /// Level_5 tournament, rivals and their scores; a remote config opening level tournaments past level 4, whose
+        /// value an earlier run's fetch left in force), or on DATA again; CONFIG, when given, replaces that remote config.</summary>
+        static Run Start(string data = null, string config = null)
         {
             var run = new Run(false, data);
             if (data == null)
@@ -27,9 +27,10 @@ namespace GameTests
                     Directory.CreateDirectory(Path.GetDirectoryName(to));
                     File.Copy(f, to);
                 }
-            if (trophy) Constants.TrophyTournamentMinlevel = 4; else Constants.LevelTournament_Minlevel = 4;
+            if (config != null) File.WriteAllText(Path.Combine(run.Data, "firebase_remote_config.json"), config);
+            else Constants.LevelTournament_Minlevel = 4;
             run.Host.Boot();
-            run.Do("wait 3");
+            run.Do("wait 5");
             return run;
         }
 
@@ -54,7 +55,7 @@ namespace GameTests
         [Fact]
         public void CloudTournamentShowsOnMapAdvancesLevelByLevelAndPaysItsRewards()
         {
-            using var run = Start();
+            using var run = Start(config: File.ReadAllText(Path.Combine(TestData(), "firebase_remote_config.json"))); // the fetch alone opens it
             OpenMap(run);
             Assert.Contains(TournamentTypes.Level_5, TournamentManager.Instance.CurrentActiveTournaments);
             double left = (new DateTime(2099, 12, 31) - IpAddressManager.Instance.GetCurrentServerTime()).TotalSeconds;
@@ -112,7 +113,7 @@ namespace GameTests
         [Fact]
         public void TrophyStatusRisesWithEachLevelWonAtTheProgressAndDropsOnALoss()
         {
-            using var run = Start(trophy: true);
+            using var run = Start(config: "{\"minlevel_trophy\":4}");
             TrophyTournamentManager.Instance.StartTropyTournament(new TrophyTournamentDetails { Id = 3, StartDate = "2020-01-01 00:00:00", EndDate = "2099-12-31 00:00:00", Rewards = "Wrap_1;Wrap_1,Plus_1;Wrap_2,Plus_1,Rainbow_1" });
             run.Do("tap UICanvas/MainMenu/btn-play", "wait 4", "tap " + Map + "EpisodeScreen-Content/Episode-Level-Data/LevelContainer_Epi1/Level-5/txt-level-5", "wait 2");
             for (int status = 1; status <= 2; status++)
