@@ -113,6 +113,23 @@ namespace GameTests
         }
 
         [Fact]
+        public void CloudGiftEventIsSetUpAtLaunchOnLevelsWithinItsCaps()
+        {
+            using var run = new Run(false);
+            string tables = Path.Combine(run.Data, "aws", "us-west-2", "dynamodb");
+            Directory.CreateDirectory(tables);
+            File.WriteAllText(Path.Combine(tables, "cc_gift_tournament_details.json"), "[{\"Id\":{\"N\":\"3\"},"
+                + "\"StartDate\":{\"S\":\"2020-01-01 00:00:00\"},\"EndDate\":{\"S\":\"2099-12-31 00:00:00\"},\"Level_CapLimit_1\":{\"S\":\"1_2\"},"
+                + "\"Level_CapLimit_2\":{\"S\":\"3_4\"},\"Level_CapLimit_3\":{\"S\":\"5_6\"},\"Rewards\":{\"S\":\"Coin_5;Coin_10;Coin_20\"}}]");
+            PlayerPrefs.SetInt("isFirstTime", 1);
+            PlayerPrefs.SetInt("LastUnlokedLevel", 16);
+            run.Host.Boot();
+            run.Do("wait 6", "tap UICanvas/MainMenu/btn-play", "wait 5");
+            Assert.Equal("17,19,21", PlayerPrefs.GetString("GiftEventLevels"));
+            Assert.True(Shows("UICanvas/LevelGiftEventStart"));
+        }
+
+        [Fact]
         public void GiftEventRewardIsClaimedOnce()
         {
             string data = Folder();
