@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The leaderboard of the level being played: the stored scores of the rivals on that level and the
-/// player's own score, ranked by score (1 = best), one LeaderBoardContainer row each. It also holds
+/// The leaderboard the level-complete screen shows: the stored scores of the rivals on the level just
+/// won and the player's own best, ranked by score (1 = best), one LeaderBoardContainer row each. It also holds
 /// the looks the rows take (the player's row background, colours, frames and score backgrounds by
 /// rank: index 0-2 the top three, 3 every other rank, 4 the player's own row).
 /// </summary>
@@ -72,7 +72,8 @@ public class LeaderBoardScreen : MonoBehaviour
 			row.screenObj = this;
 			row.currentUserDetails = scoreDetails[i];
 			row.gameObject.SetActive(true);
-			row.UpdateUserDetailsWithRank();
+			// Drawn at its rank; the player's own row also gets its avatar edit button here.
+			row.UpdateUserDetailsWithSpecificRank(i + 1);
 			rows.Add(row);
 		}
 	}

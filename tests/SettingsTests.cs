@@ -46,10 +46,16 @@ namespace GameTests
         {
             using var run = Flow.Start();
             Flow.ToMap(run);
-            // What the own leaderboard row's edit button does (LeaderBoardContainer.OpenAvatarPopup); nothing opens that
-            // leaderboard, and its rows get the button only in UpdateUserDetailsWithSpecificRank, which nothing calls.
-            StackManager.instance.SpawnUIScreen("UserAvatarSelection", false, 0.7f, false);
-            run.Do("wait 2", $"tap {Avatars}/ScrollRect/Content/avatar_4", $"type {Avatars}/NameField Frosty Elf", $"tap {Avatars}/btn-save", "wait 1");
+            Flow.PlayLevel(run, 1);
+            Flow.EndLevel(win: true);
+            // The player's own row on the level-complete leaderboard carries the avatar edit button.
+            const string complete = "UICanvas/LevelComplete/LevelComplete-Content/MainContent";
+            Assert.True(Flow.WaitFor(run, complete + "/btn-close"));
+            run.Do("wait 6");
+            var own = GameObject.Find(complete + "/LeaderBoard/Rows").GetComponentsInChildren<LeaderBoardContainer>().Single(r => r.currentUserDetails.uID == UserProfile.uniqueId);
+            run.Do($"tap {complete}/LeaderBoard/Rows/{own.name}", "wait 2");
+            run.Do($"tap {Avatars}/ScrollRect/Content/avatar_4", $"type {Avatars}/NameField Frosty Elf", $"tap {Avatars}/btn-save", "wait 1");
+            run.Do($"tap {complete}/btn-close", "wait 8");
             Assert.Equal(4, PlayerPrefs.GetInt("AvatarID"));
             Assert.Equal("Frosty Elf", PlayerPrefs.GetString("GameUserName"));
             const string me = "UICanvas/EpisodeScreen/EpisodeScreen-Content/Episode-Level-Data/MovingObject/user_Image";

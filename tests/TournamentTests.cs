@@ -131,13 +131,12 @@ namespace GameTests
         [Fact]
         public void LeaderboardRanksStoredScoresOfRivalsInTheSlotWithThePlayers()
         {
-            using var run = Start();
+            using var run = Start(config: "{}");
             Constants.isAgeAbove13 = true;
-            UserProfile.SetCurrentLevel(3);
-            StackManager.instance.SpawnUIScreen("LeaderBoardScreen");
-            run.Do("wait 2");
-            var rows = run.Screen("UICanvas/LeaderBoardScreen").Split('\n').Where(l => l.Contains("txt-name") || l.Contains("txt-score")).Select(l => l.Split('"')[1]);
-            Assert.Equal(new[] { "Anna", "4000", UserProfile.instance.GetUserName(), "3000", "Cleo", "2000", "Ben", "1000" }, rows);
+            run.Do("tap UICanvas/MainMenu/btn-play", "wait 4", "tap " + Map + "EpisodeScreen-Content/Episode-Level-Data/LevelContainer_Epi1/Level-3/txt-level-3", "wait 2");
+            Play(run, Boost, 20000);
+            var rows = run.Screen("UICanvas/LevelComplete/LevelComplete-Content/MainContent/LeaderBoard").Split('\n').Where(l => l.Contains("txt-name") || l.Contains("txt-score")).Select(l => l.Split('"')[1]);
+            Assert.Equal(new[] { UserProfile.instance.GetUserName(), "20000", "Anna", "4000", "Cleo", "2000", "Ben", "1000" }, rows);
         }
     }
 }
