@@ -433,6 +433,11 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 		{
 			TournamentController.Instance.InitTournament();
 		}
+
+		if (UserProfile.LastUnlokedLevel > Constants.TrophyTournamentMinlevel)
+		{
+			GetTrophyTournamentDetails();
+		}
 		
 		if (UserProfile.LastUnlokedLevel > Constants.LevelTournament_Minlevel)
 		{

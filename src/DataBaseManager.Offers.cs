@@ -504,6 +504,50 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 
     #region Trophy Tournament
 
+    /// <summary>
+    /// Starts the trophy tournament running in the cloud (cc_trophy_tournament, started and not
+    /// ended), unless one is saved already: InitTrophyTournament resumes that one.
+    /// </summary>
+    public void GetTrophyTournamentDetails()
+    {
+        if (PlayerPrefs.HasKey("TrophyTournamentEndTime"))
+        {
+            return;
+        }
+
+        var request = new ScanRequest
+        {
+            TableName = "cc_trophy_tournament",
+            ExpressionAttributeValues = new Dictionary<string, AttributeValue>
+            {
+                {":val", new AttributeValue {S = Singleton<IpAddressManager>.Instance.GetCurrentServerTime().ToString("yyyy-MM-dd HH':'mm':'ss")}}
+            },
+            FilterExpression = "StartDate <= :val AND EndDate > :val"
+        };
+
+        _client.ScanAsync(request, result =>
+        {
+            if (result.Exception != null)
+            {
+                DebugLogs("GetTrophyTournamentDetails", result.Exception.Message);
+                return;
+            }
+
+            // As with the other events, a tournament starts only when exactly one is running.
+            if (result.Response.Items.Count == 1)
+            {
+                Dictionary<string, AttributeValue> item = result.Response.Items[0];
+                Func<string, string> text = key => item.ContainsKey(key) ? (item[key].S ?? item[key].N) : null;
+                Singleton<TrophyTournamentManager>.Instance.StartTropyTournament(new TrophyTournamentDetails
+                {
+                    Id = text("Id").TryParseInt(0), StartDate = text("StartDate"), EndDate = text("EndDate"),
+                    Rewards = text("Rewards") ?? string.Empty, TotalUsers = text("TotalUsers").TryParseInt(0),
+                    UptoLevels = text("UptoLevels").TryParseInt(0)
+                });
+            }
+        });
+    }
+
     public void UpdateTrophyTournamentUserCount(int eventId)
     {
         if (!UserProfile.instance.isInternetAvailable() || !Constants.AWSSync || eventId <= 0) return;

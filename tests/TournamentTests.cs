@@ -114,7 +114,7 @@ namespace GameTests
         public void TrophyStatusRisesWithEachLevelWonAtTheProgressAndDropsOnALoss()
         {
             using var run = Start(config: "{\"minlevel_trophy\":4}");
-            TrophyTournamentManager.Instance.StartTropyTournament(new TrophyTournamentDetails { Id = 3, StartDate = "2020-01-01 00:00:00", EndDate = "2099-12-31 00:00:00", Rewards = "Wrap_1;Wrap_1,Plus_1;Wrap_2,Plus_1,Rainbow_1" });
+            Assert.True(TrophyTournamentManager.Instance.isTrophyRunning); // the cloud's, started by the launch's sync
             run.Do("tap UICanvas/MainMenu/btn-play", "wait 4", "tap " + Map + "EpisodeScreen-Content/Episode-Level-Data/LevelContainer_Epi1/Level-5/txt-level-5", "wait 2");
             for (int status = 1; status <= 2; status++)
             {
