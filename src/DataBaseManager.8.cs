@@ -348,11 +348,19 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 
     public void UpdateLevelTournamentUserCount(int eventId)
     {
+        AddTournamentUser("cc_level_tournament", eventId, "UpdateLevelTournamentUserCount");
+    }
+
+    /// <summary>
+    /// Counts one more player in the event row eventId of tableName (ADD creates TotalUsers at 1).
+    /// </summary>
+    void AddTournamentUser(string tableName, int eventId, string caller)
+    {
         if (!UserProfile.instance.isInternetAvailable() || !Constants.AWSSync || eventId <= 0) return;
 
         var request = new UpdateItemRequest
         {
-            TableName = "cc_level_tournament",
+            TableName = tableName,
             Key = new Dictionary<string, AttributeValue>
             {
                 {"Id", new AttributeValue {N = eventId.ToString()}}
@@ -374,7 +382,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
             {
                 if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
                 {
-                    DebugLogs("UpdateLevelTournamentUserCount", result.Exception.Message);
+                    DebugLogs(caller, result.Exception.Message);
                 }
             }
             else
