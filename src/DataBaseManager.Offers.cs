@@ -301,7 +301,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
             List<OtherGamesBanner> games = new List<OtherGamesBanner>();
             foreach (Dictionary<string, AttributeValue> item in result.Response.Items)
             {
-                Func<string, string> text = key => item.ContainsKey(key) ? (item[key].S ?? item[key].N) : null;
+                Func<string, string> text = key => AttributeText(item, key);
                 games.Add(new OtherGamesBanner
                 {
                     GameName = text("GameName"), PackageName = text("PackageName"), IosAppId = text("IosAppId"),
@@ -314,6 +314,12 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
             UserProfile.instance.CheckIfOtherGameInstalled(true);
             onDone();
         });
+    }
+
+    /// <summary>A row's string or number attribute as text; null when the row lacks it.</summary>
+    static string AttributeText(Dictionary<string, AttributeValue> item, string key)
+    {
+        return item.ContainsKey(key) ? (item[key].S ?? item[key].N) : null;
     }
 
     /// <summary>
@@ -537,7 +543,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
             if (result.Response.Items.Count == 1)
             {
                 Dictionary<string, AttributeValue> item = result.Response.Items[0];
-                Func<string, string> text = key => item.ContainsKey(key) ? (item[key].S ?? item[key].N) : null;
+                Func<string, string> text = key => AttributeText(item, key);
                 Singleton<TrophyTournamentManager>.Instance.StartTropyTournament(new TrophyTournamentDetails
                 {
                     Id = text("Id").TryParseInt(0), StartDate = text("StartDate"), EndDate = text("EndDate"),
@@ -550,33 +556,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 
     public void UpdateTrophyTournamentUserCount(int eventId)
     {
-        if (!UserProfile.instance.isInternetAvailable() || !Constants.AWSSync || eventId <= 0) return;
-
-        var request = new UpdateItemRequest
-        {
-            TableName = "cc_trophy_tournament",
-            Key = new Dictionary<string, AttributeValue>
-            {
-                {"Id", new AttributeValue {N = eventId.ToString()}}
-            },
-            UpdateExpression = "ADD #a :val",
-            ExpressionAttributeNames = new Dictionary<string, string>
-            {
-                {"#a", "TotalUsers"}
-            },
-            ExpressionAttributeValues = new Dictionary<string, AttributeValue>
-            {
-                {":val", new AttributeValue {N = "1"}}
-            }
-        };
-
-        _client.UpdateItemAsync(request, result =>
-        {
-            if (result.Exception != null && Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-            {
-                DebugLogs("UpdateTrophyTournamentUserCount", result.Exception.Message);
-            }
-        });
+        AddTournamentUser("cc_trophy_tournament", eventId, "UpdateTrophyTournamentUserCount");
     }
 
     #endregion
