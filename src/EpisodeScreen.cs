@@ -476,6 +476,17 @@ public class EpisodeScreen : MonoBehaviour, INavigationController
         }
     }
 
+    public void OnTrophyTournamentPressed(Transform clickedButton)
+    {
+        if (InputController.canInput)
+        {
+            GameUIController.instance.OnButtonTap(null, true);
+            InputController.instance.DisableInputForDelay(0.5f);
+            isTrophyBtnPressed = true;
+            StackManager.instance.SpawnUIScreen("TrophyTournament");
+        }
+    }
+
     public void OnSaleButtonPressed()
     {
         if (InputController.canInput)

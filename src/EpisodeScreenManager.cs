@@ -77,6 +77,8 @@ public class EpisodeScreenManager : MonoBehaviour
         LevelGiftEventController.OnLevelGiftEventCompleted += HandleOnLevelGiftEventCompleted;
         LevelTournamentManager.OnTournamentStartEvent += LevelTournamentManager_OnTournamentStartEvent;
         OrientationDetector.OnOrientationChanged += OnOrientationChangedEvent;
+        TrophyTournamentManager.TrophyTournamentStartStopEvent += TrophyTournamentManager_TrophyTournamentStartStopEvent;
+        TrophyTournamentManager_TrophyTournamentStartStopEvent(Singleton<TrophyTournamentManager>.Instance.isTrophyRunning);
 
         // When a tournament is running, only one tournament button is shown, and Level_5 wins over
         // Level_10. The other button keeps its previous state.
@@ -95,6 +97,11 @@ public class EpisodeScreenManager : MonoBehaviour
         Bg_Sound.instance.StartEpisodeSound();
 
         TournamentController.OnTournamentScreenStatus += TournamentController_OnTournamentScreenStatus;
+    }
+
+    private void TrophyTournamentManager_TrophyTournamentStartStopEvent(bool status)
+    {
+        btn_TrophyTournament.gameObject.SetActive(status);
     }
 
     private void OnOrientationChangedEvent(ScreenOrientation obj)
@@ -236,6 +243,7 @@ public class EpisodeScreenManager : MonoBehaviour
         LevelGiftEventController.OnLevelGiftEventCompleted -= HandleOnLevelGiftEventCompleted;
         LevelTournamentManager.OnTournamentStartEvent -= LevelTournamentManager_OnTournamentStartEvent;
         OrientationDetector.OnOrientationChanged -= OnOrientationChangedEvent;
+        TrophyTournamentManager.TrophyTournamentStartStopEvent -= TrophyTournamentManager_TrophyTournamentStartStopEvent;
         TournamentController.OnTournamentScreenStatus -= TournamentController_OnTournamentScreenStatus;
     }
 
