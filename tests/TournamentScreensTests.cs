@@ -8,6 +8,8 @@ namespace GameTests
     public class TournamentScreensTests : IDisposable
     {
         const string Map = "UICanvas/EpisodeScreen/", Trophy = "UICanvas/TrophyTournament/";
+        /// <summary>cc_tournaments: a blast tournament from 2020-01-01 to 2099-12-31.</summary>
+        const string Tournaments = "[{\"Tournament_Id\": {\"S\": \"9\"}, \"StartDate\": {\"S\": \"2020-01-01 00:00:00\"}, \"EndDate\": {\"S\": \"2099-12-31 00:00:00\"}, \"Duration\": {\"N\": \"24\"}, \"UserCount\": {\"N\": \"2\"}, \"UserLimit\": {\"N\": \"100\"}, \"SloatLimit\": {\"N\": \"50\"}}]";
 
         static string TestData([CallerFilePath] string file = null) => Path.Combine(Path.GetDirectoryName(file), "data", "tournament");
 
@@ -32,7 +34,7 @@ namespace GameTests
             return run;
         }
 
-        public void Dispose() { Constants.TrophyTournamentMinlevel = 20; }
+        public void Dispose() { Constants.TrophyTournamentMinlevel = 20; Constants.BlastTournament_Minlevel = 30; }
 
         [Fact]
         public void TrophyButtonOnTheMapOpensTheTrophyScreenWhichContinuesToTheLevelAndHidesWhenTheTournamentEnds()
@@ -48,6 +50,43 @@ namespace GameTests
             Trophy_Timer.Instance.TrophyTime = 1;
             run.Do("wait 2");
             Assert.False(Flow.Shown(Map + "left-side-panel/btn-TrophyTournament"));
+            Assert.DoesNotContain("Exception", run.Output.ToString());
+        }
+
+        [Fact]
+        public void OutOfMovesWithBlastsForAnOpenTournamentShowsItsRescueWhichHandsOnToTheLevelsRescue()
+        {
+            using var run = StartOnMap("{\"minlevel_blast\":4}", ("cc_tournaments", Tournaments));
+            run.Do("tap UICanvas/TournamentStartScreen/Panel/btn-close", "wait 2");
+            Flow.PlayLevel(run, 5);
+            GamePlay.instance.TournamentBlastCounter = 3;
+            Flow.EndLevel(win: false);
+            run.Do("wait 3");
+            Assert.True(Flow.Shown("UICanvas/TournamentRescueScreen/Title"));
+            run.Do("tap UICanvas/TournamentRescueScreen/btn-close", "wait 3");
+            Assert.False(Flow.Shown("UICanvas/TournamentRescueScreen"));
+            Assert.True(Flow.Shown("UICanvas/Rescue/MainContent/btn-playon"));
+            Assert.DoesNotContain("Exception", run.Output.ToString());
+        }
+
+        /// <summary>A blast tournament running in the cloud; the player's slot in it, when SLOT: ended, with the second
+        /// score of the slot, its reward claimed or not.</summary>
+        [Theory]
+        [InlineData(null, "TournamentStartScreen", null)]
+        [InlineData(0, "Tournament_Winner", "#2")]
+        [InlineData(1, "TournamentClosedScreen", "#2")]
+        public void BlastTournamentInTheCloudOpensTheMapWithThePopupItOwes(int? claimed, string popup, string rank)
+        {
+            string Slot(string id, int score) => $"{{\"Unique_Id\": {{\"S\": \"{id}\"}}, \"Tournament_Id\": {{\"S\": \"9\"}}, \"UserName\": {{\"S\": \"{id}\"}}, \"StartTime\": {{\"S\": \"2020-01-01 00:00:00\"}}, \"EndTime\": {{\"S\": \"2020-01-02 00:00:00\"}}, \"Score\": {{\"N\": \"{score}\"}}, \"isClaim\": {{\"N\": \"{claimed}\"}}, \"SlotNo\": {{\"N\": \"1\"}}}}";
+            using var run = StartOnMap("{\"minlevel_blast\":4}", ("cc_tournaments", Tournaments),
+                ("cc_tournament_slots", claimed == null ? "[]" : $"[{Slot("us-west-2:player", 300)}, {Slot("rival-anna", 500)}]"));
+            Assert.True(Flow.Shown("UICanvas/" + popup + "/Panel/Title"));
+            if (rank != null)
+                Assert.Equal((rank, "300"), (Flow.Text("UICanvas/" + popup + "/Panel/txt-rank"), Flow.Text("UICanvas/" + popup + "/Panel/txt-score")));
+            run.Do("tap UICanvas/" + popup + "/Panel/btn-close", "wait 2");
+            Assert.False(Flow.Shown("UICanvas/" + popup));
+            Assert.True(LannoLin.Controllers.InputController.canInput);
+            Assert.Equal(claimed == null, Flow.Shown(Map + "left-side-panel/btn-tournament"));
             Assert.DoesNotContain("Exception", run.Output.ToString());
         }
     }
