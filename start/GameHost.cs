@@ -98,7 +98,7 @@ namespace GameStartup
             return t.GetField(name, BindingFlags.Instance | BindingFlags.Public)?.GetValue(o);
         }
 
-        /// <summary>Prints the active objects under PATH (not those scaled to nothing) with their positions, stretched scales, each text and each sprite: the screen as text.</summary>
+        /// <summary>Prints the active objects under PATH (not those scaled to nothing) with their positions, stretched scales, each text and each sprite, a switch's on/off and the clip a sound source plays: the screen as text.</summary>
         public void Show(string path)
         {
             output.WriteLine("--- scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name + " at " + Time.time.ToString("F2", CultureInfo.InvariantCulture) + "s");
@@ -124,6 +124,8 @@ namespace GameStartup
                 if (Member(c, "text") is string s) line += " text=\"" + s.Replace("\n", "\\n") + "\"";
                 if (Member(c, "sprite") is UnityEngine.Object sp && sp) line += " sprite=" + sp.name;
                 if (Member(c, "fillAmount") is float fill && fill < 1f) line += " fill=" + fill.ToString("0.##", CultureInfo.InvariantCulture);
+                if (c is UnityEngine.UI.Toggle toggle) line += toggle.isOn ? " on" : " off";
+                if (c is AudioSource audio && audio.isPlaying && audio.clip != null) line += " playing=" + audio.clip.name;
             }
             output.WriteLine(line);
             foreach (Transform ch in t) Print(ch, depth + 1);

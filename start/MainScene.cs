@@ -85,6 +85,12 @@ namespace GameStartup
             SceneLoader.Set(gameUI, "LoadingScreen", loading);
             SceneLoader.Set(gameUI, "LoadingTipsScreen", tips);
             SceneLoader.Set(gameUI, "WifiLoadingBar", wifi);
+            // The gameplay music: a looping source of its own under GameUIController, started by the level.
+            var music = scene.Object("BackgroundSound", ui.transform, "UnityEngine.AudioSource").GetComponent<AudioSource>();
+            music.clip = new AudioClip { name = "gameplayBackgroundSound" };
+            music.loop = true;
+            music.playOnAwake = false;
+            SceneLoader.Set(gameUI, "BackgroundSound", music);
 
             var stack = scene.Component(scene.Root("StackManager"), "LannoLin.Controllers.StackManager");
             if (stack != null && screenType != null)

@@ -14,28 +14,44 @@ namespace GameTests
         const string Drawer = "UICanvas/EpisodeScreen/Settings-Panel";
         const string Avatars = "UICanvas/UserAvatarSelection/Panel";
         const string Feedback = "UICanvas/ReviewFeedback/Panel";
+        const string LevelDrawer = "UICanvas/GamePlay/Settings-Panel";
 
-        static bool MusicPlaying => Bg_Sound.instance.GetComponent<AudioSource>().isPlaying;
+        static void OpenSettingsFromTheMap(Run run) =>
+            run.Do($"tap {Drawer}/btn-settings-main", "wait 1", $"tap {Drawer}/SettingContent/btn-settings", "wait 2");
 
         [Fact]
-        public void MusicTurnedOffInSettingsFromTheMapStaysOffInTheNextRun()
+        public void MusicTurnedOffInSettingsIsSilentOnTheMapAndInALevelUntilTurnedOnAndEachIsKeptInTheNextRun()
         {
             string data = Path.Combine(Path.GetTempPath(), "match3-test-" + Guid.NewGuid().ToString("N"));
             try
             {
+                using (var run = Flow.Start(data, ("LastUnlokedLevel", 3)))
+                {
+                    Assert.Contains("playing=mainMenuSound", run.Screen("Bg_Sound"));
+                    Flow.ToMap(run);
+                    OpenSettingsFromTheMap(run);
+                    run.Do("tap UICanvas/Settings/Panel/Toggle-Music", "wait 1");
+                    Assert.Matches("Toggle-Music .* off", run.Screen("UICanvas/Settings/Panel/Toggle-Music"));
+                    Assert.DoesNotContain("playing=", run.Screen("Bg_Sound"));
+                    run.Do("tap UICanvas/Settings/Panel/btn-close", "wait 2");
+                    Flow.PlayLevel(run, 2);
+                    run.Do("wait 3", $"tap {LevelDrawer}/btn-settings-main", "wait 1");
+                    Assert.Matches("Toggle-Music .* off", run.Screen($"{LevelDrawer}/SettingContent/Toggle-Music"));
+                    Assert.DoesNotContain("playing=", run.Screen("GameUIController/BackgroundSound"));
+                }
                 using (var run = Flow.Start(data))
                 {
-                    Assert.True(MusicPlaying);
+                    Assert.DoesNotContain("playing=", run.Screen("Bg_Sound"));
                     Flow.ToMap(run);
-                    run.Do($"tap {Drawer}/btn-settings-main", "wait 1", $"tap {Drawer}/SettingContent/btn-settings", "wait 2",
-                        "tap UICanvas/Settings/Panel/Toggle-Music", "wait 1");
-                    Assert.False(MusicPlaying);
+                    Flow.PlayLevel(run, 2);
+                    run.Do("wait 3", $"tap {LevelDrawer}/btn-settings-main", "wait 1", $"tap {LevelDrawer}/SettingContent/Toggle-Music", "wait 1");
+                    Assert.Matches("Toggle-Music .* on", run.Screen($"{LevelDrawer}/SettingContent/Toggle-Music"));
+                    Assert.Contains("playing=gameplayBackgroundSound", run.Screen("GameUIController/BackgroundSound"));
                 }
                 using (var run = new Run(data: data))
                 {
                     run.Do("wait 3");
-                    Assert.Contains("MainMenu", run.Screen("UICanvas"));
-                    Assert.False(MusicPlaying);
+                    Assert.Contains("playing=mainMenuSound", run.Screen("Bg_Sound"));
                 }
             }
             finally { Directory.Delete(data, true); }
