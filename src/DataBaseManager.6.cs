@@ -442,7 +442,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 				{
 					if (obj != default(IpAddressManager.GameUser))
 					{
-						InsertFeedbackData(message, callback);
+						InsertSupportData(email, queryType, message, callback);
 					}
 				}));
 			}

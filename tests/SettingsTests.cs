@@ -14,6 +14,7 @@ namespace GameTests
         const string Drawer = "UICanvas/EpisodeScreen/Settings-Panel";
         const string Avatars = "UICanvas/UserAvatarSelection/Panel";
         const string Feedback = "UICanvas/ReviewFeedback/Panel";
+        const string Support = "UICanvas/SupportScreen/Panel";
         const string LevelDrawer = "UICanvas/GamePlay/Settings-Panel";
 
         static void OpenSettingsFromTheMap(Run run) =>
@@ -55,6 +56,31 @@ namespace GameTests
                 }
             }
             finally { Directory.Delete(data, true); }
+        }
+
+        [Theory]
+        [InlineData("player@example.com", "", false)]
+        [InlineData("", "Level 5 is too hard", true)]
+        public void FaqOpensTheSupportFormWhichRefusesAnEmptyEmailOrMessageAndSendsAFilledOne(string email, string message, bool networkUnknown)
+        {
+            using var run = Flow.Start();
+            Flow.ToMap(run);
+            OpenSettingsFromTheMap(run);
+            run.Do("tap UICanvas/Settings/Panel/Buttons/btn-faq", "wait 2");
+            string table = Path.Combine(run.Data, "aws/us-west-2/dynamodb/cc_supportdata.json");
+            run.Do($"type {Support}/InputField-Email {email}", $"type {Support}/InputField-Message {message}", $"tap {Support}/btn-send", "wait 3");
+            Assert.False(GameObject.Find(Support + "/btn-send").GetComponent<Button>().interactable);
+            Assert.True(Flow.Shown("UICanvas/SupportScreen"));
+            Assert.False(File.Exists(table));
+            // Sent before the player's network is known, the form waits for it and then lands all the same.
+            if (networkUnknown) Singleton<IpAddressManager>.Instance.gameUserType = IpAddressManager.GameUser.NotDefined;
+            run.Do($"type {Support}/InputField-Email player@example.com", $"type {Support}/InputField-Message Level 5 is too hard", $"tap {Support}/btn-send", "wait 3");
+            Assert.False(Flow.Shown("UICanvas/SupportScreen"));
+            var row = Assert.Single(JArray.Parse(File.ReadAllText(table)));
+            Assert.Equal("player@example.com", (string)row["Email"]["S"]);
+            Assert.Equal("Gameplay", (string)row["QueryType"]["S"]);
+            Assert.Equal("Level 5 is too hard", (string)row["Comment"]["S"]);
+            Assert.Equal(UserProfile.uniqueId, (string)row["Unique_Id"]["S"]);
         }
 
         [Fact]
