@@ -84,6 +84,18 @@ namespace GameTests
         }
 
         [Fact]
+        public void HelpOpensFromTheMapDrawerAndCloses()
+        {
+            using var run = Flow.Start();
+            Flow.ToMap(run);
+            run.Do($"tap {Drawer}/btn-settings-main", "wait 1", $"tap {Drawer}/SettingContent/btn-help", "wait 2");
+            Assert.True(Flow.Shown("UICanvas/Help"));
+            run.Do("tap UICanvas/Help/Panel/btn-close", "wait 2");
+            Assert.False(Flow.Shown("UICanvas/Help"));
+            Assert.True(Flow.Shown("UICanvas/EpisodeScreen"));
+        }
+
+        [Fact]
         public void AvatarAndNameChosenInTheAvatarPopupAreSavedAndShownOnTheMap()
         {
             using var run = Flow.Start();
