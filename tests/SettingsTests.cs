@@ -14,31 +14,85 @@ namespace GameTests
         const string Drawer = "UICanvas/EpisodeScreen/Settings-Panel";
         const string Avatars = "UICanvas/UserAvatarSelection/Panel";
         const string Feedback = "UICanvas/ReviewFeedback/Panel";
+        const string Support = "UICanvas/SupportScreen/Panel";
+        const string LevelDrawer = "UICanvas/GamePlay/Settings-Panel";
 
-        static bool MusicPlaying => Bg_Sound.instance.GetComponent<AudioSource>().isPlaying;
+        static void OpenSettingsFromTheMap(Run run) =>
+            run.Do($"tap {Drawer}/btn-settings-main", "wait 1", $"tap {Drawer}/SettingContent/btn-settings", "wait 2");
 
         [Fact]
-        public void MusicTurnedOffInSettingsFromTheMapStaysOffInTheNextRun()
+        public void MusicTurnedOffInSettingsIsSilentOnTheMapAndInALevelUntilTurnedOnAndEachIsKeptInTheNextRun()
         {
             string data = Path.Combine(Path.GetTempPath(), "match3-test-" + Guid.NewGuid().ToString("N"));
             try
             {
+                using (var run = Flow.Start(data, ("LastUnlokedLevel", 3)))
+                {
+                    Assert.Contains("playing=mainMenuSound", run.Screen("Bg_Sound"));
+                    Flow.ToMap(run);
+                    OpenSettingsFromTheMap(run);
+                    run.Do("tap UICanvas/Settings/Panel/Toggle-Music", "wait 1");
+                    Assert.Matches("Toggle-Music .* off", run.Screen("UICanvas/Settings/Panel/Toggle-Music"));
+                    Assert.DoesNotContain("playing=", run.Screen("Bg_Sound"));
+                    run.Do("tap UICanvas/Settings/Panel/btn-close", "wait 2");
+                    Flow.PlayLevel(run, 2);
+                    run.Do("wait 3", $"tap {LevelDrawer}/btn-settings-main", "wait 1");
+                    Assert.Matches("Toggle-Music .* off", run.Screen($"{LevelDrawer}/SettingContent/Toggle-Music"));
+                    Assert.DoesNotContain("playing=", run.Screen("GameUIController/BackgroundSound"));
+                }
                 using (var run = Flow.Start(data))
                 {
-                    Assert.True(MusicPlaying);
+                    Assert.DoesNotContain("playing=", run.Screen("Bg_Sound"));
                     Flow.ToMap(run);
-                    run.Do($"tap {Drawer}/btn-settings-main", "wait 1", $"tap {Drawer}/SettingContent/btn-settings", "wait 2",
-                        "tap UICanvas/Settings/Panel/Toggle-Music", "wait 1");
-                    Assert.False(MusicPlaying);
+                    Flow.PlayLevel(run, 2);
+                    run.Do("wait 3", $"tap {LevelDrawer}/btn-settings-main", "wait 1", $"tap {LevelDrawer}/SettingContent/Toggle-Music", "wait 1");
+                    Assert.Matches("Toggle-Music .* on", run.Screen($"{LevelDrawer}/SettingContent/Toggle-Music"));
+                    Assert.Contains("playing=gameplayBackgroundSound", run.Screen("GameUIController/BackgroundSound"));
                 }
                 using (var run = new Run(data: data))
                 {
                     run.Do("wait 3");
-                    Assert.Contains("MainMenu", run.Screen("UICanvas"));
-                    Assert.False(MusicPlaying);
+                    Assert.Contains("playing=mainMenuSound", run.Screen("Bg_Sound"));
                 }
             }
             finally { Directory.Delete(data, true); }
+        }
+
+        [Theory]
+        [InlineData("player@example.com", "", false)]
+        [InlineData("", "Level 5 is too hard", true)]
+        public void FaqOpensTheSupportFormWhichRefusesAnEmptyEmailOrMessageAndSendsAFilledOne(string email, string message, bool networkUnknown)
+        {
+            using var run = Flow.Start();
+            Flow.ToMap(run);
+            OpenSettingsFromTheMap(run);
+            run.Do("tap UICanvas/Settings/Panel/Buttons/btn-faq", "wait 2");
+            string table = Path.Combine(run.Data, "aws/us-west-2/dynamodb/cc_supportdata.json");
+            run.Do($"type {Support}/InputField-Email {email}", $"type {Support}/InputField-Message {message}", $"tap {Support}/btn-send", "wait 3");
+            Assert.False(GameObject.Find(Support + "/btn-send").GetComponent<Button>().interactable);
+            Assert.True(Flow.Shown("UICanvas/SupportScreen"));
+            Assert.False(File.Exists(table));
+            // Sent before the player's network is known, the form waits for it and then lands all the same.
+            if (networkUnknown) Singleton<IpAddressManager>.Instance.gameUserType = IpAddressManager.GameUser.NotDefined;
+            run.Do($"type {Support}/InputField-Email player@example.com", $"type {Support}/InputField-Message Level 5 is too hard", $"tap {Support}/btn-send", "wait 3");
+            Assert.False(Flow.Shown("UICanvas/SupportScreen"));
+            var row = Assert.Single(JArray.Parse(File.ReadAllText(table)));
+            Assert.Equal("player@example.com", (string)row["Email"]["S"]);
+            Assert.Equal("Gameplay", (string)row["QueryType"]["S"]);
+            Assert.Equal("Level 5 is too hard", (string)row["Comment"]["S"]);
+            Assert.Equal(UserProfile.uniqueId, (string)row["Unique_Id"]["S"]);
+        }
+
+        [Fact]
+        public void HelpOpensFromTheMapDrawerAndCloses()
+        {
+            using var run = Flow.Start();
+            Flow.ToMap(run);
+            run.Do($"tap {Drawer}/btn-settings-main", "wait 1", $"tap {Drawer}/SettingContent/btn-help", "wait 2");
+            Assert.True(Flow.Shown("UICanvas/Help"));
+            run.Do("tap UICanvas/Help/Panel/btn-close", "wait 2");
+            Assert.False(Flow.Shown("UICanvas/Help"));
+            Assert.True(Flow.Shown("UICanvas/EpisodeScreen"));
         }
 
         [Fact]
