@@ -639,12 +639,14 @@ public class RescueScreenNew : MonoBehaviour
 
     }
     /// <summary>
-    /// This restores the play state the loss cleared, closes this screen through the stack and
-    /// restarts hints. Each call adds one to isRescueUsedCount, which raises the next gem price by
-    /// 3 until the cap.
+    /// This adds the 5 moves bought, as the Rescue screen does, restores the play state the loss
+    /// cleared, closes this screen through the stack and restarts hints. Each call adds one to
+    /// isRescueUsedCount, which raises the next gem price by 3 until the cap.
     /// </summary>
     void RescueComplete()
     {
+        GamePlayUI.instance.moveCount += 5;
+        GamePlay.instance.updateMovesCountText(GamePlayUI.instance.moveCount, true);
         GamePlayUI.instance.doShowTournamentRescue = true;
         GameProcess.instance.isRescueUsedCount++;
         GamePlayUI.instance.OnGameRescueFinished(true);
@@ -839,10 +841,13 @@ public class RescueScreenNew : MonoBehaviour
     }
 
     /// <summary>
-    /// This mirrors RescueComplete but also marks that a video was watched.
+    /// This mirrors RescueComplete, with the Rescue screen's 3 moves for a video, and also marks
+    /// that a video was watched.
     /// </summary>
     void WatchAdPlay()
     {
+        GamePlayUI.instance.moveCount += 3;
+        GamePlay.instance.updateMovesCountText(GamePlayUI.instance.moveCount, true);
         GamePlayUI.instance.doShowTournamentRescue = true;
         GameProcess.instance.isRescueUsedCount++;
         GamePlayUI.instance.OnGameRescueFinished(true);

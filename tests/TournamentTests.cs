@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using LannoLin.Controllers;
+using UnityEngine;
 using Xunit;
 
 namespace GameTests
@@ -10,6 +11,8 @@ namespace GameTests
     public class TournamentTests : IDisposable
     {
         const string Map = "UICanvas/EpisodeScreen/", TournamentMap = Map + "EpisodeScreen-Content-1-Level_5/EpisodeContainer/LevelContainer/";
+        const string Rescue = "UICanvas/Rescue-Objective-Video-Level_5/MainContent/Content/";
+        const string Moves = "UICanvas/GamePlay/Top-Panel/Move-Panel/txt_moves";
         const string Boost = "UICanvas/BoostScreen/BoostScreen-Content/MainContent/Bottom-Panel/btn-play", TournamentBoost = "UICanvas/LevelTournament_5_Boost/btn-play";
 
         static string TestData([CallerFilePath] string file = null) => Path.Combine(Path.GetDirectoryName(file), "data", "tournament");
@@ -44,6 +47,8 @@ namespace GameTests
             GamePlay.instance.CheckLevelResult();
             run.Do("wait 10");
         }
+
+        static void Coins(int balance) { PlayerPrefs.SetInt("CurrencyBalance", balance); UserProfile.UpdateCurrencyBalance(); }
 
         /// <summary>The map opened, with the cloud's tournament started by the launch's cloud sync.</summary>
         static void OpenMap(Run run) { run.Do("tap UICanvas/MainMenu/btn-play", "wait 4"); }
@@ -108,6 +113,29 @@ namespace GameTests
             again.Do("wait 2", "tap UICanvas/MainMenu/btn-play", "wait 4", "tap " + Map + "left-side-panel/btn-5LevelTournament", "wait 3");
             Assert.InRange(LevelTournamentTimer.Instance.RemainingTime, left - 10, left - 8);
             Assert.Equal(2, LevelTournamentManager.Instance.CurrentLevelProgress);
+        }
+
+        [Fact]
+        public void OutOfMovesInATournamentLevelOpensItsRescueWhichSellsFiveMovesOrSendsAShortPlayerToTheShop()
+        {
+            using var run = Start();
+            Coins(20);
+            OpenMap(run);
+            run.Do(Enter);
+            Play(run, TournamentBoost, 0);
+            Assert.Equal("icon_CurrentLevel", Flow.Sprite(Rescue + "Top-Content/5-Level-Content/Level-Container/Level-Back/level-1/enable"));
+            Assert.Equal("12", Flow.Text(Rescue + "btn-playon/Reward-Panel/Text"));
+            run.Do("tap " + Rescue + "btn-playon", "wait 3");
+            Assert.Equal(8, UserProfile.CurrencyBalance);
+            Assert.Equal("5", Flow.Text(Moves));
+            Assert.False(Flow.Shown("UICanvas/Rescue-Objective-Video-Level_5"));
+
+            Flow.EndLevel(win: false);
+            run.Do("wait 3");
+            Assert.Equal("15", Flow.Text(Rescue + "btn-playon/Reward-Panel/Text"));
+            run.Do("tap " + Rescue + "btn-playon", "wait 3");
+            Assert.True(Flow.Shown("UICanvas/ShopScreen"));
+            Assert.Equal(8, UserProfile.CurrencyBalance);
         }
 
         [Fact]
