@@ -676,7 +676,14 @@ public class RescueScreenNew : MonoBehaviour
 
     public void OnSpinButtonPress(Transform clickedButton)
     {
-
+        if (InputController.canInput)
+        {
+            InputController.Instance.DisableInputForDelay(0.5f);
+            GameUIController.instance.OnButtonTap(null, true);
+            StackManager.Instance.PopScreeen();
+            GameObject.Destroy(gameObject);
+            StackManager.Instance.SpawnUIScreen("SpinScreen", false);
+        }
     }
 
     /// <summary>

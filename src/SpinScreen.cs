@@ -109,6 +109,7 @@ public class SpinScreen : MonoBehaviour {
             GamePlay.instance.gameOver = false;
             GamePlay.instance.gameComplete=false;
             GamePlay.instance.askedOnce=false;
+            GamePlay.instance.canBeSwiped = true;
             GamePlay.instance.sugerCrushComplete = false;
             GameProcess.instance.levelResultCalled = false;
             GamePlayUI.instance.isGamePaused = false;

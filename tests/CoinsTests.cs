@@ -1,9 +1,7 @@
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
-using LannoLin.Controllers;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace GameTests
@@ -50,41 +48,6 @@ namespace GameTests
             run.Do("wait 2.5", "tap UICanvas/MainMenu/btn-play", "wait 5", "tap UICanvas/EpisodeScreen/Top-Panel/btn-coins", "wait 1", "tap " + Shop, "wait 15");
             Assert.Equal(625, UserProfile.CurrencyBalance);
             Assert.Equal(1, UserProfile.GetTotalInAppCount());
-        }
-
-        [Fact]
-        public void FreeSpinAddsItsMovesAndStartsTheCooldownThatLeavesOnlyThePaidWheel()
-        {
-            using var run = Launch(null);
-            run.Do("wait 2.5", "tap UICanvas/MainMenu/btn-play", "wait 6");
-            int moves = GamePlayUI.instance.moveCount;
-            StackManager.instance.SpawnUIScreen("SpinScreen");
-            run.Do("wait 3", "tap UICanvas/SpinScreen/Wheel/btn-FreeStop/Green-Stop", "wait 12");
-            string won = GameObject.Find("UICanvas/Spin_Reward/Panel/Reward/Text").GetComponent<Text>().text;
-            Assert.Equal(moves + int.Parse(won.TrimStart('+')), GamePlayUI.instance.moveCount);
-            Assert.InRange((DateTime.Parse(PlayerPrefs.GetString("PaidSpinEndTime")) - DateTime.UtcNow).TotalHours, 47.9, 48.1);
-            run.Do("tap UICanvas/Spin_Reward/Panel/btn-playon", "wait 2");
-            StackManager.instance.SpawnUIScreen("SpinScreen");
-            run.Do("wait 3");
-            Assert.False(Shows("UICanvas/SpinScreen/Wheel/btn-FreeStop"));
-            Assert.True(Shows("UICanvas/SpinScreen/Wheel/btn-PaidStop/Green-Stop"));
-        }
-
-        [Fact]
-        public void PaidSpinTakesItsCoinsAndOpensTheShopWhenTheyAreShort()
-        {
-            using var run = Launch(null, ("PaidSpinEndTime", DateTime.UtcNow.AddHours(40).ToString()), ("FisrtSpin", 1), ("CurrencyBalance", 15));
-            run.Do("wait 2.5", "tap UICanvas/MainMenu/btn-play", "wait 6");
-            StackManager.instance.SpawnUIScreen("SpinScreen");
-            run.Do("wait 3", "tap UICanvas/SpinScreen/Wheel/btn-PaidStop/Green-Stop", "wait 12");
-            Assert.Equal(5, UserProfile.CurrencyBalance);
-            Assert.True(Shows("UICanvas/Spin_Reward"));
-            run.Do("tap UICanvas/Spin_Reward/Panel/btn-playon", "wait 2");
-            StackManager.instance.SpawnUIScreen("SpinScreen");
-            run.Do("wait 3", "tap UICanvas/SpinScreen/Wheel/btn-PaidStop/Green-Stop", "wait 1");
-            Assert.True(Shows("UICanvas/ShopScreen"));
-            Assert.False(Shows("UICanvas/SpinScreen"));
-            Assert.Equal(5, UserProfile.CurrencyBalance);
         }
 
         [Fact]

@@ -139,6 +139,35 @@ namespace GameTests
         }
 
         [Fact]
+        public void RescuesSpinOpensTheWheelWhoseFreeSpinAddsItsMovesAndLeavesOnlyThePaidSpinUntilTheCooldownEnds()
+        {
+            using var run = Start();
+            Coins(15);
+            OpenMap(run);
+            run.Do(Enter);
+            Play(run, TournamentBoost, 0);
+            run.Do("tap " + Rescue + "Spin", "wait 3", "tap UICanvas/SpinScreen/Wheel/btn-FreeStop/Green-Stop", "wait 12");
+            string won = Flow.Text("UICanvas/Spin_Reward/Panel/Reward/Text").TrimStart('+');
+            Assert.Equal(won, Flow.Text(Moves));
+            Assert.InRange((DateTime.Parse(PlayerPrefs.GetString("PaidSpinEndTime")) - DateTime.UtcNow).TotalHours, 47.9, 48.1);
+            run.Do("tap UICanvas/Spin_Reward/Panel/btn-playon", "wait 2");
+            Assert.True(GamePlay.instance.canBeSwiped);
+
+            string[] spin = { "wait 3", "tap " + Rescue + "Spin", "wait 3", "tap UICanvas/SpinScreen/Wheel/btn-PaidStop/Green-Stop" };
+            Flow.EndLevel(win: false);
+            run.Do(spin);
+            run.Do("wait 12");
+            Assert.False(Flow.Shown("UICanvas/SpinScreen/Wheel/btn-FreeStop"));
+            Assert.Equal(5, UserProfile.CurrencyBalance);
+            run.Do("tap UICanvas/Spin_Reward/Panel/btn-playon", "wait 2");
+            Flow.EndLevel(win: false);
+            run.Do(spin);
+            run.Do("wait 1");
+            Assert.True(Flow.Shown("UICanvas/ShopScreen"));
+            Assert.Equal(5, UserProfile.CurrencyBalance);
+        }
+
+        [Fact]
         public void TrophyStatusRisesWithEachLevelWonAtTheProgressAndDropsOnALoss()
         {
             using var run = Start(config: "{\"minlevel_trophy\":4}");
