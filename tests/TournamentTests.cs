@@ -11,7 +11,7 @@ namespace GameTests
     public class TournamentTests : IDisposable
     {
         const string Map = "UICanvas/EpisodeScreen/", TournamentMap = Map + "EpisodeScreen-Content-1-Level_5/EpisodeContainer/LevelContainer/";
-        const string Rescue = "UICanvas/Rescue-Objective-Video-Level_5/MainContent/Content/";
+        const string Rescue = "UICanvas/Rescue-Objective-Video-Level_5/MainContent/Content/", Quit = "UICanvas/LevelTournament_5_QuitConfirm/MainContent/";
         const string Moves = "UICanvas/GamePlay/Top-Panel/Move-Panel/txt_moves";
         const string Boost = "UICanvas/BoostScreen/BoostScreen-Content/MainContent/Bottom-Panel/btn-play", TournamentBoost = "UICanvas/LevelTournament_5_Boost/btn-play";
 
@@ -165,6 +165,24 @@ namespace GameTests
             run.Do("wait 1");
             Assert.True(Flow.Shown("UICanvas/ShopScreen"));
             Assert.Equal(5, UserProfile.CurrencyBalance);
+        }
+
+        [Fact]
+        public void QuittingATournamentLevelAsksFirstKeepPlayingResumesItAndQuitFailsIt()
+        {
+            using var run = Start();
+            OpenMap(run);
+            run.Do(Enter);
+            run.Do("tap " + TournamentBoost, "wait 5");
+            string[] quit = { "tap UICanvas/GamePlay/Settings-Panel/btn-settings-main", "wait 1", "tap UICanvas/GamePlay/Settings-Panel/SettingContent/btn-quit", "wait 1" };
+            run.Do(quit);
+            Assert.Equal("icon_CurrentLevel", Flow.Sprite(Quit + "LevelContainer/Level-Back/level-1/enable"));
+            run.Do("tap " + Quit + "btn-keepplaying", "wait 2");
+            Assert.False(Flow.Shown("UICanvas/LevelTournament_5_QuitConfirm"));
+            Assert.False(GamePlayUI.instance.isGamePaused);
+            run.Do(quit);
+            run.Do("tap " + Quit + "btn-quit", "wait 3");
+            Assert.True(Flow.Shown("UICanvas/LevelTournament_5_LevelFailed"));
         }
 
         [Fact]
