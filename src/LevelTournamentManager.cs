@@ -20,9 +20,23 @@ public class LevelTournamentManager : Singleton<LevelTournamentManager>
 
 	public static event Action<TournamentTypes,bool> OnTournamentStartEvent;
 
+	bool isRemoteConfigReady;
+
 	void Start ()
 	{
 		InitLevelTournament ();
+		// The remote config sets the minimum level only after this, and its ready event may come off
+		// the main thread: a saved tournament the minimum level kept back is restored on the next frame.
+		FirebaseController.OnFirebaseRemoteConfigServiceReady += () => isRemoteConfigReady = true;
+	}
+
+	void Update ()
+	{
+		if (isRemoteConfigReady) {
+			isRemoteConfigReady = false;
+			if (!IsTournamentActivated)
+				InitLevelTournament ();
+		}
 	}
 
 	public void InitLevelTournament ()

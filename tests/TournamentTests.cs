@@ -106,11 +106,13 @@ namespace GameTests
             Play(run, TournamentBoost, 100000);
             run.Host.Shutdown();
 
-            using var again = Start(run.Data);
+            using var again = Start(run.Data, File.ReadAllText(Path.Combine(TestData(), "firebase_remote_config.json")));
             var details = LevelTournamentManager.Instance.CurrentTournamentDetails;
             Assert.Equal((TournamentTypes.Level_5, "2020-01-01 00:00:00", "2099-12-31 00:00:00", 2), (details.tournamentType, details.startTime, details.endTime, details.rewards.Count));
             double left = LevelTournamentTimer.Instance.RemainingTime;
-            again.Do("wait 2", "tap UICanvas/MainMenu/btn-play", "wait 4", "tap " + Map + "left-side-panel/btn-5LevelTournament", "wait 3");
+            again.Do("wait 2", "tap UICanvas/MainMenu/btn-play", "wait 4");
+            Assert.Contains("btn-5LevelTournament", again.Screen(Map + "left-side-panel"));
+            again.Do("tap " + Map + "left-side-panel/btn-5LevelTournament", "wait 3");
             Assert.InRange(LevelTournamentTimer.Instance.RemainingTime, left - 10, left - 8);
             Assert.Equal(2, LevelTournamentManager.Instance.CurrentLevelProgress);
         }
