@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using LannoLin.Controllers;
+using UnityEngine;
 using Xunit;
 
 namespace GameTests
@@ -10,6 +11,8 @@ namespace GameTests
     public class TournamentTests : IDisposable
     {
         const string Map = "UICanvas/EpisodeScreen/", TournamentMap = Map + "EpisodeScreen-Content-1-Level_5/EpisodeContainer/LevelContainer/";
+        const string Rescue = "UICanvas/Rescue-Objective-Video-Level_5/MainContent/Content/", Quit = "UICanvas/LevelTournament_5_QuitConfirm/MainContent/";
+        const string Moves = "UICanvas/GamePlay/Top-Panel/Move-Panel/txt_moves";
         const string Boost = "UICanvas/BoostScreen/BoostScreen-Content/MainContent/Bottom-Panel/btn-play", TournamentBoost = "UICanvas/LevelTournament_5_Boost/btn-play";
 
         static string TestData([CallerFilePath] string file = null) => Path.Combine(Path.GetDirectoryName(file), "data", "tournament");
@@ -44,6 +47,8 @@ namespace GameTests
             GamePlay.instance.CheckLevelResult();
             run.Do("wait 10");
         }
+
+        static void Coins(int balance) { PlayerPrefs.SetInt("CurrencyBalance", balance); UserProfile.UpdateCurrencyBalance(); }
 
         /// <summary>The map opened, with the cloud's tournament started by the launch's cloud sync.</summary>
         static void OpenMap(Run run) { run.Do("tap UICanvas/MainMenu/btn-play", "wait 4"); }
@@ -101,13 +106,85 @@ namespace GameTests
             Play(run, TournamentBoost, 100000);
             run.Host.Shutdown();
 
-            using var again = Start(run.Data);
+            using var again = Start(run.Data, File.ReadAllText(Path.Combine(TestData(), "firebase_remote_config.json")));
             var details = LevelTournamentManager.Instance.CurrentTournamentDetails;
             Assert.Equal((TournamentTypes.Level_5, "2020-01-01 00:00:00", "2099-12-31 00:00:00", 2), (details.tournamentType, details.startTime, details.endTime, details.rewards.Count));
             double left = LevelTournamentTimer.Instance.RemainingTime;
-            again.Do("wait 2", "tap UICanvas/MainMenu/btn-play", "wait 4", "tap " + Map + "left-side-panel/btn-5LevelTournament", "wait 3");
+            again.Do("wait 2", "tap UICanvas/MainMenu/btn-play", "wait 4");
+            Assert.Contains("btn-5LevelTournament", again.Screen(Map + "left-side-panel"));
+            again.Do("tap " + Map + "left-side-panel/btn-5LevelTournament", "wait 3");
             Assert.InRange(LevelTournamentTimer.Instance.RemainingTime, left - 10, left - 8);
             Assert.Equal(2, LevelTournamentManager.Instance.CurrentLevelProgress);
+        }
+
+        [Fact]
+        public void OutOfMovesInATournamentLevelOpensItsRescueWhichSellsFiveMovesOrSendsAShortPlayerToTheShop()
+        {
+            using var run = Start();
+            Coins(20);
+            OpenMap(run);
+            run.Do(Enter);
+            Play(run, TournamentBoost, 0);
+            Assert.Equal("icon_CurrentLevel", Flow.Sprite(Rescue + "Top-Content/5-Level-Content/Level-Container/Level-Back/level-1/enable"));
+            Assert.Equal("12", Flow.Text(Rescue + "btn-playon/Reward-Panel/Text"));
+            run.Do("tap " + Rescue + "btn-playon", "wait 3");
+            Assert.Equal(8, UserProfile.CurrencyBalance);
+            Assert.Equal("5", Flow.Text(Moves));
+            Assert.False(Flow.Shown("UICanvas/Rescue-Objective-Video-Level_5"));
+
+            Flow.EndLevel(win: false);
+            run.Do("wait 3");
+            Assert.Equal("15", Flow.Text(Rescue + "btn-playon/Reward-Panel/Text"));
+            run.Do("tap " + Rescue + "btn-playon", "wait 3");
+            Assert.True(Flow.Shown("UICanvas/ShopScreen"));
+            Assert.Equal(8, UserProfile.CurrencyBalance);
+        }
+
+        [Fact]
+        public void RescuesSpinOpensTheWheelWhoseFreeSpinAddsItsMovesAndLeavesOnlyThePaidSpinUntilTheCooldownEnds()
+        {
+            using var run = Start();
+            Coins(15);
+            OpenMap(run);
+            run.Do(Enter);
+            Play(run, TournamentBoost, 0);
+            run.Do("tap " + Rescue + "Spin", "wait 3", "tap UICanvas/SpinScreen/Wheel/btn-FreeStop/Green-Stop", "wait 12");
+            string won = Flow.Text("UICanvas/Spin_Reward/Panel/Reward/Text").TrimStart('+');
+            Assert.Equal(won, Flow.Text(Moves));
+            Assert.InRange((DateTime.Parse(PlayerPrefs.GetString("PaidSpinEndTime")) - DateTime.UtcNow).TotalHours, 47.9, 48.1);
+            run.Do("tap UICanvas/Spin_Reward/Panel/btn-playon", "wait 2");
+            Assert.True(GamePlay.instance.canBeSwiped);
+
+            string[] spin = { "wait 3", "tap " + Rescue + "Spin", "wait 3", "tap UICanvas/SpinScreen/Wheel/btn-PaidStop/Green-Stop" };
+            Flow.EndLevel(win: false);
+            run.Do(spin);
+            run.Do("wait 12");
+            Assert.False(Flow.Shown("UICanvas/SpinScreen/Wheel/btn-FreeStop"));
+            Assert.Equal(5, UserProfile.CurrencyBalance);
+            run.Do("tap UICanvas/Spin_Reward/Panel/btn-playon", "wait 2");
+            Flow.EndLevel(win: false);
+            run.Do(spin);
+            run.Do("wait 1");
+            Assert.True(Flow.Shown("UICanvas/ShopScreen"));
+            Assert.Equal(5, UserProfile.CurrencyBalance);
+        }
+
+        [Fact]
+        public void QuittingATournamentLevelAsksFirstKeepPlayingResumesItAndQuitFailsIt()
+        {
+            using var run = Start();
+            OpenMap(run);
+            run.Do(Enter);
+            run.Do("tap " + TournamentBoost, "wait 5");
+            string[] quit = { "tap UICanvas/GamePlay/Settings-Panel/btn-settings-main", "wait 1", "tap UICanvas/GamePlay/Settings-Panel/SettingContent/btn-quit", "wait 1" };
+            run.Do(quit);
+            Assert.Equal("icon_CurrentLevel", Flow.Sprite(Quit + "LevelContainer/Level-Back/level-1/enable"));
+            run.Do("tap " + Quit + "btn-keepplaying", "wait 2");
+            Assert.False(Flow.Shown("UICanvas/LevelTournament_5_QuitConfirm"));
+            Assert.False(GamePlayUI.instance.isGamePaused);
+            run.Do(quit);
+            run.Do("tap " + Quit + "btn-quit", "wait 3");
+            Assert.True(Flow.Shown("UICanvas/LevelTournament_5_LevelFailed"));
         }
 
         [Fact]
