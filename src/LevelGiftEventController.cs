@@ -326,7 +326,8 @@ public class LevelGiftEventController : Singleton<LevelGiftEventController>
 	}
 
 	/// <summary>
-	/// Adds each reward's count to the matching power slot (1-8). InfiniteLife grants nothing here.
+	/// Adds each reward's count to the matching power slot (1-8), the coins to the balance and the
+	/// infinite-life hours to the infinite-lives timer.
 	/// </summary>
 	public void ClaimLevelGift()
 	{
@@ -357,9 +358,9 @@ public class LevelGiftEventController : Singleton<LevelGiftEventController>
 					break;
 				case GameRewardType.Bomb:
 				case GameRewardType.OnFire:
-					UserProfile.instance.UpdateCollectedRewards(reward.Id, reward.Value);
-					break;
+				case GameRewardType.Coin:
 				case GameRewardType.InfiniteLife:
+					UserProfile.instance.UpdateCollectedRewards(reward.Id, reward.Value);
 					break;
 				}
 			}

@@ -158,5 +158,20 @@ namespace GameTests
             }
             finally { Directory.Delete(data, true); }
         }
+
+        [Theory]
+        [InlineData("Coin_10", 10, 0)]
+        [InlineData("InfiniteLife_2", 0, 2)]
+        public void GiftOfCoinsOrInfiniteLivesIsGivenOnce(string gift, int coins, int hours)
+        {
+            // The player passed the wood gift's level 16; the launch's cloud sync restores the event.
+            using var run = Launch(null, ("isFirstTime", 1), ("LastUnlokedLevel", 17), ("CurrencyBalance", 25), ("GiftEventLevels", "16,25,35"),
+                ("GiftEventRewards", gift + ";Bomb_1;Bomb_1"), ("GiftEventCompleteTime", DateTime.UtcNow.AddDays(2).ToString()));
+            run.Do("wait 6", "tap UICanvas/MainMenu/btn-play", "wait 5", "tap UICanvas/LevelGiftEventWinner/Panel/btn-ok", "wait 2");
+            LevelGiftEventController.Instance.ClaimLevelGift(); // a second claim
+            Assert.Equal(25 + coins, UserProfile.CurrencyBalance);
+            var lives = LifeController.Instance;
+            Assert.Equal(hours, lives.isInfiniteTimer ? Math.Round((lives.refillTimer - UnbiasedTime.Instance.Now()).TotalHours, 1) : 0);
+        }
     }
 }
