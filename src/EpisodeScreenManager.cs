@@ -1031,8 +1031,8 @@ public class EpisodeScreenManager : MonoBehaviour
         if (StackManager.instance.PeekScreen() != null && StackManager.instance.PeekScreen().name == this.name)
         {
             // This order is different from OpenBoostScreen: the update screen comes first, and
-            // gift reward comes before gift close. Ads and sales come last, and only after
-            // gameplay.
+            // gift reward comes before gift close. Ads and sales come next, only after gameplay,
+            // and the starter offer last.
             if (UserProfile.instance.doShowUpdateScreen)
             {
                 InputController.instance.DisableInputForDelay(1.0f);
@@ -1092,6 +1092,10 @@ public class EpisodeScreenManager : MonoBehaviour
                 {
                     StackManager.instance.SpawnUIScreen("ThemeSale_Single");
                 }
+            }
+            else if (StartupOfferController.Instance.doShowOnEpisodeScreen)
+            {
+                StartupOfferController.Instance.ShowStartupOffer(true);
             }
             else
             {

@@ -33,6 +33,8 @@ public class ShopScreen : MonoBehaviour
 		}
 		InAppDataManager.OnPurchaseCompleted += OnPurchaseCompletedEvent;
 		SetShopData();
+		if (StartupOfferController.Instance.doShowOnShopScreen)
+			StartupOfferController.Instance.ShowStartupOffer(false);
 	}
 
 

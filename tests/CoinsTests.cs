@@ -43,6 +43,21 @@ namespace GameTests
         }
 
         [Fact]
+        public void StarterOfferShowsOnceOnTheMapAndOnceInTheShopAndItsPurchaseGoesToTheStore()
+        {
+            const string Offer = "UICanvas/StartupScreen/Panel/", Coins = "tap UICanvas/EpisodeScreen/Top-Panel/btn-coins";
+            using var run = Launch(null, ("isFirstTime", 1), ("LastUnlokedLevel", 12));
+            run.Do("wait 2.5", "tap UICanvas/MainMenu/btn-play", "wait 5");
+            Assert.True(Shows("UICanvas/StartupScreen"));
+            run.Do("tap " + Offer + "btn-close", "wait 1", Coins, "wait 1", "tap " + Offer + "btn-buy", "wait 2");
+            Assert.Contains("The purchase could not be completed.", run.Screen("UICanvas/CommonPopup"));
+            Assert.Equal(0, UserProfile.GetTotalInAppCount());
+            run.Do("tap UICanvas/CommonPopup/Panel/btn-ok", "wait 1", "tap " + Offer + "btn-close", "wait 1", "tap UICanvas/ShopScreen/Panel/btn-close", "wait 1", Coins, "wait 1");
+            Assert.True(Shows("UICanvas/ShopScreen"));
+            Assert.False(Shows("UICanvas/StartupScreen"));
+        }
+
+        [Fact]
         public void AProductOwnedOnTheStoreIsGranted()
         {
             using var run = Launch(null, ("isFirstTime", 1), ("CurrencyBalance", 25));
