@@ -785,6 +785,8 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
     public IEnumerator GetProfileWithDelay(float delay)
     {
         yield return new WaitForSeconds(delay);
+        // On a first launch the age asked for decides whether the cloud sync runs.
+        yield return new WaitUntil(() => PlayerPrefs.HasKey("userage"));
         // Checked after the wait, so a connection lost during the delay skips the fetch.
         if (Constants.AWSSync && UserProfile.instance.isInternetAvailable())
         {

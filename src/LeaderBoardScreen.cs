@@ -27,14 +27,17 @@ public class LeaderBoardScreen : MonoBehaviour
 
 	void OnEnable()
 	{
+		// Players under 13, or who gave no age, have no leaderboard.
+		if (LeaderBoardManager_LC.Instance == null || !LeaderBoardManager_LC.Instance.isLeaderboardEneabled)
+		{
+			gameObject.SetActive(false);
+			return;
+		}
 		DataBaseManager.OnUserLevelScoreFetched += ShowLevelScores;
 		ShowLevelScores();
 		// Asks the cloud for rivals' scores when the fetched ones do not reach past the player's
 		// progress; the rows are drawn again when they arrive.
-		if (LeaderBoardManager_LC.Instance != null && LeaderBoardManager_LC.Instance.isLeaderboardEneabled)
-		{
-			LeaderBoardManager_LC.Instance.GetNextSlotLevelData();
-		}
+		LeaderBoardManager_LC.Instance.GetNextSlotLevelData();
 	}
 
 	void OnDisable()

@@ -56,6 +56,10 @@ public class MainScene : MonoBehaviour, INavigationController
             else
                 PlayerPrefs.SetInt("newUser", 0);
         }
+        // Until an age is saved, the launch asks for it; the answer decides the leaderboard and the
+        // cloud sync.
+        if (!PlayerPrefs.HasKey("userage"))
+            StackManager.instance.SpawnUIScreen("EnterAge", false);
         
         OrientationDetector.DoAllowLandscapeOrientation = true;
         OrientationDetector.instance.CheckDefaultOrientation();

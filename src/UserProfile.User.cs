@@ -50,6 +50,13 @@ public partial class UserProfile
 		UserName = PlayerPrefs.GetString("GameUserName", "Guest User");
 		avatarId = PlayerPrefs.GetInt("AvatarID", 1);
 		Me_Age = PlayerPrefs.GetInt("userage", 0);
+		// A saved age sets the leaderboard and the cloud sync as EnterAge set them when it was given.
+		if (PlayerPrefs.HasKey("userage"))
+		{
+			Constants.isAgeAbove13 = Me_Age >= 13;
+			if (!Constants.isAgeAbove13)
+				Constants.AWSSync = false;
+		}
 		LastUnlokedLevel = PlayerPrefs.GetInt("LastUnlokedLevel", 1);
 		CurrencyBalance = PlayerPrefs.GetInt("CurrencyBalance", 0);
 

@@ -49,13 +49,16 @@ namespace GameTests
 
         static System.Collections.Generic.IEnumerable<Type> Bases(Type t) { for (var b = t.BaseType; b != null; b = b.BaseType) yield return b; }
 
-        /// <summary>A run on DATA (kept afterwards), or on a fresh folder of its own (deleted afterwards).</summary>
-        public Run(bool boot = true, string data = null)
+        /// <summary>A run on DATA (kept afterwards), or on a fresh folder of its own (deleted afterwards). Where DATA
+        /// holds no age, the player's PlayerPrefs hold AGE as "userage", as a launch after the first has it (null: none,
+        /// so the launch asks for it).</summary>
+        public Run(bool boot = true, string data = null, int? age = 20)
         {
             FreshStatics();
             ownData = data == null;
             Data = data ?? Path.Combine(Path.GetTempPath(), "match3-test-" + Guid.NewGuid().ToString("N"));
             Host = new GameHost(Data, Output);
+            if (age != null && !PlayerPrefs.HasKey("userage")) PlayerPrefs.SetInt("userage", age.Value);
             if (boot) Host.Boot();
         }
 

@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using LannoLin.Controllers;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace GameTests
@@ -16,10 +18,11 @@ namespace GameTests
 
         /// <summary>A run on a copy of tests/data/tournament (the player at level 5 with stored scores; in the cloud a
         /// Level_5 tournament, rivals and their scores; a remote config opening level tournaments past level 4, whose
-        /// value an earlier run's fetch left in force), or on DATA again; CONFIG, when given, replaces that remote config.</summary>
-        static Run Start(string data = null, string config = null)
+        /// value an earlier run's fetch left in force), or on DATA again; CONFIG, when given, replaces that remote config;
+        /// AGE, unless null, is the player's saved age (Run's preset, set after the copy of the player's PlayerPrefs).</summary>
+        static Run Start(string data = null, string config = null, int? age = 20)
         {
-            var run = new Run(false, data);
+            var run = new Run(false, data, null);
             if (data == null)
                 foreach (var f in Directory.GetFiles(TestData(), "*", SearchOption.AllDirectories))
                 {
@@ -29,6 +32,7 @@ namespace GameTests
                 }
             if (config != null) File.WriteAllText(Path.Combine(run.Data, "firebase_remote_config.json"), config);
             else Constants.LevelTournament_Minlevel = 4;
+            if (age != null) PlayerPrefs.SetInt("userage", age.Value);
             run.Host.Boot();
             run.Do("wait 5");
             return run;
@@ -132,11 +136,35 @@ namespace GameTests
         public void LeaderboardRanksStoredScoresOfRivalsInTheSlotWithThePlayers()
         {
             using var run = Start(config: "{}");
-            Constants.isAgeAbove13 = true;
             run.Do("tap UICanvas/MainMenu/btn-play", "wait 4", "tap " + Map + "EpisodeScreen-Content/Episode-Level-Data/LevelContainer_Epi1/Level-3/txt-level-3", "wait 2");
             Play(run, Boost, 20000);
             var rows = run.Screen("UICanvas/LevelComplete/LevelComplete-Content/MainContent/LeaderBoard").Split('\n').Where(l => l.Contains("txt-name") || l.Contains("txt-score")).Select(l => l.Split('"')[1]);
             Assert.Equal(new[] { UserProfile.instance.GetUserName(), "20000", "Anna", "4000", "Cleo", "2000", "Ben", "1000" }, rows);
+        }
+
+        [Theory]
+        [InlineData(20)]
+        [InlineData(9)]
+        public void FirstLaunchAsksTheAgeWhichDecidesTheCloudSyncAndTheLeaderboardAndTheNextLaunchKeepsIt(int age)
+        {
+            const string Keypad = "UICanvas/EnterAge/Panel/", Board = "UICanvas/LevelComplete/LevelComplete-Content/MainContent/LeaderBoard";
+            using var run = Start(config: "{}", age: null);
+            run.Do("tap " + Keypad + "btn-ok", "wait 1");
+            Assert.Equal(0.7f, GameObject.Find(Keypad + "btn-ok").GetComponent<Image>().color.a); // off with no digit
+            foreach (char digit in age.ToString()) run.Do("tap " + Keypad + "Keys/" + digit, "wait 0.5");
+            run.Do("tap " + Keypad + "btn-ok", "wait 5");
+            Assert.False(Flow.Shown("UICanvas/EnterAge"));
+            Assert.Equal((age >= 13, age >= 13), (Constants.isAgeAbove13, Constants.AWSSync));
+            Assert.Equal(age >= 13, UserProfile.uniqueId != ""); // the launch's cloud sync, after the answer
+            run.Do("tap UICanvas/MainMenu/btn-play", "wait 4", "tap " + Map + "EpisodeScreen-Content/Episode-Level-Data/LevelContainer_Epi1/Level-3/txt-level-3", "wait 2");
+            Play(run, Boost, 20000);
+            var names = run.Screen(Board).Split('\n').Where(l => l.Contains("txt-name")).Select(l => l.Split('"')[1]);
+            Assert.Equal(age >= 13 ? new[] { UserProfile.instance.GetUserName(), "Anna", "Cleo", "Ben" } : new string[0], names);
+            run.Host.Shutdown();
+
+            using var again = Start(run.Data, "{}", age: null);
+            Assert.False(Flow.Shown("UICanvas/EnterAge"));
+            Assert.Equal((age >= 13, age >= 13), (Constants.isAgeAbove13, Constants.AWSSync));
         }
     }
 }
