@@ -41,6 +41,21 @@ namespace GameTests
         }
 
         [Fact]
+        public void StarterOfferShowsOnceOnTheMapAndOnceInTheShopAndItsPurchaseGoesToTheStore()
+        {
+            const string Offer = "UICanvas/StartupScreen/Panel/", Coins = "tap UICanvas/EpisodeScreen/Top-Panel/btn-coins";
+            using var run = Launch(null, ("isFirstTime", 1), ("LastUnlokedLevel", 12));
+            run.Do("wait 2.5", "tap UICanvas/MainMenu/btn-play", "wait 5");
+            Assert.True(Shows("UICanvas/StartupScreen"));
+            run.Do("tap " + Offer + "btn-close", "wait 1", Coins, "wait 1", "tap " + Offer + "btn-buy", "wait 2");
+            Assert.Contains("The purchase could not be completed.", run.Screen("UICanvas/CommonPopup"));
+            Assert.Equal(0, UserProfile.GetTotalInAppCount());
+            run.Do("tap UICanvas/CommonPopup/Panel/btn-ok", "wait 1", "tap " + Offer + "btn-close", "wait 1", "tap UICanvas/ShopScreen/Panel/btn-close", "wait 1", Coins, "wait 1");
+            Assert.True(Shows("UICanvas/ShopScreen"));
+            Assert.False(Shows("UICanvas/StartupScreen"));
+        }
+
+        [Fact]
         public void AProductOwnedOnTheStoreIsGranted()
         {
             using var run = Launch(null, ("isFirstTime", 1), ("CurrencyBalance", 25));
@@ -120,6 +135,21 @@ namespace GameTests
                 }
             }
             finally { Directory.Delete(data, true); }
+        }
+
+        [Theory]
+        [InlineData("Coin_10", 10, 0)]
+        [InlineData("InfiniteLife_2", 0, 2)]
+        public void GiftOfCoinsOrInfiniteLivesIsGivenOnce(string gift, int coins, int hours)
+        {
+            // The player passed the wood gift's level 16; the launch's cloud sync restores the event.
+            using var run = Launch(null, ("isFirstTime", 1), ("LastUnlokedLevel", 17), ("CurrencyBalance", 25), ("GiftEventLevels", "16,25,35"),
+                ("GiftEventRewards", gift + ";Bomb_1;Bomb_1"), ("GiftEventCompleteTime", DateTime.UtcNow.AddDays(2).ToString()));
+            run.Do("wait 6", "tap UICanvas/MainMenu/btn-play", "wait 5", "tap UICanvas/LevelGiftEventWinner/Panel/btn-ok", "wait 2");
+            LevelGiftEventController.Instance.ClaimLevelGift(); // a second claim
+            Assert.Equal(25 + coins, UserProfile.CurrencyBalance);
+            var lives = LifeController.Instance;
+            Assert.Equal(hours, lives.isInfiniteTimer ? Math.Round((lives.refillTimer - UnbiasedTime.Instance.Now()).TotalHours, 1) : 0);
         }
     }
 }

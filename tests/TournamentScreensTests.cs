@@ -17,7 +17,7 @@ namespace GameTests
         /// whose cloud tables also hold TABLES (name, rows), left on the opened map.</summary>
         static Run StartOnMap(string config, params (string table, string rows)[] tables)
         {
-            var run = new Run(false);
+            var run = new Run(false, null, null); // the age is in the PlayerPrefs written below
             foreach (var f in Directory.GetFiles(TestData(), "*", SearchOption.AllDirectories))
             {
                 var to = Path.Combine(run.Data, Path.GetRelativePath(TestData(), f));
@@ -26,7 +26,7 @@ namespace GameTests
             }
             File.WriteAllText(Path.Combine(run.Data, "firebase_remote_config.json"), config);
             // the player's cloud identity, so that a slot row can be theirs
-            File.WriteAllText(Path.Combine(run.Data, "PlayerPrefs.json"), "{\"LastUnlokedLevel\": 5, \"CognitoIdentity:us-west-2:YOUR_LIVE_IDENTITY_POOL_ID\": \"us-west-2:player\"}");
+            File.WriteAllText(Path.Combine(run.Data, "PlayerPrefs.json"), "{\"LastUnlokedLevel\": 5, \"userage\": 20, \"CognitoIdentity:us-west-2:YOUR_LIVE_IDENTITY_POOL_ID\": \"us-west-2:player\"}");
             foreach (var (table, rows) in tables)
                 File.WriteAllText(Path.Combine(run.Data, "aws", "us-west-2", "dynamodb", table + ".json"), rows);
             run.Host.Boot();
