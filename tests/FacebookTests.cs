@@ -9,21 +9,28 @@ namespace GameTests
 {
     public class FacebookTests
     {
-        /// <summary>Ann (1001) signed in to Facebook on the phone, friends with Bob (1002, on level 3) and Cid (1003, on
-        /// level 2); Bob sent her a life and Cid asks her for one.</summary>
-        static Run Launch()
+        const string Requests = @"{ ""id"": ""501"", ""from"": ""1002"", ""to"": ""1001"", ""data"": ""send_life"", ""created_time"": ""2024-01-01T10:00:00+0000"" },
+                     { ""id"": ""502"", ""from"": ""1003"", ""to"": ""1001"", ""data"": ""ask_life"", ""created_time"": ""2024-01-01T10:00:00+0000"" }";
+
+        const string Users = @"{ ""users"": { ""1002"": { ""lastLevel"": 3, ""levels"": { ""1"": 4000, ""2"": 5000 } }, ""1003"": { ""lastLevel"": 2, ""levels"": { ""1"": 3000 } } } }";
+
+        /// <summary>Ann (1001) signed in to Facebook on the phone, friends with Bob (1002) and Cid (1003), who play, and Dee
+        /// (1004), who doesn't. REQUESTS are the app requests to her (by default Bob sent her a life and Cid asks her for
+        /// one); USERS the game server's data (by default Bob on level 3, Cid on level 2, and their scores); PREFS go to
+        /// PlayerPrefs before boot, over 3 lives.</summary>
+        static Run Launch(string requests = Requests, string users = Users, params (string key, int value)[] prefs)
         {
             var run = new Run(false);
             File.WriteAllText(Path.Combine(run.Data, "facebook.json"), @"{ ""deviceAccount"": ""1001"",
-  ""accounts"": [ { ""id"": ""1001"", ""name"": ""Ann Smith"", ""friends"": [""1002"", ""1003""] },
-                  { ""id"": ""1002"", ""name"": ""Bob Jones"" }, { ""id"": ""1003"", ""name"": ""Cid Roe"" } ],
-  ""appRequests"": [ { ""id"": ""501"", ""from"": ""1002"", ""to"": ""1001"", ""data"": ""send_life"", ""created_time"": ""2024-01-01T10:00:00+0000"" },
-                     { ""id"": ""502"", ""from"": ""1003"", ""to"": ""1001"", ""data"": ""ask_life"", ""created_time"": ""2024-01-01T10:00:00+0000"" } ] }");
+  ""accounts"": [ { ""id"": ""1001"", ""name"": ""Ann Smith"", ""friends"": [""1002"", ""1003"", ""1004""] },
+                  { ""id"": ""1002"", ""name"": ""Bob Jones"" }, { ""id"": ""1003"", ""name"": ""Cid Roe"" },
+                  { ""id"": ""1004"", ""name"": ""Dee Fox"", ""installed"": false } ],
+  ""appRequests"": [ " + requests + " ] }");
             Directory.CreateDirectory(Path.Combine(run.Data, "gameserver"));
-            File.WriteAllText(Path.Combine(run.Data, "gameserver", "server.json"),
-                @"{ ""users"": { ""1002"": { ""lastLevel"": 3, ""levels"": { ""2"": 5000 } }, ""1003"": { ""lastLevel"": 2, ""levels"": { ""1"": 3000 } } } }");
+            File.WriteAllText(Path.Combine(run.Data, "gameserver", "server.json"), users);
             PlayerPrefs.SetInt("isFirstTime", 1);
             PlayerPrefs.SetInt("livesCount", 3);
+            foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
             PlayerPrefs.Save();
             run.Host.Boot();
             return run;
@@ -34,6 +41,11 @@ namespace GameTests
             run.Do("wait 2.5", "tap UICanvas/MainMenu/btn-connect", "wait 0.6", "tap FacebookLoginDialog/" + answer, "wait 16");
 
         static FacebookHelper Fb => FacebookHelper.instance;
+
+        /// <summary>The app requests Ann sent, as (to, data), in the order they were made.</summary>
+        static (string, string)[] Sent(Run run) =>
+            ((JArray)JObject.Parse(File.ReadAllText(Path.Combine(run.Data, "facebook.json")))["appRequests"])
+                .Where(r => (string)r["from"] == "1001").Select(r => ((string)r["to"], (string)r["data"])).ToArray();
 
         [Fact]
         public void ConnectingLogsInWithTheFriendsLevelsAndLoggingOutClearsThem()
@@ -88,6 +100,24 @@ namespace GameTests
             var requests = (JArray)JObject.Parse(File.ReadAllText(Path.Combine(run.Data, "facebook.json")))["appRequests"];
             var request = Assert.Single(requests);
             Assert.Equal(("1001", "1003", "send_life"), ((string)request["from"], (string)request["to"], (string)request["data"]));
+        }
+
+        [Theory]
+        [InlineData("UICanvas/EpisodeScreen/Top-Panel/life-button-panel/btn-life", "UICanvas/Life-Refill/MainContent/btn-askfriend")]
+        [InlineData("UICanvas/EpisodeScreen/Top-Panel/btn-inbox", "UICanvas/Facebook-Inbox/MainContent/btn-sendlives")]
+        public void AskingFriendsForLivesSendsToTheChosenFriendsOnly(string screen, string button)
+        {
+            using var run = Launch("", Users, ("livesCount", 0));
+            Connect(run, "Accept");
+            run.Do("tap UICanvas/MainMenu/btn-play", "wait 5", "tap " + screen, "wait 2", "tap " + button, "wait 2");
+            const string lives = "UICanvas/Facebook-Lives/MainContent/";
+            Assert.Equal(new[] { "Bob Jones", "Cid Roe", "Dee Fox" },
+                Enumerable.Range(0, 3).Select(i => Flow.Text(lives + "AllFriends/Content/Friend_" + i + "/Text-name")));
+            run.Do("tap " + lives + "Toggle-SelectAll", "wait 1", "tap " + lives + "btn-send", "wait 2");
+            Assert.Empty(Sent(run));
+            run.Do("tap " + lives + "AllFriends/Content/Friend_0/Toggle-select", "wait 1",
+                "tap " + lives + "AllFriends/Content/Friend_2/Toggle-select", "wait 1", "tap " + lives + "btn-send", "wait 2");
+            Assert.Equal(new[] { ("1002", "ask_life"), ("1004", "ask_life") }, Sent(run));
         }
     }
 }
