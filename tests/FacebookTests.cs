@@ -3,6 +3,7 @@ using System.Linq;
 using LannoLin.Controllers;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace GameTests
@@ -46,6 +47,17 @@ namespace GameTests
         static (string, string)[] Sent(Run run) =>
             ((JArray)JObject.Parse(File.ReadAllText(Path.Combine(run.Data, "facebook.json")))["appRequests"])
                 .Where(r => (string)r["from"] == "1001").Select(r => ((string)r["to"], (string)r["data"])).ToArray();
+
+        /// <summary>Plays level N from the map to its result: won, or lost with the rescue declined.</summary>
+        static void PlayToResult(Run run, int n, bool win)
+        {
+            Flow.PlayLevel(run, n);
+            Flow.EndLevel(win);
+            if (!win) run.Do("wait 3", "tap UICanvas/Rescue/btn-close");
+            Assert.True(Flow.WaitFor(run, Result(win) + "/Social/FriendsList/Friends/leaderboard_1"));
+        }
+
+        static string Result(bool win) => win ? "UICanvas/LevelComplete/LevelComplete-Content/MainContent" : "UICanvas/LevelFail/LevelFailed-Content/MainContent";
 
         [Fact]
         public void ConnectingLogsInWithTheFriendsLevelsAndLoggingOutClearsThem()
@@ -118,6 +130,53 @@ namespace GameTests
             run.Do("tap " + lives + "AllFriends/Content/Friend_0/Toggle-select", "wait 1",
                 "tap " + lives + "AllFriends/Content/Friend_2/Toggle-select", "wait 1", "tap " + lives + "btn-send", "wait 2");
             Assert.Equal(new[] { ("1002", "ask_life"), ("1004", "ask_life") }, Sent(run));
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void TheLevelsResultShowsTheFriendsScoresOnIt(bool win)
+        {
+            using var run = Launch();
+            Connect(run, "Accept");
+            Flow.ToMap(run);
+            PlayToResult(run, 1, win);
+            var rows = GameObject.Find(Result(win) + "/Social/FriendsList/Friends").transform.Cast<Transform>()
+                .Select(r => r.Find("name").GetComponent<Text>().text + " " + r.Find("score").GetComponent<Text>().text);
+            Assert.Equal(new[] { "Bob 4000", "Cid 3000" }, rows.Where(r => !r.StartsWith("Ann")));
+        }
+
+        [Fact]
+        public void InviteFromTheResultSendsToTheChosenFriend()
+        {
+            using var run = Launch();
+            Connect(run, "Accept");
+            Flow.ToMap(run);
+            PlayToResult(run, 1, false);
+            run.Do("wait 1", "tap " + Result(false) + "/Social/FriendsList/btn-invite", "wait 2");
+            const string invite = "UICanvas/Facebook-InviteFriends/MainContent/";
+            Assert.Equal("Dee Fox", Flow.Text(invite + "Friends/Content/Friend_0/Text-name"));
+            run.Do("tap " + invite + "btn-invite", "wait 2");
+            Assert.Empty(Sent(run));
+            run.Do("tap " + invite + "Friends/Content/Friend_0/Toggle-select", "wait 1", "tap " + invite + "btn-invite", "wait 2");
+            Assert.Equal(new[] { ("1004", "invite") }, Sent(run));
+        }
+
+        [Fact]
+        public void WinningTheLevelAFriendIsOnOpensTheAheadOfFriendsScreen()
+        {
+            using var run = Launch(Requests, @"{ ""users"": { ""1003"": { ""lastLevel"": 19 } } }", ("LastUnlokedLevel", 18));
+            Connect(run, "Accept");
+            Flow.ToMap(run);
+            // The login's sync takes level 18 as bragged about already; 18 has no tutorial that the early end would leave on for 19.
+            PlayToResult(run, 18, true);
+            run.Do("wait 5");
+            Assert.False(Flow.Shown("UICanvas/Facebook-AheadOfFriends"));
+            run.Do("tap " + Result(true) + "/btn-close", "wait 8");
+            PlayToResult(run, 19, true);
+            run.Do("wait 3");
+            Assert.Equal("Cid", Flow.Text("UICanvas/Facebook-AheadOfFriends/MainContent/Friend/txt-name"));
+            Assert.Equal("Ann", Flow.Text("UICanvas/Facebook-AheadOfFriends/MainContent/User/txt-name"));
         }
     }
 }
