@@ -58,6 +58,48 @@ public partial class GamePlay : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The boosts the boost screen handed on (GamePlayUI.powerDetails), once at the level's start:
+	/// each one in use, taken from the stock (a purchase there added it), and each won by the boost
+	/// video. 4 makes a plain candy striped, 5 adds the three moves of the video's "+3 Moves", 6
+	/// makes a plain candy a colour bomb. Each is counted in TotalPower{id}Used and in the level's
+	/// BoostPowerUsed.
+	/// </summary>
+	public IEnumerator CallBoostPowers()
+	{
+		if (!shouldCallBoostPowers)
+			yield break;
+		shouldCallBoostPowers = false;
+		string theme = UserProfile.instance.GetCurrentRunningSpecialTheme();
+		LevelData levelData = UserProfile.instance.GetLevelData(UserProfile.CurrentLevel, theme);
+		foreach (PowerDetails pd in GamePlayUI.instance.powerDetails) {
+			int count = (pd.isUsed ? 1 : 0) + (pd.isGetFreePower ? pd.GetFreePowerCount : 0);
+			if (pd.isUsed)
+				UserProfile.instance.SetPowerCount(pd.power_id, UserProfile.instance.GetPowerCount(pd.power_id) - 1);
+			for (int i = 0; i < count; i++) {
+				if (pd.power_id == 5) {
+					GamePlayUI.instance.moveCount += 3;
+					updateMovesCountText(GamePlayUI.instance.moveCount);
+					continue;
+				}
+				List<BlockManager> plain = new List<BlockManager>();
+				foreach (List<BlockManager> rows in _BlockList)
+					foreach (BlockManager b in rows)
+						if (IsSwappable(b) && b._Candy.tag == "0")
+							plain.Add(b);
+				if (plain.Count > 0)
+					yield return StartCoroutine(AddPowerEffectToCandy(plain[UnityEngine.Random.Range(0, plain.Count)],
+						pd.power_id == 4 ? UnityEngine.Random.Range(1, 3) : (int)CandyType.NORMAL_NEW, false, -1, true, false, 0, true));
+			}
+			if (count > 0) {
+				PlayerPrefs.SetInt("TotalPower" + pd.power_id + "Used", PlayerPrefs.GetInt("TotalPower" + pd.power_id + "Used", 0) + count);
+				if (levelData != null)
+					levelData.BoostPowerUsed += count;
+				UserProfile.instance.UpdateLevelData(levelData, true, theme);
+			}
+		}
+	}
+
 	#region Special pieces
 
 	/// <summary>Gives candy its piece kind: tag, the no-colour-match suffix when asked, a sprite.</summary>

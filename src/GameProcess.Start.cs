@@ -45,7 +45,8 @@ public partial class GameProcess : MonoBehaviour {
 
 	/// <summary>
 	/// Builds the board: the level file, the neighbour links (teleports read them), the teleport
-	/// chains. The board takes touches once the candies have landed.
+	/// chains, then the boosts brought from the boost screen. The board takes touches once the
+	/// candies have landed.
 	/// </summary>
 	IEnumerator Start () {
 		ccms.canBeSwiped = false;
@@ -56,6 +57,7 @@ public partial class GameProcess : MonoBehaviour {
 		ccms.OnBoardReady();
 		ccms.landingSound();
 		yield return new WaitForSeconds(ccms.BlockMoveTime);
+		yield return StartCoroutine(ccms.CallBoostPowers());
 		boardReady = true;
 		ccms.canBeSwiped = true;
 		if (!ccms.mode.Equals("Moves"))

@@ -25,6 +25,7 @@ namespace GameTests
                 run.Do($"tap {Video}", "wait 2", "tap UICanvas/BoostScreen_WatchVideo/MainContent/btn-close", "wait 3");
                 Assert.NotNull(GamePlay.instance);
                 Assert.Equal(1, GamePlayUI.instance.powerDetails.Sum(p => p.GetFreePowerCount));
+                Assert.Single(Flow.BoardTags(), t => t == "1" || t == "2"); // the won striped candy
                 Assert.Equal(watched, PlayerPrefs.GetInt("TotalAdsShown"));
                 // back to the map, where the next video has loaded
                 Flow.EndLevel(win: false);

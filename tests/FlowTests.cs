@@ -42,6 +42,9 @@ namespace GameTests
             return GameObject.Find(path) != null;
         }
 
+        /// <summary>The candy tags on the board: 1 and 2 the stripes, 4 the colour bomb.</summary>
+        public static string[] BoardTags() => GamePlay.instance._BlockList.SelectMany(r => r).Where(b => b._Candy != null).Select(b => b._Candy.tag).ToArray();
+
         public static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
         public static string Sprite(string path) => GameObject.Find(path).GetComponent<Image>().sprite?.name;
         public static bool Shown(string path) => GameObject.Find(path) != null;
@@ -144,6 +147,41 @@ namespace GameTests
                 "tap UICanvas/GamePlay/Settings-Panel/SettingContent/btn-quit", "wait 1",
                 "tap UICanvas/QuitConfirm-Level/MainContent/Content/btn-quit", "wait 3");
             Assert.Equal("Level 2 Failed", Flow.Text("UICanvas/LevelFail/LevelFailed-Content/MainContent/Top-Panel/Image-Header/Text"));
+        }
+
+        [Theory]
+        [InlineData(4)]
+        [InlineData(5)]
+        [InlineData(6)]
+        public void ABoostFromTheStockIsAppliedAtTheLevelsStartAndCounted(int boost)
+        {
+            using var run = Flow.Start(null, ("LastUnlokedLevel", 20), ($"Power_{boost}_Count", 2));
+            Flow.ToMap(run);
+            Flow.TapLevel(run, 18);
+            run.Do($"tap {Flow.Boost}/Powers-Panel/Power_{boost}", "wait 1", $"tap {Flow.Boost}/Bottom-Panel/btn-play", "wait 4");
+            Assert.Equal(boost == 5 ? "28" : "25", Flow.Text(Moves));
+            Assert.Equal(boost == 4 ? 1 : 0, Flow.BoardTags().Count(t => t == "1" || t == "2"));
+            Assert.Equal(boost == 6 ? 1 : 0, Flow.BoardTags().Count(t => t == "4"));
+            Assert.Equal(1, UserProfile.instance.GetPowerCount(boost));
+            Assert.Equal(1, PlayerPrefs.GetInt($"TotalPower{boost}Used"));
+            Assert.Equal(1, UserProfile.instance.GetLevelData(18).BoostPowerUsed);
+        }
+
+        [Theory]
+        [InlineData(4, 8)]
+        [InlineData(6, 9)]
+        [InlineData(5, 9)]
+        public void ABoostNotInStockIsBoughtAtItsShownPriceOrOpensTheShop(int boost, int coins)
+        {
+            using var run = Flow.Start(null, ("LastUnlokedLevel", 20), ("CurrencyBalance", coins));
+            Flow.ToMap(run);
+            Flow.TapLevel(run, 18);
+            string power = $"{Flow.Boost}/Powers-Panel/Power_{boost}";
+            int price = int.Parse(Flow.Text(power + "/Unlocked/coin_bg/coin_amount"));
+            run.Do($"tap {power}", "wait 1");
+            Assert.Equal(coins >= price ? coins - price : coins, UserProfile.CurrencyBalance);
+            Assert.Equal(coins < price, Flow.Shown("UICanvas/ShopScreen"));
+            Assert.Equal(coins >= price, Flow.Shown(power + "/Unlocked/sucessfully_buy"));
         }
 
         [Theory]
