@@ -997,6 +997,7 @@ public partial class GamePlay : MonoBehaviour
             episodeNo = 0;
         }
         GamePlayUI.instance.GamePlayRoot = gameObject;
+        GamePlayUI.instance.isGamePlay = true;
         LannoLin.Controllers.GameUIController.instance.isGamePlay = true;
         santaAnim = GamePlayUI.instance.TopPanel.transform.Find ("Santa").GetComponent<SantaStarAnim> ();
         santaAnim.SantaIdleAnimation ();

@@ -45,8 +45,8 @@ public partial class GameProcess : MonoBehaviour {
 
 	/// <summary>
 	/// Builds the board: the level file, the neighbour links (teleports read them), the teleport
-	/// chains, then the boosts brought from the boost screen. The board takes touches once the
-	/// candies have landed.
+	/// chains, then the boosts brought from the boost screen. Once the candies have landed the
+	/// level's power and settings panels come out and the board takes touches.
 	/// </summary>
 	IEnumerator Start () {
 		ccms.canBeSwiped = false;
@@ -58,6 +58,8 @@ public partial class GameProcess : MonoBehaviour {
 		ccms.landingSound();
 		yield return new WaitForSeconds(ccms.BlockMoveTime);
 		yield return StartCoroutine(ccms.CallBoostPowers());
+		GamePlayUI.instance.ShowPowerPanel();
+		GamePlayUI.instance.ShowSettingPanel();
 		boardReady = true;
 		ccms.canBeSwiped = true;
 		if (!ccms.mode.Equals("Moves"))

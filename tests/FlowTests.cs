@@ -184,6 +184,18 @@ namespace GameTests
             Assert.Equal(coins >= price, Flow.Shown(power + "/Unlocked/sucessfully_buy"));
         }
 
+        [Fact]
+        public void BackKeyInALevelOpensItsDrawerAndAgainClosesIt()
+        {
+            using var run = Flow.Start(null, ("LastUnlokedLevel", 3));
+            Flow.ToMap(run);
+            Flow.PlayLevel(run, 2);
+            run.Do("wait 3", "back", "wait 1");
+            Assert.True(Flow.Shown("UICanvas/GamePlay/Settings-Panel/SettingContent"));
+            run.Do("back", "wait 1");
+            Assert.False(Flow.Shown("UICanvas/GamePlay/Settings-Panel/SettingContent"));
+        }
+
         [Theory]
         [InlineData(10, 5, 0)]
         [InlineData(9, 0, 9)]
