@@ -18,7 +18,7 @@ public class ShopScreen : MonoBehaviour
 		{
 			InputController.instance.DisableInputForDelay(0.5f);
 			GameUIController.instance.OnButtonTap(null, true);
-			StackManager.instance.OnBackButtonPressed();
+			StackManager.instance.OnBackButtonPressed(true);
 		}
 	}
 

@@ -196,6 +196,18 @@ namespace GameTests
             Assert.False(Flow.Shown("UICanvas/GamePlay/Settings-Panel/SettingContent"));
         }
 
+        [Fact]
+        public void ClosingTheShopARescueOpenedBringsTheRescueBack()
+        {
+            using var run = Flow.Start(null, ("LastUnlokedLevel", 3), ("CurrencyBalance", 5));
+            Flow.ToMap(run);
+            Flow.PlayLevel(run, 2);
+            Flow.EndLevel(win: false);
+            run.Do("wait 3", $"tap {Rescue}", "wait 3", "tap UICanvas/ShopScreen/Panel/btn-close", "wait 3");
+            Assert.False(Flow.Shown("UICanvas/ShopScreen"));
+            Assert.Equal("15", Flow.Text(Rescue + "/txt-coins"));
+        }
+
         [Theory]
         [InlineData(10, 5, 0)]
         [InlineData(9, 0, 9)]
