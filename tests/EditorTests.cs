@@ -24,7 +24,7 @@ namespace GameTests
         /// <summary>The editor scene's objects that GameEditor reads: palettes of tile and candy templates, containers, row labels.</summary>
         static GameEditor BuildEditorScene()
         {
-            foreach (var (palette, codes) in new[] { ("scrollForBlocks", new[] { 1, 2 }), ("scrollForCandy", new[] { 1, 2, 3 }) })
+            foreach (var (palette, codes) in new[] { ("scrollForBlocks", new[] { 0, 1, 2 }), ("scrollForCandy", new[] { 0, 1, 2, 3 }) })
             {
                 var objects = new GameObject("Objects");
                 objects.transform.SetParent(new GameObject(palette).transform);
@@ -79,6 +79,24 @@ namespace GameTests
                 Assert.True(stickCells.Find("StickBlock_1_0/stickV").gameObject.activeSelf);
                 Assert.False(stickCells.Find("StickBlock_0_0/stickV").gameObject.activeSelf);
                 Assert.True(editor.BlockContainer.transform.Find("Block_1_0/stickV").gameObject.activeSelf);
+            }
+            finally { GameEditor.withCreator = false; }
+        }
+
+        [Fact]
+        public void EditorWithNoLevelFileSavedOpensTheDefaultLevelsEmptyBoard()
+        {
+            using var run = new Run(boot: false);
+            GameEditor.withCreator = true;
+            try
+            {
+                UserProfile.CurrentLevel = 7;
+                UserProfile.LevelName = "";
+                var editor = BuildEditorScene();
+                run.Do("frames 3");
+                Assert.Equal(("9", "9"), (editor.NoOfRows, editor.NoOfColumns));
+                Assert.All(editor.BlockContainer.transform.Cast<Transform>(), b => Assert.Equal("0", b.tag));
+                Assert.Equal(81, editor.CandyContainer.transform.childCount);
             }
             finally { GameEditor.withCreator = false; }
         }
