@@ -209,6 +209,25 @@ namespace GameTests
         }
 
         [Theory]
+        [InlineData("English", "Episode 2 Unlocked!")]
+        [InlineData("French", "Épisode 2 débloqué !")]
+        [InlineData("German", "Episode 2 freigeschaltet!")]
+        [InlineData("Spanish", "¡Episodio 2 desbloqueado!")]
+        public void FinishingTheFirstEpisodeShowsTheSecondsUnlockText(string language, string text)
+        {
+            using var run = Flow.Start(null, ("LastUnlokedLevel", 25));
+            LocaleManager.instance.ChangeLocale(language);
+            Flow.ToMap(run);
+            Flow.PlayLevel(run, 25);
+            Flow.EndLevel(win: true);
+            Assert.True(Flow.WaitFor(run, "UICanvas/LevelComplete/LevelComplete-Content/MainContent/btn-close"));
+            run.Do("wait 5", "tap UICanvas/LevelComplete/LevelComplete-Content/MainContent/btn-close");
+            Assert.True(Flow.WaitFor(run, "UICanvas/EpisodeUnlock/MainContent/Top-Panel/Text"));
+            run.Do("wait 1");
+            Assert.Equal(text, Flow.Text("UICanvas/EpisodeUnlock/MainContent/Top-Panel/Text"));
+        }
+
+        [Theory]
         [InlineData(10, 5, 0)]
         [InlineData(9, 0, 9)]
         public void WithNoLivesALevelOpensTheRefillWhichSellsFullLivesForTenCoins(int coins, int livesAfter, int coinsAfter)
