@@ -77,6 +77,19 @@ namespace GameTests
         }
 
         [Fact]
+        public void ABoostPickedForATournamentLevelIsAppliedThere()
+        {
+            using var run = Start();
+            UserProfile.instance.SetPowerStatus(5, 1);
+            UserProfile.instance.SetPowerCount(5, 1);
+            OpenMap(run);
+            run.Do(Enter);
+            run.Do("tap UICanvas/LevelTournament_5_Boost/Powers/Power_5", "wait 1", "tap " + TournamentBoost, "wait 5");
+            Assert.Equal(GamePlayUI.instance.totalMoves + 3, GamePlayUI.instance.moveCount);
+            Assert.Equal(0, UserProfile.instance.GetPowerCount(5));
+        }
+
+        [Fact]
         public void TimerRunningOutDuringTheTournamentClosesIt()
         {
             using var run = Start();
