@@ -30,6 +30,7 @@ namespace GameTests
             Assert.Contains("text=\"Salir del juego\"", run.Screen("UICanvas/QuitConfirm-Game"));
             Assert.Equal("Jugar", LocaleManager.instance.GetTextFromID("txt_play"));
             Assert.NotEqual("helpSC", helpInEnglish);
+            LocaleManager.instance.currentLocale.texts.Remove("helpSC"); // every shipped file holds every id
             Assert.Equal(helpInEnglish, LocaleManager.instance.GetTextFromID("helpSC"));
         }
     }
