@@ -42,6 +42,9 @@ namespace GameTests
             return GameObject.Find(path) != null;
         }
 
+        /// <summary>The candy tags on the board: 1 and 2 the stripes, 4 the colour bomb.</summary>
+        public static string[] BoardTags() => GamePlay.instance._BlockList.SelectMany(r => r).Where(b => b._Candy != null).Select(b => b._Candy.tag).ToArray();
+
         public static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
         public static string Sprite(string path) => GameObject.Find(path).GetComponent<Image>().sprite?.name;
         public static bool Shown(string path) => GameObject.Find(path) != null;
@@ -144,6 +147,84 @@ namespace GameTests
                 "tap UICanvas/GamePlay/Settings-Panel/SettingContent/btn-quit", "wait 1",
                 "tap UICanvas/QuitConfirm-Level/MainContent/Content/btn-quit", "wait 3");
             Assert.Equal("Level 2 Failed", Flow.Text("UICanvas/LevelFail/LevelFailed-Content/MainContent/Top-Panel/Image-Header/Text"));
+        }
+
+        [Theory]
+        [InlineData(4)]
+        [InlineData(5)]
+        [InlineData(6)]
+        public void ABoostFromTheStockIsAppliedAtTheLevelsStartAndCounted(int boost)
+        {
+            using var run = Flow.Start(null, ("LastUnlokedLevel", 20), ($"Power_{boost}_Count", 2));
+            Flow.ToMap(run);
+            Flow.TapLevel(run, 18);
+            run.Do($"tap {Flow.Boost}/Powers-Panel/Power_{boost}", "wait 1", $"tap {Flow.Boost}/Bottom-Panel/btn-play", "wait 4");
+            Assert.Equal(boost == 5 ? "28" : "25", Flow.Text(Moves));
+            Assert.Equal(boost == 4 ? 1 : 0, Flow.BoardTags().Count(t => t == "1" || t == "2"));
+            Assert.Equal(boost == 6 ? 1 : 0, Flow.BoardTags().Count(t => t == "4"));
+            Assert.Equal(1, UserProfile.instance.GetPowerCount(boost));
+            Assert.Equal(1, PlayerPrefs.GetInt($"TotalPower{boost}Used"));
+            Assert.Equal(1, UserProfile.instance.GetLevelData(18).BoostPowerUsed);
+        }
+
+        [Theory]
+        [InlineData(4, 8)]
+        [InlineData(6, 9)]
+        [InlineData(5, 9)]
+        public void ABoostNotInStockIsBoughtAtItsShownPriceOrOpensTheShop(int boost, int coins)
+        {
+            using var run = Flow.Start(null, ("LastUnlokedLevel", 20), ("CurrencyBalance", coins));
+            Flow.ToMap(run);
+            Flow.TapLevel(run, 18);
+            string power = $"{Flow.Boost}/Powers-Panel/Power_{boost}";
+            int price = int.Parse(Flow.Text(power + "/Unlocked/coin_bg/coin_amount"));
+            run.Do($"tap {power}", "wait 1");
+            Assert.Equal(coins >= price ? coins - price : coins, UserProfile.CurrencyBalance);
+            Assert.Equal(coins < price, Flow.Shown("UICanvas/ShopScreen"));
+            Assert.Equal(coins >= price, Flow.Shown(power + "/Unlocked/sucessfully_buy"));
+        }
+
+        [Fact]
+        public void BackKeyInALevelOpensItsDrawerAndAgainClosesIt()
+        {
+            using var run = Flow.Start(null, ("LastUnlokedLevel", 3));
+            Flow.ToMap(run);
+            Flow.PlayLevel(run, 2);
+            run.Do("wait 3", "back", "wait 1");
+            Assert.True(Flow.Shown("UICanvas/GamePlay/Settings-Panel/SettingContent"));
+            run.Do("back", "wait 1");
+            Assert.False(Flow.Shown("UICanvas/GamePlay/Settings-Panel/SettingContent"));
+        }
+
+        [Fact]
+        public void ClosingTheShopARescueOpenedBringsTheRescueBack()
+        {
+            using var run = Flow.Start(null, ("LastUnlokedLevel", 3), ("CurrencyBalance", 5));
+            Flow.ToMap(run);
+            Flow.PlayLevel(run, 2);
+            Flow.EndLevel(win: false);
+            run.Do("wait 3", $"tap {Rescue}", "wait 3", "tap UICanvas/ShopScreen/Panel/btn-close", "wait 3");
+            Assert.False(Flow.Shown("UICanvas/ShopScreen"));
+            Assert.Equal("15", Flow.Text(Rescue + "/txt-coins"));
+        }
+
+        [Theory]
+        [InlineData("English", "Episode 2 Unlocked!")]
+        [InlineData("French", "Épisode 2 débloqué !")]
+        [InlineData("German", "Episode 2 freigeschaltet!")]
+        [InlineData("Spanish", "¡Episodio 2 desbloqueado!")]
+        public void FinishingTheFirstEpisodeShowsTheSecondsUnlockText(string language, string text)
+        {
+            using var run = Flow.Start(null, ("LastUnlokedLevel", 25));
+            LocaleManager.instance.ChangeLocale(language);
+            Flow.ToMap(run);
+            Flow.PlayLevel(run, 25);
+            Flow.EndLevel(win: true);
+            Assert.True(Flow.WaitFor(run, "UICanvas/LevelComplete/LevelComplete-Content/MainContent/btn-close"));
+            run.Do("wait 5", "tap UICanvas/LevelComplete/LevelComplete-Content/MainContent/btn-close");
+            Assert.True(Flow.WaitFor(run, "UICanvas/EpisodeUnlock/MainContent/Top-Panel/Text"));
+            run.Do("wait 1");
+            Assert.Equal(text, Flow.Text("UICanvas/EpisodeUnlock/MainContent/Top-Panel/Text"));
         }
 
         [Theory]
