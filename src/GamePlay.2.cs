@@ -998,6 +998,7 @@ public partial class GamePlay : MonoBehaviour
         }
         GamePlayUI.instance.GamePlayRoot = gameObject;
         GamePlayUI.instance.isGamePlay = true;
+        GamePlayUI.instance.isGamePaused = false;
         LannoLin.Controllers.GameUIController.instance.isGamePlay = true;
         santaAnim = GamePlayUI.instance.TopPanel.transform.Find ("Santa").GetComponent<SantaStarAnim> ();
         santaAnim.SantaIdleAnimation ();

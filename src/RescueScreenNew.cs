@@ -774,7 +774,8 @@ public class RescueScreenNew : MonoBehaviour
         }
         InputController.Instance.DisableInputForDelay(1f);
         StackManager.Instance.OnBackButtonPressed(true);
-        GamePlayUI.instance.OnGameRescueFinished(false);
+        if (name == "NewRescue-Objective")
+            GamePlayUI.instance.OnGameRescueFinished(false);
     }
 
     /// <summary>
@@ -788,7 +789,8 @@ public class RescueScreenNew : MonoBehaviour
             StackManager.Instance.SpawnUIScreen("RescueMinimize", false);
         }else{
             StackManager.Instance.OnBackButtonPressed(true);
-            GamePlayUI.instance.OnGameRescueFinished(false);
+            if (name == "NewRescue-Objective")
+                GamePlayUI.instance.OnGameRescueFinished(false);
         }
     }
 

@@ -437,9 +437,10 @@ public class SpinScreen : MonoBehaviour {
         else
         {
             // Without enough coins the spin screen is removed and the shop opens; isOpenShopScreen
-            // keeps OnDisable from reopening Rescue.
+            // keeps OnDisable from reopening Rescue, which the shop reopens when it closes.
             StackManager.Instance.PopScreeen();
             isOpenShopScreen = true;
+            ShopScreen.lastScreen = "Rescue";
             StackManager.Instance.SpawnUIScreen("ShopScreen", false);
             Destroy(gameObject);
         }

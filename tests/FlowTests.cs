@@ -36,6 +36,14 @@ namespace GameTests
             GamePlay.instance.CheckLevelResult();
         }
 
+        /// <summary>Swipes a swap that lines up three (the hint's move) and lets the board settle.</summary>
+        public static void Move(Run run)
+        {
+            var move = GamePlay.instance.FindPossibleMove();
+            const string Tiles = "UICanvas/GamePlay/GamePlayContent/GamePlay/Board/_BlockRoot/";
+            run.Do($"swipe {Tiles}{move[0]._RowID}_{move[0]._ColumnID} {Tiles}{move[1]._RowID}_{move[1]._ColumnID}", "wait 4");
+        }
+
         public static bool WaitFor(Run run, string path, int seconds = 40)
         {
             for (int i = 0; i < seconds && GameObject.Find(path) == null; i++) run.Do("wait 1");
@@ -138,7 +146,7 @@ namespace GameTests
         }
 
         [Fact]
-        public void QuittingALevelFromItsSettingsFailsIt()
+        public void QuittingALevelFromItsSettingsFailsItAndItsReplayTakesMoves()
         {
             using var run = Flow.Start(null, ("LastUnlokedLevel", 3));
             Flow.ToMap(run);
@@ -147,6 +155,10 @@ namespace GameTests
                 "tap UICanvas/GamePlay/Settings-Panel/SettingContent/btn-quit", "wait 1",
                 "tap UICanvas/QuitConfirm-Level/MainContent/Content/btn-quit", "wait 3");
             Assert.Equal("Level 2 Failed", Flow.Text("UICanvas/LevelFail/LevelFailed-Content/MainContent/Top-Panel/Image-Header/Text"));
+            run.Do("tap UICanvas/LevelFail/LevelFailed-Content/MainContent/Bottom-Panel/btn-replay", "wait 3", $"tap {Flow.Boost}/Bottom-Panel/btn-play", "wait 4");
+            string moves = Flow.Text(Moves);
+            Flow.Move(run);
+            Assert.Equal((int.Parse(moves) - 1).ToString(), Flow.Text(Moves));
         }
 
         [Theory]

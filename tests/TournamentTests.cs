@@ -134,7 +134,7 @@ namespace GameTests
         }
 
         [Fact]
-        public void OutOfMovesInATournamentLevelOpensItsRescueWhichSellsFiveMovesOrSendsAShortPlayerToTheShop()
+        public void OutOfMovesInATournamentLevelOpensItsRescueWhichSellsFiveMovesOrSendsAShortPlayerToTheShopAndDeclinedFailsTheLevelOnce()
         {
             using var run = Start();
             Coins(20);
@@ -154,10 +154,14 @@ namespace GameTests
             run.Do("tap " + Rescue + "btn-playon", "wait 3");
             Assert.True(Flow.Shown("UICanvas/ShopScreen"));
             Assert.Equal(8, UserProfile.CurrencyBalance);
+            run.Do("tap UICanvas/ShopScreen/Panel/btn-close", "wait 3", "tap UICanvas/Rescue-Objective-Video-Level_5/MainContent/btn-close", "wait 5");
+            Assert.Single(StackManager.instance.GameWindowStack.ToArray(), g => g != null && g.name == "LevelTournament_5_LevelFailed");
+            run.Do("tap UICanvas/LevelTournament_5_LevelFailed/btn-next", "wait 6");
+            Assert.True(Flow.Shown(TournamentBoost));
         }
 
         [Fact]
-        public void RescuesSpinOpensTheWheelWhoseFreeSpinAddsItsMovesAndLeavesOnlyThePaidSpinUntilTheCooldownEnds()
+        public void RescuesSpinOpensTheWheelWhoseFreeSpinAddsItsMovesAndLeavesOnlyThePaidSpinUntilTheCooldownEndsWhoseShopLeadsBackToTheRescue()
         {
             using var run = Start();
             Coins(15);
@@ -183,6 +187,10 @@ namespace GameTests
             run.Do("wait 1");
             Assert.True(Flow.Shown("UICanvas/ShopScreen"));
             Assert.Equal(5, UserProfile.CurrencyBalance);
+            run.Do("tap UICanvas/ShopScreen/Panel/btn-close", "wait 3");
+            Coins(20);
+            run.Do("tap " + Rescue + "btn-playon", "wait 3");
+            Assert.Equal("5", Flow.Text(Moves));
         }
 
         [Fact]
