@@ -22,7 +22,7 @@ public class FB_AheadFriend : MonoBehaviour
 		{
 			InputController.instance.DisableInputForDelay(1f);
 			GameUIController.instance.OnButtonTap();
-			StackManager.instance.OnBackButtonPressed();
+			StackManager.instance.OnBackButtonPressed(true);
 		}
 
 	}
@@ -139,7 +139,7 @@ public class FB_AheadFriend : MonoBehaviour
 		if (isresult)
 		{
 			// The panel closes only after a successful post.
-			StackManager.instance.OnBackButtonPressed();
+			StackManager.instance.OnBackButtonPressed(true);
 		}
 	}
 

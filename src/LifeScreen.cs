@@ -174,7 +174,7 @@ public class LifeScreen : MonoBehaviour {
 				GetComponent<WindowTransition>().DespawnDelay = 0;
 			}
 
-			StackManager.instance.OnBackButtonPressed();
+			StackManager.instance.OnBackButtonPressed(true);
 			if(FacebookHelper.instance.isUserLoggedIn())
 				StackManager.instance.SpawnUIScreen("Facebook-Lives",false);
 			else

@@ -130,6 +130,9 @@ namespace GameTests
             run.Do("tap " + lives + "AllFriends/Content/Friend_0/Toggle-select", "wait 1",
                 "tap " + lives + "AllFriends/Content/Friend_2/Toggle-select", "wait 1", "tap " + lives + "btn-send", "wait 2");
             Assert.Equal(new[] { ("1002", "ask_life"), ("1004", "ask_life") }, Sent(run));
+            Assert.False(Flow.Shown("UICanvas/Life-Refill"));
+            run.Do("tap " + lives + "btn-close", "wait 2");
+            Assert.False(Flow.Shown("UICanvas/Life-Refill"));
         }
 
         [Theory]
@@ -162,8 +165,10 @@ namespace GameTests
             Assert.Equal(new[] { ("1004", "invite") }, Sent(run));
         }
 
-        [Fact]
-        public void WinningTheLevelAFriendIsOnOpensTheAheadOfFriendsScreen()
+        [Theory]
+        [InlineData("btn-close")]
+        [InlineData("btn-share")]
+        public void WinningTheLevelAFriendIsOnOpensTheAheadOfFriendsScreenWhichItsButtonsClose(string button)
         {
             using var run = Launch(Requests, @"{ ""users"": { ""1003"": { ""lastLevel"": 19 } } }", ("LastUnlokedLevel", 18));
             Connect(run, "Accept");
@@ -174,9 +179,13 @@ namespace GameTests
             Assert.False(Flow.Shown("UICanvas/Facebook-AheadOfFriends"));
             run.Do("tap " + Result(true) + "/btn-close", "wait 8");
             PlayToResult(run, 19, true);
-            run.Do("wait 3");
+            run.Do("wait 8");
             Assert.Equal("Cid", Flow.Text("UICanvas/Facebook-AheadOfFriends/MainContent/Friend/txt-name"));
             Assert.Equal("Ann", Flow.Text("UICanvas/Facebook-AheadOfFriends/MainContent/User/txt-name"));
+            run.Do("tap UICanvas/Facebook-AheadOfFriends/MainContent/" + button, "wait 3");
+            Assert.False(Flow.Shown("UICanvas/Facebook-AheadOfFriends"));
+            Assert.True(Flow.Shown(Result(true)));
+            Assert.Equal(button == "btn-share" ? 1 : 0, ((JArray)JObject.Parse(File.ReadAllText(Path.Combine(run.Data, "facebook.json")))["posts"])?.Count ?? 0);
         }
     }
 }
