@@ -372,7 +372,7 @@ public class BonusManager : MonoBehaviour
         // counter is at or above its threshold schedules this reminder again.
         if (isMegaReward && PlayerPrefs.GetInt("retentionRetryE1", 0) >= retentionTries1)
         {
-            float Idelay = GetCurrentTimeStamp() + ((60 * 60 * 24) * retentionStopDay1);
+            float Idelay = ((60 * 60 * 24) * retentionStopDay1);
 
             NotificationController.instance.setNotification(Idelay, strGameTitle, LocaleManager.instance.GetTextFromID("txt_retentionNotificationText4"),
           "RETENTIONREWARD_EPI1", "1", "RETENTIONREWARD_EPI1", "lannolin_christmascookie", "Default", 1, true);
@@ -380,7 +380,7 @@ public class BonusManager : MonoBehaviour
 
         if (isMegaReward && PlayerPrefs.GetInt("retentionRetryE2", 0) >= retentionTries2)
         {
-            float Idelay = GetCurrentTimeStamp() + ((60 * 60 * 24) * retentionStopDay2);
+            float Idelay = ((60 * 60 * 24) * retentionStopDay2);
 
             NotificationController.instance.setNotification(Idelay, strGameTitle, LocaleManager.instance.GetTextFromID("txt_retentionNotificationText4"),
           "RETENTIONREWARD_EPI2", "1", "RETENTIONREWARD_EPI2", "lannolin_christmascookie", "Default", 1, true);
@@ -388,7 +388,7 @@ public class BonusManager : MonoBehaviour
 
         if (isMegaReward && PlayerPrefs.GetInt("retentionRetryE3", 0) >= retentionTries3)
         {
-            float Idelay = GetCurrentTimeStamp() + ((60 * 60 * 24) * retentionStopDay3);
+            float Idelay = ((60 * 60 * 24) * retentionStopDay3);
 
             NotificationController.instance.setNotification(Idelay, strGameTitle, LocaleManager.instance.GetTextFromID("txt_retentionNotificationText4"),
           "RETENTIONREWARD_EPI3", "1", "RETENTIONREWARD_EPI3", "lannolin_christmascookie", "Default", 1, true);
@@ -396,7 +396,7 @@ public class BonusManager : MonoBehaviour
 
         if (isMegaReward && PlayerPrefs.GetInt("retentionRetryE4", 0) >= retentionTries4)
         {
-            float Idelay = GetCurrentTimeStamp() + ((60 * 60 * 24) * retentionStopDay4);
+            float Idelay = ((60 * 60 * 24) * retentionStopDay4);
 
             NotificationController.instance.setNotification(Idelay, strGameTitle, LocaleManager.instance.GetTextFromID("txt_retentionNotificationText4"),
           "RETENTIONREWARD_EPI4", "1", "RETENTIONREWARD_EPI4", "lannolin_christmascookie", "Default", 1, true);
@@ -404,7 +404,7 @@ public class BonusManager : MonoBehaviour
 
         if (isMegaReward && PlayerPrefs.GetInt("retentionRetryE5", 0) >= retentionTries5)
         {
-            float Idelay = GetCurrentTimeStamp() + ((60 * 60 * 24) * retentionStopDay5);
+            float Idelay = ((60 * 60 * 24) * retentionStopDay5);
 
             NotificationController.instance.setNotification(Idelay, strGameTitle, LocaleManager.instance.GetTextFromID("txt_retentionNotificationText4"),
           "RETENTIONREWARD_EPI5", "1", "RETENTIONREWARD_EPI5", "lannolin_christmascookie", "Default", 1, true);
@@ -412,7 +412,7 @@ public class BonusManager : MonoBehaviour
 
         if (isMegaReward && PlayerPrefs.GetInt("retentionRetryE6", 0) >= retentionTries6)
         {
-            float Idelay = GetCurrentTimeStamp() + ((60 * 60 * 24) * retentionStopDay6);
+            float Idelay = ((60 * 60 * 24) * retentionStopDay6);
 
             NotificationController.instance.setNotification(Idelay, strGameTitle, LocaleManager.instance.GetTextFromID("txt_retentionNotificationText4"),
           "RETENTIONREWARD_EPI6", "1", "RETENTIONREWARD_EPI6", "lannolin_christmascookie", "Default", 1, true);
