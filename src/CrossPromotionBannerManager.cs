@@ -108,7 +108,7 @@ public class CrossPromotionBannerManager : Singleton<CrossPromotionBannerManager
                 }
             }
         }
-        else if(!UserProfile.instance.isInternetAvailable())
+        else if(UserProfile.instance != null && !UserProfile.instance.isInternetAvailable())
         {
             foreach (OtherGamesBanner ad in UserProfile.SpotAdPriorityList)
             {
@@ -183,10 +183,12 @@ public class CrossPromotionBannerManager : Singleton<CrossPromotionBannerManager
                     // slot of the same entry.
                     if (file.Name.Contains("big"))
                     {
+                        ReleaseBannerSprite(lstLocalBanners[index].BigBanner, lstLocalBanners[index]);
                         lstLocalBanners[index].BigBanner = CreateBannerSprite(tex);
                     }
                     else
                     {
+                        ReleaseBannerSprite(lstLocalBanners[index].SmallBanner, lstLocalBanners[index]);
                         lstLocalBanners[index].SmallBanner = CreateBannerSprite(tex);
                     }
                 }
@@ -205,6 +207,10 @@ public class CrossPromotionBannerManager : Singleton<CrossPromotionBannerManager
                     }
                     lstLocalBanners.Add(bannerInfo);
                 }
+            }
+            else
+            {
+                Destroy(tex);
             }
         }
     }
@@ -339,6 +345,17 @@ public class CrossPromotionBannerManager : Singleton<CrossPromotionBannerManager
         Sprite newbanner = Sprite.Create(banner, new Rect(0f, 0f, banner.width, banner.height), new Vector2(0.5f, 0.5f));
         newbanner.name = banner.name;
         return newbanner;
+    }
+
+    void ReleaseBannerSprite(Sprite sprite, LocalBannersData owner)
+    {
+        // The banner currently shown keeps its sprite, since it may still be on screen.
+        if (sprite == null || owner == LastShowedBanner)
+        {
+            return;
+        }
+        Destroy(sprite.texture);
+        Destroy(sprite);
     }
 
     Texture2D LoadTextureFromFile(string filename)
