@@ -332,7 +332,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
             {
                 if (type != IpAddressManager.GameUser.Null)
                 {
-                    UpdateUserProfileData();
+                    UpdateUserProfileData(shouldUpdateRequest, callback, updateLastUnlockedLevelForcefully);
                 }
             }));
 
@@ -348,7 +348,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 
                 if (usersProfileDataRetrieved == null)
                 {
-                    InsertUserProfileData(shouldUpdateRequest);
+                    InsertUserProfileData(shouldUpdateRequest, callback);
                 }
                 else
                 {
