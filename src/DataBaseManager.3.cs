@@ -67,6 +67,10 @@ public partial class DataBaseManager : Singleton<DataBaseManager> {
                         {
                             tempData.Coin = int.Parse(item2.Value.N);
                         }
+                        else if (item2.Key == "FB_Id")
+                        {
+                            tempData.FB_Id = item2.Value.S;
+                        }
 
                     }
                     ProfileDatalist.Add(tempData);
