@@ -41,7 +41,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 			{
 				string responseBody = null;
 				var response = responseObj.Response;
-				if (response.ResponseStream != null)
+				if (response != null && response.ResponseStream != null)
 				{
 					using (var reader = new StreamReader(response.ResponseStream))
 					{
@@ -150,7 +150,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 	#region !XML Download Episode
 	/// <summary>
 	/// This is raised once a batch's pending download count returns to zero. It passes the episode
-	/// folder and the name of the last file saved.
+	/// folder and the name of the last file handled.
 	/// </summary>
 	public static event Action<string, string> OnEpisodeXMLDownloaded;
 	public void GetEpisodesTotalXML(string episodebucket)
@@ -184,8 +184,8 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 						if (!string.IsNullOrEmpty(key))
 						{
 							// The pending count is raised before each download starts. Each
-							// successful save lowers it again, and the event fires when it reaches
-							// zero.
+							// finished download, saved or failed, lowers it again, and the event
+							// fires when it reaches zero.
 							totalXMLToBeDownloaded++;
 							DownloadEpisodeXMLHelper(episodebucket, key);
 						}
@@ -223,7 +223,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 		{
 			string responseBody = null;
 			var response = responseObj.Response;
-			if (response.ResponseStream != null)
+			if (response != null && response.ResponseStream != null)
 			{
 				using (var reader = new StreamReader(response.ResponseStream))
 				{
@@ -248,6 +248,11 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 				if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
 				{
 					DebugLogs("UpdateManager DownloadEpisodeXML Exception", null);
+				}
+				totalXMLToBeDownloaded--;
+				if (totalXMLToBeDownloaded == 0 && OnEpisodeXMLDownloaded != null)
+				{
+					OnEpisodeXMLDownloaded(episodebucket, xmlname);
 				}
 			}
 		});
