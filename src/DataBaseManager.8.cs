@@ -107,10 +107,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
         {
             if (result.Exception != null)
             {
-                if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                {
-                    DebugLogs("UpdateGiftEventUserCount", result.Exception.Message);
-                }
+                DebugLogs("UpdateGiftEventUserCount", result.Exception.Message);
             }
             else
             {
