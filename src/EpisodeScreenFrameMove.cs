@@ -411,11 +411,13 @@ public class EpisodeScreenFrameMove : MonoBehaviour
             }
             else if (EpisodeScreenManager.instance.EpisodeData._unlockEpisode)
             {
-                // The level index is rebuilt from the raw unlocked level and the episode number
-                // rather than from currentUnlockedLevelNumber, and it looks in the previous
-                // episode's container. For example, episode 3 with level 30 gives 30 - (3 - 2) *
-                // 25 = 5, so the path is LevelContainer_Epi2/Level-5.
-                string LevelPath = "LevelContainer_Epi" + (EpisodeScreenManager.instance.EpisodeData._currentEpisodeNumber - 1) + "/Level-" + (CurrentUnlockedLevel - ((EpisodeScreenManager.instance.EpisodeData._currentEpisodeNumber - 2) * 25));
+                // The level index is rebuilt from the raw unlocked level minus the level counts of
+                // the episodes before the previous one, and it looks in the previous episode's
+                // container. For example, episode 3 with level 30 and an episode 1 of 25 levels
+                // gives 30 - 25 = 5, so the path is LevelContainer_Epi2/Level-5.
+                string LevelPath = "LevelContainer_Epi" + (EpisodeScreenManager.instance.EpisodeData._currentEpisodeNumber - 1) + "/Level-" + (CurrentUnlockedLevel - UserProfile.instance.AllEpisodeLastLevelDetails.
+                                Where(details => details._episodeNumber < EpisodeScreenManager.instance.EpisodeData._currentEpisodeNumber - 1).
+                                Sum(details => details._totalLevelsInEpisode));
 
                 if (isEventLevel)
                 {
