@@ -402,10 +402,10 @@ public class EpisodeScreenManager : MonoBehaviour
                     if (!isEventLevel)
                     {
                         // Worked example with 20 levels per episode: LastUnlokedLevel 45 gives
-                        // 45/20 + 1 = 3. The +1 is dropped when CurrentLevel is an exact multiple
+                        // 45/20 + 1 = 3. The +1 is dropped when LastUnlokedLevel is an exact multiple
                         // of 20, because integer division already lands on the following episode.
                         int EpisodeUpdate = 1;
-                        if(UserProfile.CurrentLevel % UserProfile.EpisodeTotalLevels == 0)
+                        if(UserProfile.LastUnlokedLevel % UserProfile.EpisodeTotalLevels == 0)
                         {
                             EpisodeUpdate = 0;
                         }
@@ -1194,9 +1194,9 @@ public class EpisodeScreenManager : MonoBehaviour
 
             Transform level_container = null;
 
-            // While a special theme is running, all levels live in a single "LevelContainer"
+            // During an event level, all levels live in a single "LevelContainer"
             // instead of per-episode containers. The slot index from above is then used as is.
-            if (UserProfile.instance.GetCurrentRunningSpecialTheme() != string.Empty)
+            if (isEventLevel)
             {
                 level_container = _container_episodeLevel.Find("LevelContainer/Level-" + (progress));
             }
