@@ -81,6 +81,7 @@ public class FB_LevelSelect : MonoBehaviour
 	}
 	private void Display_Level()
 	{
+		DestroyObject_GameObject ();
 		Display_LevelInfo ();
 	}
 	private void DestroyObject_GameObject()
