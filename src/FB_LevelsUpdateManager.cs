@@ -96,7 +96,7 @@ public class FB_LevelsUpdateManager : MonoBehaviour
 			// level expected.
 			foreach(FacebookHelper.PlayingFriendsLevelData pfld in FacebookHelper.instance.lstPlayingFriendLevelData.FindAll(f => f.id == FacebookHelper.instance.MeId).OrderBy(f=>f.level))
 			{
-				if (pfld.level != LastLevel)
+				while (pfld.level > LastLevel)
 				{
 					// A level missing between stored ones is written with the score from
 					// Reset_Server_Score and sent back to the server, e.g. stored 1,2,4 fills
@@ -108,6 +108,7 @@ public class FB_LevelsUpdateManager : MonoBehaviour
 					data.Status = 1;
 					UserProfile.instance.Update_Level_Data(data,false);
 					ServerDataManager.instance.UpdateLevelData (FacebookHelper.instance.MeId, LastLevel , temp);
+					LastLevel++;
 				}
 				LastLevel = pfld.level + 1;
 				// On a user change all local data was deleted, so levels are inserted instead of
@@ -121,7 +122,7 @@ public class FB_LevelsUpdateManager : MonoBehaviour
 			foreach(FacebookHelper.PlayingFriendsLevelData pfld in FacebookHelper.instance.lstPlayingFriendLevelData.FindAll(f => f.id == FacebookHelper.instance.MeId).OrderBy(f=>f.level))
 			{
 
-				if (pfld.level != LastLevel)
+				while (pfld.level > LastLevel)
 				{
 					int temp = GameDataManager.instance.Reset_Server_Score(LastLevel);
 					LevelData data = new LevelData();
@@ -130,6 +131,7 @@ public class FB_LevelsUpdateManager : MonoBehaviour
 					data.Status = 1;
 					UserProfile.instance.Update_Level_Data(data,false);
 					ServerDataManager.instance.UpdateLevelData (FacebookHelper.instance.MeId, LastLevel , temp);
+					LastLevel++;
 				}
 
 				LastLevel = pfld.level + 1;
@@ -166,15 +168,17 @@ public class FB_LevelsUpdateManager : MonoBehaviour
 			int prevLevelScore = FacebookHelper.instance.lstPlayingFriendLevelData[prevIndex].score;
 			if (prevLevelScore > 0)
 			{
-				// meIndex is -1 when the player's entry is absent, and this indexing then throws.
-				FacebookHelper.instance.lstServerFriendData[meIndex].LastUnlockLevel = LastLevel;
-				UserProfile.instance.Insert_Level_Data(FacebookHelper.instance.lstServerFriendData[meIndex].LastUnlockLevel,0,1);
+				// meIndex is -1 when the player's entry is absent; the server entry is then skipped.
+				if (meIndex >= 0)
+					FacebookHelper.instance.lstServerFriendData[meIndex].LastUnlockLevel = LastLevel;
+				UserProfile.instance.Insert_Level_Data(LastLevel,0,1);
 			}
 		}
 		else
 		{
-			FacebookHelper.instance.lstServerFriendData[meIndex].LastUnlockLevel = LastLevel;
-			UserProfile.instance.Insert_Level_Data(FacebookHelper.instance.lstServerFriendData[meIndex].LastUnlockLevel,0,1);
+			if (meIndex >= 0)
+				FacebookHelper.instance.lstServerFriendData[meIndex].LastUnlockLevel = LastLevel;
+			UserProfile.instance.Insert_Level_Data(LastLevel,0,1);
 		}
 
 
