@@ -116,10 +116,9 @@ public class FacebookInbox : MonoBehaviour {
                 {
                     _lTransform.gameObject.SetActive(true);
 
-                    // The name suffix is the first list entry with the same sender and data, so
-                    // duplicate requests share one index and SendMessagesCon handles them through
-                    // that one entry.
-                    _FriendIndex = lstAppRequestData.FindIndex(f => (f.sender_uid == data.sender_uid && f.data == data.data));
+                    // The name suffix is the first list entry with the same request id, so each
+                    // distinct request keeps its own index for SendMessagesCon.
+                    _FriendIndex = lstAppRequestData.FindIndex(f => (f.request_id == data.request_id));
                     _lTransform.name = (_lTransform.name + "_" + _FriendIndex).Replace("(Clone)", string.Empty);
                 }
                 else

@@ -99,16 +99,17 @@ namespace GameTests
         }
 
         [Fact]
-        public void InboxTakesTheLifeAFriendSentAndAnswersTheAskWithALife()
+        public void InboxTakesTheLivesAFriendSentAndAnswersTheAskWithALife()
         {
-            using var run = Launch();
+            // Bob sent a second life too: each request is taken and cleared on its own.
+            using var run = Launch(Requests + @", { ""id"": ""503"", ""from"": ""1002"", ""to"": ""1001"", ""data"": ""send_life"", ""created_time"": ""2024-01-01T11:00:00+0000"" }");
             Connect(run, "Accept");
             run.Do("tap UICanvas/MainMenu/btn-play", "wait 5", "tap UICanvas/EpisodeScreen/Top-Panel/btn-inbox", "wait 1");
             var inbox = run.Screen("UICanvas/Facebook-Inbox");
             Assert.Contains("Bob sent you a life!", inbox);
             Assert.Contains("Cid is asking you for a life!", inbox);
             run.Do("tap UICanvas/Facebook-Inbox/MainContent/btn-accept", "wait 2");
-            Assert.Equal(4, Singleton<LifeController>.Instance.livesCount);
+            Assert.Equal(5, Singleton<LifeController>.Instance.livesCount);
             var requests = (JArray)JObject.Parse(File.ReadAllText(Path.Combine(run.Data, "facebook.json")))["appRequests"];
             var request = Assert.Single(requests);
             Assert.Equal(("1001", "1003", "send_life"), ((string)request["from"], (string)request["to"], (string)request["data"]));
