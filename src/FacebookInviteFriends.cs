@@ -35,6 +35,7 @@ public class FacebookInviteFriends : MonoBehaviour
 
     List<FriendsData> lstSendFriendData = new List<FriendsData>();
     List<FriendsData> lstAllFriendsData = new List<FriendsData>();
+    private bool isSendingInvites;
 
     void OnEnable()
     {
@@ -191,11 +192,16 @@ public class FacebookInviteFriends : MonoBehaviour
             LannoLin.Controllers.GameUIController.instance.OnButtonTap(clickedButton, true);
             if (LannoLin.Controllers.GameUIController.instance.isInternetAvailable())
             {
+                if (isSendingInvites)
+                    return;
                 lstSendFriendData.Clear();
                 // The snapshot holds only selected friends; SendInvitation drains it in chunks.
                 lstSendFriendData = lstAllFriendsData.FindAll(f => f.Status == (int)FacebookConstants.FriendStatus.SELEECTED);
                 if (lstSendFriendData.Count > 0)
+                {
+                    isSendingInvites = true;
                     Invoke("SendInvitation", 0.5f);
+                }
             }
             else
             {
@@ -230,6 +236,7 @@ public class FacebookInviteFriends : MonoBehaviour
         {
             // Once the queue is empty the list is rebuilt, which wipes the rows and clears every
             // selection.
+            isSendingInvites = false;
             OnInvitableFriendsListReceivedEvent();
         }
     }
