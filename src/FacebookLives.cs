@@ -28,8 +28,8 @@ public class FacebookLives : MonoBehaviour
     public Button BtnPlayingFriendsTab;
 
     /// <summary>
-    /// Picks which record list the toggle handlers and the accept button use; it is reset to the
-    /// all-friends tab on every enable.
+    /// Picks which record list the toggle handlers and the accept button use; it starts on the
+    /// all-friends tab and keeps the shown tab across enables.
     /// </summary>
     Transform currentActiveTab;
     public class FriendsData
@@ -53,7 +53,8 @@ public class FacebookLives : MonoBehaviour
 
     void OnEnable()
     {
-        currentActiveTab = AllFriendsDataPanel;
+        if (currentActiveTab == null)
+            currentActiveTab = AllFriendsDataPanel;
     }
     // Use this for initialization
     void Start()
