@@ -48,6 +48,7 @@ public class FishAnimation : MonoBehaviour
 		{
 			CancelInvoke("StartAnimation");
 		}
+		StopCoroutine("StartFishAnimation");
 		FishAnim.SetTrigger("StopFishAnim");
 		// Clearing FishAnim1 keeps an already set trigger from firing after the stop.
 		FishAnim.ResetTrigger("FishAnim1");
