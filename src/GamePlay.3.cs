@@ -391,7 +391,7 @@ public partial class GamePlay : MonoBehaviour
 			(SecondBlockTag > 4 && SecondBlockTag < 9)))) {
 			// Index points at the block that is not the stripe-like piece (tag 1, 2 or 3), because
 			// its matches are what gets checked.
-			int Index = FirstBlockTag == 1 || FirstBlockTag == 2 || FirstBlockTag == 3 ? 0 : 1;
+			int Index = FirstBlockTag == 1 || FirstBlockTag == 2 || FirstBlockTag == 3 ? 1 : 0;
 			List<List<BlockManager>> MatchBlockList = GetAllMatchedAdjacentCandys (UpdatedBlocks [Index]);
 			string id = UpdatedBlocks [Index]._Candy.name.Substring (6, 1);
 			bool allKey = true;
