@@ -68,7 +68,6 @@ public partial class GamePlay : MonoBehaviour {
 	/// <param name="id">Identifier.</param>
 	IEnumerator showSatisfaction(int id)
 	{
-		id = 15;
 		GameObject satText = null;
 		if(id == 1)
 		{
