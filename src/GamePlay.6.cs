@@ -694,6 +694,7 @@ public partial class GamePlay : MonoBehaviour
 						sixLayerHitAnim (Block, tempCount);
 						if (tempCount >= 6) {
 							Block._BlockOuterSprite.tag = "Untagged";
+							Block._BlockOuterSprite.gameObject.SetActive (false);
 							Block._BlockInnerSprite.gameObject.SetActive (false);
 							Block._BlockType = 46;
 
