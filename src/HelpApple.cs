@@ -121,10 +121,8 @@ public class HelpApple : MonoBehaviour
         
         //Add Ok Button
         GameObject okBtn = (GameObject)Instantiate(Resources.Load("Prefabs/GamePlay/btnPurple"));
-        // The OK button is attached to "HelpBox1(Clone)", not to the "HelpBox" dialog made above.
-        // Find returns null when that clone is absent, so this line depends on it being present
-        // under helpRoot.
-        okBtn.transform.SetParent(helpRoot.transform.Find("HelpBox1(Clone)").transform);
+        // The OK button is attached to the "HelpBox" dialog made above.
+        okBtn.transform.SetParent(helpDialog.transform);
         okBtn.transform.localPosition =  new Vector3(0f, -240f, 0f);
         okBtn.transform.localScale = new Vector3(1.5f, 1.5f, 1f);  
         
@@ -200,7 +198,7 @@ public class HelpApple : MonoBehaviour
 
         
         GameObject okBtn = (GameObject)Instantiate(Resources.Load("Prefabs/GamePlay/btnPurple"));
-        okBtn.transform.SetParent(helpRoot.transform.Find("HelpBox1(Clone)").transform);
+        okBtn.transform.SetParent(helpDialog.transform);
         okBtn.transform.localPosition =  new Vector3(0f, -240f, 0f);
         okBtn.transform.localScale = new Vector3(1.5f, 1.5f, 1f);  
         
