@@ -278,9 +278,12 @@ public class HelpHammerPower : MonoBehaviour
 
             if (LannoLin.Controllers.InputController.canInput)
             {
-                // A tap on the purple button also ends the tutorial through callMe, but it skips
-                // finishHelp's cell reset and hand removal.
-                StartCoroutine("callMe");
+                // A tap on the purple button also ends the tutorial, through finishHelp's cell
+                // reset and hand removal while the hand is shown.
+                if (hand != null)
+                    finishHelp();
+                else
+                    StartCoroutine("callMe");
             }
         }
     }
