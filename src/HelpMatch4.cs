@@ -606,6 +606,8 @@ public class HelpMatch4 : MonoBehaviour, INavigationController
 
         block = GamePlay.instance._BlockList[4][1]._Block;
         Destroy(block.GetComponent<BoxCollider2D>());
+
+        GamePlay.instance.canBeSwiped = true;
     }
 
     public void finish4Start5()
