@@ -450,10 +450,15 @@ public class HelpMatchLT : MonoBehaviour, INavigationController
 	/// </summary>
 	IEnumerator callMe()
 	{
-		Destroy(helpRoot.transform.Find("BlackBgHelp(Clone)").gameObject);
-		GameObject h = helpRoot.transform.Find("HelpBox1(Clone)").gameObject;
-		h.GetComponent<Animator>().enabled = false;
-		iTween.ScaleTo(h,iTween.Hash("x",0.05f,"y",0.15f,"time",0.25f));
+		Transform bgT = helpRoot.transform.Find("BlackBgHelp(Clone)");
+		if (bgT != null)
+			Destroy(bgT.gameObject);
+		Transform hT = helpRoot.transform.Find("HelpBox1(Clone)");
+		if (hT != null) {
+			GameObject h = hT.gameObject;
+			h.GetComponent<Animator>().enabled = false;
+			iTween.ScaleTo(h,iTween.Hash("x",0.05f,"y",0.15f,"time",0.25f));
+		}
 		yield return new WaitForSeconds(0.1f);
 
 		foreach (Transform child in helpRoot.transform) {
