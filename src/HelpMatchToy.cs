@@ -554,12 +554,36 @@ public class HelpMatchToy : MonoBehaviour
 					InputController.instance.DisableInputForDelay (0.5f);
 				
 					GamePlay.instance.helpMatchToyStage=0;
+					StopAllCoroutines();
+					RestoreBoard();
+					GamePlay.instance.helpIsOn=false;
 					Invoke ("finishThisHelp",0.5f);
 				}
 			}
 		}
 
 
+	}
+
+	private void RestoreBoard()
+	{
+		int[,] lifted = {{1,4},{2,4},{2,3},{2,2},{1,5},{1,6},{0,5},{2,5},{3,5},{3,3}};
+		for (int i = 0; i < lifted.GetLength(0); i++)
+		{
+			block=GamePlay.instance._BlockList[lifted[i,0]][lifted[i,1]]._Block;
+			block.localPosition=new Vector3(block.localPosition.x,block.localPosition.y,0);
+			candy=GamePlay.instance._BlockList[lifted[i,0]][lifted[i,1]]._Candy.transform;
+			candy.localPosition=new Vector3(candy.localPosition.x,candy.localPosition.y,0);
+		}
+		int[,] stripped = {{0,4},{1,3},{1,5},{2,5},{3,4},{2,2},{2,3},{1,4},{0,5},{0,6},{2,6},{3,5},{3,6},{4,5}};
+		for (int i = 0; i < stripped.GetLength(0); i++)
+		{
+			block=GamePlay.instance._BlockList[stripped[i,0]][stripped[i,1]]._Block;
+			if (block.GetComponent<BoxCollider2D>()==null)
+			{
+				block.gameObject.AddComponent<BoxCollider2D>().size=new Vector2(0.75f,0.75f);
+			}
+		}
 	}
 
 	public void finishThisHelp()
