@@ -147,7 +147,8 @@ public partial class GamePlay : MonoBehaviour
 		{ typeof(HelpRocket), new TutorialMove[] {
 			new TutorialMove(2, 4, 3, 4, (g, h) => { g.helpRocketStage = 2; ((HelpRocket)h).finish1Start2(); }) } },
 		{ typeof(HelpSixLayer), new TutorialMove[] {
-			new TutorialMove(1, 4, 1, 5, (g, h) => ((HelpSixLayer)h).finish1Start2()) } },
+			new TutorialMove(1, 4, 1, 5, (g, h) => ((HelpSixLayer)h).finish1Start2()),
+			new TutorialMove(1, 5, 2, 5, (g, h) => ((HelpSixLayer)h).finish3End()) } },
 		{ typeof(HelpSpreadObject), new TutorialMove[] {
 			new TutorialMove(2, 4, 3, 4, (g, h) => ((HelpSpreadObject)h).finish1Start2()) } },
 		{ typeof(HelpSurpriseObject), new TutorialMove[] {

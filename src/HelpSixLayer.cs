@@ -164,10 +164,8 @@ public class HelpSixLayer : MonoBehaviour {
 		block.gameObject.AddComponent<BoxCollider2D>();
 		block.gameObject.GetComponent<BoxCollider2D>().size = new Vector2(0.75f,0.75f);
 
-		// callMe tears down the overlay. finishThisHelp waits until swiping is enabled again
-		// elsewhere before resuming normal play.
-		StartCoroutine("callMe");
-		StartCoroutine("finishThisHelp");
+		// Start2 tears down the first overlay and then builds the second hint step.
+		StartCoroutine("Start2");
 	}
 
 	IEnumerator Start2()

@@ -36,6 +36,28 @@ namespace GameTests
             Assert.Contains("Match 4 candies in a row to make a Striped Candy!", run.Screen("UICanvas/GamePlay"));
         }
 
+        [Fact]
+        public void SixLayerTutorialShowsItsSecondHintAfterTheFirstSwapAndEndsWithTheSecond()
+        {
+            using var run = new Run();
+            run.Do("wait 3");
+            UserProfile.SetLastUnlokedLevel(22);
+            UserProfile.SetCurrentLevel(22);
+            StackManager.instance.SpawnUIScreen("GamePlay", false, 0.2f, true);
+            run.Do("wait 4");
+            var gp = GamePlay.instance;
+            Assert.NotNull(gp.GetComponent<HelpSixLayer>());
+
+            Touches.Swipe(Tile(1, 4), Tile(1, 5));
+            run.Do("wait 3");
+            Assert.NotNull(gp.GetComponent<HelpSixLayer>());
+            Assert.Contains("Clear every layer to complete the level!", run.Screen("UICanvas/GamePlay"));
+
+            Touches.Swipe(Tile(1, 5), Tile(2, 5));
+            run.Do("wait 3");
+            Assert.Null(gp.GetComponent<HelpSixLayer>());
+        }
+
         /// <summary>Level 3 played again once passed (no tutorial), with two of each power.</summary>
         static Run LevelWithPowers()
         {
