@@ -74,7 +74,10 @@ public class HelpSugerCrush : MonoBehaviour {
 
 	private void OnTouchUpEvent( Vector2 pos ) {
 		Ray ray1 = boardCam.ScreenPointToRay(pos);
-		RaycastHit2D hit1 = Physics2D.Raycast(ray1.origin, ray1.direction, 10f, 1 << 9);	
+		RaycastHit2D hit1 = new RaycastHit2D();
+		foreach (RaycastHit2D h in Physics2D.RaycastAll(ray1.origin, ray1.direction, 10f, 1 << 9)) {
+			if (h.collider != null && h.transform.name.Equals("btnPurple(Clone)")) { hit1 = h; break; }
+		}
 		// The button is matched by its instantiated name, so renaming the prefab breaks this
 		// check.
 		if (hit1.collider != null && (hit1.transform).name.Equals("btnPurple(Clone)") && InputController.canInput) {
