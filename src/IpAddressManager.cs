@@ -104,7 +104,8 @@ public class IpAddressManager : Singleton<IpAddressManager>
 				gameUserType = GameUser.Live;
 			}
 		} else {
-			newServerTime = System.DateTime.UtcNow;
+			if (isLocalTimeUsed)
+				newServerTime = System.DateTime.UtcNow;
 		}
 			
 	}
