@@ -197,7 +197,7 @@ public class LeaderBoardContainer : MonoBehaviour
         else if (!string.IsNullOrEmpty(currentUserDetails.userName) &&
                  currentUserDetails.userName == "Guest User")
         {
-            txt_userName.text = UserProfile.instance.GetShortUniqueId();
+            txt_userName.text = UserProfile.instance.GetShortUniqueId(currentUserDetails.uID);
         }
         else
         {
@@ -333,7 +333,7 @@ public class LeaderBoardContainer : MonoBehaviour
         else if (!string.IsNullOrEmpty(currentUserDetails.userName) &&
                  currentUserDetails.userName == "Guest User")
         {
-            txt_userName.text = UserProfile.instance.GetShortUniqueId();
+            txt_userName.text = UserProfile.instance.GetShortUniqueId(currentUserDetails.uID);
         }
         else
         {

@@ -229,12 +229,16 @@ public partial class UserProfile
 	#endregion
 
 	#region NAME
-	/// <summary>The short form of the player id shown to players: the last two parts, "b-c" of "region:a-b-c".</summary>
-	public string GetShortUniqueId()
+	/// <summary>
+	/// The short form of a player id (the player's own when none is given) shown to players: the
+	/// last two parts, "b-c" of "region:a-b-c".
+	/// </summary>
+	public string GetShortUniqueId(string playerId = null)
 	{
-		if (string.IsNullOrEmpty(uniqueId))
+		string fullId = playerId ?? uniqueId;
+		if (string.IsNullOrEmpty(fullId))
 			return string.Empty;
-		string id = uniqueId.Contains(':') ? uniqueId.Substring(uniqueId.IndexOf(':') + 1) : uniqueId;
+		string id = fullId.Contains(':') ? fullId.Substring(fullId.IndexOf(':') + 1) : fullId;
 		string[] parts = id.Split('-');
 		return parts.Length >= 2 ? parts[parts.Length - 2] + "-" + parts[parts.Length - 1] : id;
 	}
