@@ -716,6 +716,14 @@ public class LeaderBoardManager_LC : Singleton<LeaderBoardManager_LC>
                     if (scoreDetails.Count <= 0 && levelNumber < UserProfile.LastUnlokedLevel)
                     {
                         GetPreviousLevelDetails(levelNumber);
+                        _leaderBoardDetails.ForEach(delegate (LeaderBoard o)
+                        {
+                            if (o.levelDetails.ContainsKey(levelNumber))
+                            {
+                                scoreDetails.Add(new LevelScoreDetails(o.userName, o.avatarId, o.levelDetails[levelNumber], 0, o.uId));
+                            }
+                        });
+                        CurrentLevelScoreDetails[levelNumber] = scoreDetails.GroupBy(o => o.userName).Select(group => group.First()).ToList();
                     }
                     else if (scoreDetails.Count <= 0 && levelNumber == UserProfile.LastUnlokedLevel)
                     {
