@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Singleton; a second instance destroys its own GameObject in Awake, so only the first one is ever
@@ -7,6 +8,7 @@ using UnityEngine;
 public class LevelObjective : MonoBehaviour {
 	public static LevelObjective instance;
 	public Transform ObjectiveTemplate;
+	private List<Transform> clones = new List<Transform>();
 
 
 	// Use this for initialization
@@ -24,11 +26,16 @@ public class LevelObjective : MonoBehaviour {
 
 	private void ShowLevelObjective () {
 		int i = 1;
+		foreach (Transform c in clones) {
+			if (c != null) Destroy (c.gameObject);
+		}
+		clones.Clear ();
 		// Copies every active objective from the gameplay UI into a fresh clone of the template,
 		// keeping name, icon and count text.
 		foreach (Transform objective in GamePlayUI.instance.ObjectiveContainer) {
 			if (objective.gameObject.activeSelf) {
 				Transform tr = Instantiate(ObjectiveTemplate);
+				clones.Add (tr);
 				// Clones go under the template's own parent so they lay out beside it; the
 				// template itself stays inactive.
 				tr.SetParent (ObjectiveTemplate.parent);
