@@ -10,6 +10,7 @@ public class LevelTournamentTimer_Repeat : Singleton<LevelTournamentTimer_Repeat
     public double RemainingTime_Repeat;
     float pauseTime, resumeTime;
     bool isPauseCalled;
+    bool wasTicking;
     public static event Action<string> OnLevelTournamentRepeatModeTimerUpdateEvent;
 
     public void StartTimer_Repeat()
@@ -109,15 +110,20 @@ public class LevelTournamentTimer_Repeat : Singleton<LevelTournamentTimer_Repeat
     {
         if (IsPaused)
         {
+            wasTicking = IsInvoking("CalculateTimer");
+            CancelInvoke("CalculateTimer");
             pauseTime = Mathf.Floor(Time.realtimeSinceStartup);
         }
         else
         {
             resumeTime = Mathf.Floor(Time.realtimeSinceStartup);
 
-            // Time spent suspended is taken off because the repeating invoke does not run while
-            // paused, e.g. pause at 100 and resume at 160 removes 60 seconds.
+            // Time spent suspended is taken off because the repeating invoke is stopped while
+            // paused or unfocused, e.g. pause at 100 and resume at 160 removes 60 seconds.
             RemainingTime_Repeat -= resumeTime - pauseTime;
+
+            if (wasTicking)
+                InvokeRepeating("CalculateTimer", 1.0f, 1.0f);
         }
     }
 }
