@@ -39,9 +39,9 @@ public class LoadingScreen : MonoBehaviour
 					var fileName = Path.GetFileName(s);
 					var destFile = Path.Combine(Application.persistentDataPath, fileName);
 					
-					// File.Copy throws if the target already exists; only a missing LevelData.xml
-					// was checked.
-					File.Copy(s, destFile);
+					// Files already present in the current data folder are kept as they are.
+					if(!File.Exists(destFile))
+						File.Copy(s, destFile);
 					
 				}
 			}
@@ -55,7 +55,8 @@ public class LoadingScreen : MonoBehaviour
 					var fileName = Path.GetFileName(s);
 					var destFile = Path.Combine(Application.persistentDataPath, fileName);
 					
-					File.Copy(s, destFile);
+					if(!File.Exists(destFile))
+						File.Copy(s, destFile);
 					
 				}
 			}
