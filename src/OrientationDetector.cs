@@ -283,7 +283,7 @@ public class OrientationDetector : MonoBehaviour {
     }
     public void CheckOrientationAfter()
     {
-        if (!IsAutoRotationActivated)
+        if (DoAllowLandscapeOrientation && !IsAutoRotationActivated)
         {
             if (DeviceDefaultOrientation == "portrait")
             {
