@@ -31,6 +31,7 @@ public class QuitLevelNew : MonoBehaviour
     public Sprite completeLevelSprite_Checkmark;
     bool isThereAnyEvent = false;
     List<Transform> DestroyCollection = new List<Transform>();
+    List<Transform> ObjectiveCopies = new List<Transform>();
 
     void Start()
     {
@@ -333,11 +334,20 @@ public class QuitLevelNew : MonoBehaviour
         Transform ObjectiveTemplete = Content.Find("Top-Content/Comman-Content/Objectives-Content/Objective_Template");
         if (ObjectiveTemplete != null)
         {
+            foreach (Transform copy in ObjectiveCopies)
+            {
+                if (copy != null)
+                {
+                    Destroy(copy.gameObject);
+                }
+            }
+            ObjectiveCopies.Clear();
             foreach (Transform child in GamePlayUI.instance.ObjectiveContainer)
             {
                 if (child.gameObject.activeSelf)
                 {
                     Transform EventObj = Instantiate(ObjectiveTemplete);
+                    ObjectiveCopies.Add(EventObj);
                     EventObj.SetParent(ObjectiveTemplete.parent);
                     EventObj.localScale = Vector3.one;
                     // The local position is (1,1,1), not zero; this assumes the parent's layout
