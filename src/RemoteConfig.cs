@@ -189,9 +189,9 @@ public class RemoteConfig : MonoBehaviour {
         Constants.BlastTournament_Minlevel = minlevel_blast;
         Constants.TrophyTournamentMinlevel = minlevel_trophy;
         spotad_icon_popupcolor = FirebaseController.remoteConfig.GetStringValue ("spotad_icon_popupcolor", "yellow");
-        // int.Parse throws on any non-numeric entry, including an empty value. An exception here
-        // stops the fields assigned after it from updating.
-        inter_ads_fix_levels = FirebaseController.remoteConfig.GetStringValue ("fix_inter_ads_levels", "8,13").Split (',').Select (int.Parse).ToList ();
+        // Non-numeric entries, including an empty value, are skipped so the fields assigned after
+        // it still update.
+        inter_ads_fix_levels = FirebaseController.remoteConfig.GetStringValue ("fix_inter_ads_levels", "8,13").Split (',').Where (s => { int v; return int.TryParse (s, out v); }).Select (int.Parse).ToList ();
         startupoffer_level = (int) FirebaseController.remoteConfig.GetLongValue ("startupoffer_level", 11);
         isstartuopfferenable = FirebaseController.remoteConfig.GetBoolValue ("isstartuopfferenable", true);
         spin_timer = (int) FirebaseController.remoteConfig.GetLongValue ("spin_timer", 48);
