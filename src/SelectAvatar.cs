@@ -24,10 +24,15 @@ public class SelectAvatar : MonoBehaviour
 	public static event Action OnDataChanged;
 
 	private string NameBefore = string.Empty;
+	private bool framesInitiated = false;
 
 	void OnEnable()
     {
-         InitiateFrames();
+         if (!framesInitiated)
+         {
+             framesInitiated = true;
+             InitiateFrames();
+         }
     }
 
 	void Start()
