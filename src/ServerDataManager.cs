@@ -505,7 +505,6 @@ public class ServerDataManager : MonoBehaviour
     {
         if (PlayerPrefs.GetInt("FetchedDataFromServer", 0) == 0)
         {
-            PlayerPrefs.SetInt("FetchedDataFromServer", 1);
             StartCoroutine(CoroutineGetUserAllLevelData(userId));
         }
     }
@@ -526,6 +525,7 @@ public class ServerDataManager : MonoBehaviour
             if (www.error == null)
             {
                 UpdateUserCurrentlyResult(www.text, userId);
+                PlayerPrefs.SetInt("FetchedDataFromServer", 1);
             }
             else
             {
@@ -561,9 +561,9 @@ public class ServerDataManager : MonoBehaviour
             {
                 if (lstLevelData != null)
                 {
-                    if (lstLevelData.Count > i)
+                    if (lstLevelData.Count > 0)
                     {
-                        lstLevelData.RemoveAt(i);
+                        lstLevelData.RemoveAt(0);
                     }
                 }
             }
