@@ -99,8 +99,9 @@ public class Spin_Reward : MonoBehaviour  {
 				InputController.Instance.DisableInputForDelay(1f);
 			}
 		}else{
-			// Reward is only assigned by SetRewardAnim; if that never ran this throws.
-			Destroy(Reward.gameObject);
+			// Reward is only assigned by SetRewardAnim, which may not have run.
+			if(Reward != null)
+				Destroy(Reward.gameObject);
 		}
 	}
 	#endregion
