@@ -79,6 +79,7 @@ public class TryOtherGameSwip : MonoBehaviour, IDragHandler, IBeginDragHandler
 
 
 	void OnEnable(){
+		CancelInvoke ("StartAnimation");
 		Invoke ("StartAnimation",5f);
 	}
 
