@@ -129,6 +129,14 @@ public class iTween : MonoBehaviour
         Launch(target, args);
     }
 
+    /// <summary>Turns the object by the given amounts, counted in whole turns (1 = 360 degrees), in its space.</summary>
+    public static void RotateBy(GameObject target, Hashtable args)
+    {
+        args = CleanArgs(args);
+        args["type"] = "rotate"; args["method"] = "by";
+        Launch(target, args);
+    }
+
     /// <summary>Fades the alpha of the object's renderer material (and its children's, unless includechildren is false).</summary>
     public static void FadeTo(GameObject target, Hashtable args)
     {
@@ -491,6 +499,20 @@ public class iTween : MonoBehaviour
                 break;
 
             case "rotate":
+                if (method == "by")
+                {
+                    // [0] from, [1] to, [2] eased, [3] previous (turns go through Rotate, so Space applies)
+                    vector3s = new Vector3[4];
+                    if (a.Contains("amount")) vector3s[1] = (Vector3)a["amount"] * 360;
+                    else
+                    {
+                        if (a.Contains("x")) vector3s[1].x = (float)a["x"] * 360;
+                        if (a.Contains("y")) vector3s[1].y = (float)a["y"] * 360;
+                        if (a.Contains("z")) vector3s[1].z = (float)a["z"] * 360;
+                    }
+                    SpeedToTime(Vector3.Distance(vector3s[0], vector3s[1]));
+                    break;
+                }
                 vector3s = new Vector3[3];
                 vector3s[0] = vector3s[1] = isLocal ? tr.localEulerAngles : tr.eulerAngles;
                 if (a.Contains("rotation")) vector3s[1] = (Vector3)a["rotation"];
@@ -599,7 +621,12 @@ public class iTween : MonoBehaviour
                 break;
             case "rotate":
                 vector3s[2] = EaseVector(vector3s[0], vector3s[1]);
-                if (isLocal) tr.localRotation = Quaternion.Euler(vector3s[2]); else tr.rotation = Quaternion.Euler(vector3s[2]);
+                if (method == "by")
+                {
+                    tr.Rotate(vector3s[2] - vector3s[3], space);
+                    vector3s[3] = vector3s[2];
+                }
+                else if (isLocal) tr.localRotation = Quaternion.Euler(vector3s[2]); else tr.rotation = Quaternion.Euler(vector3s[2]);
                 break;
             case "punch":
                 vector3s[2] = new Vector3(PunchAxis(vector3s[1].x), PunchAxis(vector3s[1].y), PunchAxis(vector3s[1].z));
