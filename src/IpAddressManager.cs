@@ -145,7 +145,11 @@ public class IpAddressManager : Singleton<IpAddressManager>
 		if (!IsPaused) {
 			pauseEndTime = Mathf.Floor (Time.realtimeSinceStartup);
 			newServerTime = newServerTime.AddSeconds (pauseEndTime - pauseStartTime);
+			if (wasTicking)
+				InvokeRepeating ("UpdateSeconds", 1f, 1f);
 		} else {
+			wasTicking = IsInvoking ("UpdateSeconds");
+			CancelInvoke ("UpdateSeconds");
 			pauseStartTime = Mathf.Floor (Time.realtimeSinceStartup);
 		}
 	}
@@ -154,4 +158,5 @@ public class IpAddressManager : Singleton<IpAddressManager>
 	float pauseEndTime;
 
 	bool isPauseCalled;
+	bool wasTicking;
 }

@@ -12,6 +12,7 @@ public class LevelGiftEventTimerController : Singleton<LevelGiftEventTimerContro
 	private float pauseTime;
 	private float resumeTime;
 	private bool isPauseCalled;
+	private bool wasTicking;
 	public static event Action<string> OnLevelGiftTimerUpdateEvent;
 
 	public void StartTimer()
@@ -105,12 +106,16 @@ public class LevelGiftEventTimerController : Singleton<LevelGiftEventTimerContro
 	{
 		if (IsPaused)
 		{
+			wasTicking = IsInvoking("CalculateTimer");
+			CancelInvoke("CalculateTimer");
 			pauseTime = Mathf.Floor(Time.realtimeSinceStartup);
 		}
 		else
 		{
 			resumeTime = Mathf.Floor(Time.realtimeSinceStartup);
 			RemainingTime -= (resumeTime - pauseTime);
+			if (wasTicking)
+				InvokeRepeating("CalculateTimer", 1f, 1f);
 		}
 	}
 }

@@ -7,6 +7,7 @@ public class LevelTournamentTimer : Singleton<LevelTournamentTimer> {
 	private float pauseTime;
 	private float resumeTime;
 	private bool isPauseCalled;
+	private bool wasTicking;
 	public static event Action<string> OnLevelTournamentTimerUpdateEvent;
 	
 	/// <summary>
@@ -122,9 +123,13 @@ public class LevelTournamentTimer : Singleton<LevelTournamentTimer> {
         {
             resumeTime = Mathf.Floor(Time.realtimeSinceStartup);
 			RemainingTime =RemainingTime- (resumeTime - pauseTime) ;
+			if (wasTicking)
+				InvokeRepeating ("CalculateTimer", 1f, 1f);
         }
         else
         {
+			wasTicking = IsInvoking ("CalculateTimer");
+			CancelInvoke ("CalculateTimer");
             pauseTime = Mathf.Floor(Time.realtimeSinceStartup);
 
         }

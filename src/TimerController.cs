@@ -11,6 +11,7 @@ public class TimerController : MonoBehaviour
     float pauseTime;
     float resumeTime;
     bool PauseCalled;
+    bool wasTicking;
     public double OfferRemainingTime;//In Seconds
 
     private void Awake()
@@ -112,6 +113,8 @@ public class TimerController : MonoBehaviour
     {
         if (IsPaused)
         {
+            wasTicking = IsInvoking("CalculateTimer");
+            CancelInvoke("CalculateTimer");
             pauseTime = Time.realtimeSinceStartup;
             OfferController.Instance.SetOfferNotification(OfferRemainingTime);
         }
@@ -120,6 +123,8 @@ public class TimerController : MonoBehaviour
             resumeTime = Time.realtimeSinceStartup;
             // Subtracts the whole seconds spent away, e.g. 125.7 seconds away removes 125.
             OfferRemainingTime -= Mathf.Floor(resumeTime - pauseTime);
+            if (wasTicking)
+                InvokeRepeating("CalculateTimer", 1.0f, 1.0f);
         }
     }
 }

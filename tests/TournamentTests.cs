@@ -131,6 +131,13 @@ namespace GameTests
             again.Do("tap " + Map + "left-side-panel/btn-5LevelTournament", "wait 3");
             Assert.InRange(LevelTournamentTimer.Instance.RemainingTime, left - 10, left - 8);
             Assert.Equal(2, LevelTournamentManager.Instance.CurrentLevelProgress);
+
+            // Five seconds away without a pause (the notification shade) count once.
+            left = LevelTournamentTimer.Instance.RemainingTime;
+            Engine.Broadcast("OnApplicationFocus", false);
+            again.Do("wait 5");
+            Engine.Broadcast("OnApplicationFocus", true);
+            Assert.InRange(LevelTournamentTimer.Instance.RemainingTime, left - 6, left - 4);
         }
 
         [Fact]
