@@ -190,8 +190,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
             }
             else
             {
-                if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                    DebugLogs("GetUserProfileDataHelper", result.Exception.Message);
+                DebugLogs("GetUserProfileDataHelper", result.Exception.Message);
             }
         }, null
         );
@@ -290,8 +289,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
             {
                 if (callback != null)
                     callback(RequestStatus.Exception);
-                if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                    DebugLogs("InsertUserProfileData PutItemAsync", result.Exception.Message);
+                DebugLogs("InsertUserProfileData PutItemAsync", result.Exception.Message);
             }
             else
             {
@@ -452,8 +450,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
                     Context.SaveAsync(usersProfileDataRetrieved, (res) => {
                         if (res.Exception != null)
                         {
-                            if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                                DebugLogs("UpdateUserProfileData SaveAsync", res.Exception.Message);
+                            DebugLogs("UpdateUserProfileData SaveAsync", res.Exception.Message);
 
                             if (callback != null)
                                 callback(RequestStatus.Exception);
@@ -484,8 +481,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
                 if (callback != null)
                     callback(RequestStatus.Exception);
 
-                if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                    DebugLogs("UpdateUserProfileData LoadAsync", result.Exception.Message);
+                DebugLogs("UpdateUserProfileData LoadAsync", result.Exception.Message);
             }
         }, null);
     }
@@ -595,8 +591,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
             else
             {
 
-                if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                    DebugLogs("GetUserFriendsLevelsScoreHelper", result.Exception.Message);
+                DebugLogs("GetUserFriendsLevelsScoreHelper", result.Exception.Message);
             }
         }, null
         );

@@ -119,10 +119,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager> {
             }
             else
             {
-              if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-              {
-                    DebugLogs("GetUserAdId retrived", result.Exception.Message);
-                }
+              DebugLogs("GetUserAdId retrived", result.Exception.Message);
             }
         }, null);
     }
@@ -318,10 +315,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager> {
                 else
                 {
                 //If not live game mode then show the debug log.
-                if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                    {
-                        DebugLogs("GetUserLevelsDataHelper", result.Exception.Message);
-                    }
+                DebugLogs("GetUserLevelsDataHelper", result.Exception.Message);
                 }
 
             // This runs after every query result, success or failure, including intermediate
@@ -409,9 +403,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager> {
                     }
                 }
             } else {
-                if(IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live) {
-                    DebugLogs("GetUserLevelsDataHelper", result.Exception.Message);
-                }
+                DebugLogs("GetUserLevelsDataHelper", result.Exception.Message);
 
                 // On a failed unmarshalling, the query starts again from the first page (a null
                 // start key), not from the failed page. Rows already collected are skipped by the
@@ -606,9 +598,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager> {
 
                             if (result.Exception != null) {
                                 //If not live game mode then show the debug log.
-                                if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live) {
-                                    DebugLogs("InsertLevelData", result.Exception.Message);
-                                }
+                                DebugLogs("InsertLevelData", result.Exception.Message);
                             }
                         });
                     } else {
@@ -698,10 +688,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager> {
                                              if (res.Exception != null)
                                              {
                                              //If not live game mode then show the debug log.
-                                             if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                                                 {
-                                                     DebugLogs("UpdateUserLevelData SaveAsync", res.Exception.Message);
-                                                 }
+                                             DebugLogs("UpdateUserLevelData SaveAsync", res.Exception.Message);
                                              }
                                          });
                                      }
@@ -709,10 +696,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager> {
                                  else
                                  {
                                     //If not live game mode then show the debug log.
-                                    if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                                     {
-                                         DebugLogs("UpdateUserLevelData LoadAsync", result.Exception.Message);
-                                     }
+                                    DebugLogs("UpdateUserLevelData LoadAsync", result.Exception.Message);
                                  }
                              });
                         }

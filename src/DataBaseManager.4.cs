@@ -557,8 +557,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 				}
 				else
 				{
-					if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-						DebugLogs("UploadUserLevelDataHelper", result.Exception.Message);
+					DebugLogs("UploadUserLevelDataHelper", result.Exception.Message);
 				}
 			});
 		}

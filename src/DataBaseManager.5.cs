@@ -80,8 +80,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 								Context.SaveAsync<UserPurchaseDetails>(fetchedUserPurchaseData, (res) => {
 									if (res.Exception != null)
 									{
-										if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-											DebugLogs("UpdateUserPurchaseData SaveAsync", res.Exception.Message);
+										DebugLogs("UpdateUserPurchaseData SaveAsync", res.Exception.Message);
 										if (callback != null)
 										{
 											callback(RequestStatus.Exception);
@@ -97,8 +96,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 								}, null);
 							}
 						} else {
-							if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-								DebugLogs("UpdateUserPurchaseData LoadAsync", result.Exception.Message);
+							DebugLogs("UpdateUserPurchaseData LoadAsync", result.Exception.Message);
 						}
 					}), null);
 			}
@@ -171,8 +169,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 					}
 					else
 					{
-						if(IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-							DebugLogs("GetUserNextLevelDifficulty ", result.Exception.Message);
+						DebugLogs("GetUserNextLevelDifficulty ", result.Exception.Message);
 					}
 				}), null);
 		}
@@ -216,8 +213,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 									Context.SaveAsync<UsersProfileData>(usersProfileDataRetrieved, (res) => {
                                         if (res.Exception != null)
                                         {
-											if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-												DebugLogs("UpdateUserProfileCoins SaveAsync", res.Exception.Message);
+											DebugLogs("UpdateUserProfileCoins SaveAsync", res.Exception.Message);
                                             if (callback != null)
                                             {
                                                 callback(RequestStatus.Exception);
@@ -252,8 +248,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
                                     callback(RequestStatus.Exception);
                                 }
 
-                                if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-									DebugLogs("UpdateUserProfileCoins LoadAsync", result.Exception.Message);
+                                DebugLogs("UpdateUserProfileCoins LoadAsync", result.Exception.Message);
 							}
 						}), null);
 				}
@@ -390,8 +385,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 				}
 				else
 				{
-					if(IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-						DebugLogs("GetOldInAppDataHelper", result.Exception.Message);
+					DebugLogs("GetOldInAppDataHelper", result.Exception.Message);
 				}
 			}), null);
 	}
@@ -490,14 +484,12 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 								Context.SaveAsync<UserPurchaseDetails>(fetchedUserPurchaseData, (res) => {
 									if (res.Exception != null)
 									{
-										if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-											DebugLogs("UpdateOldInAppWithNewId SaveAsync", res.Exception.Message);
+										DebugLogs("UpdateOldInAppWithNewId SaveAsync", res.Exception.Message);
 									}
 								}, null);
 							}
 						} else {
-							if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-								DebugLogs("UpdateOldInAppWithNewId LoadAsync", result.Exception.Message);
+							DebugLogs("UpdateOldInAppWithNewId LoadAsync", result.Exception.Message);
 						}
 					}), null);
 			}
@@ -572,8 +564,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 				}
 				else
 				{
-					if(IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-						DebugLogs("GetCurrentUserInappHelper", result.Exception.Message);
+					DebugLogs("GetCurrentUserInappHelper", result.Exception.Message);
 				}
 			}), null);
 	}
@@ -788,8 +779,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 					{
 						OnRVLoginResponse(UserCustomLoginResponse.ConnectionError);
 					}
-					if(IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-						DebugLogs("GetUserDataWithEmailHelper", result.Exception.Message);
+					DebugLogs("GetUserDataWithEmailHelper", result.Exception.Message);
 				}
 			}), null);
 	}

@@ -26,7 +26,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 
 					Context.SaveAsync(emailData, (res) =>
 					{
-						if (res.Exception != null && Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
+						if (res.Exception != null)
 						{
 							DebugLogs("UpdateUserEmailIdHelper SaveAsync", res.Exception.Message);
 						}
@@ -179,10 +179,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 								if (OnRVLoginResponse != null)
 									OnRVLoginResponse(UserCustomLoginResponse.ConnectionError);
 
-								if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-								{
-									DebugLogs("UpdatePasswordHelper SaveAsync", res.Exception.Message);
-								}
+								DebugLogs("UpdatePasswordHelper SaveAsync", res.Exception.Message);
 
 							}
 							else
@@ -210,10 +207,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 					OnRVLoginResponse(UserCustomLoginResponse.ConnectionError);
 
 
-				if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-				{
-					DebugLogs("UpdatePasswordHelper LoadAsync", result.Exception.Message);
-				}
+				DebugLogs("UpdatePasswordHelper LoadAsync", result.Exception.Message);
 			}
 		});
 
@@ -289,7 +283,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 
 			Context.SaveAsync(payingUser, (result) =>
 			{
-				if (result.Exception != null && Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
+				if (result.Exception != null)
 				{
 					DebugLogs("InsertPayingUserData", result.Exception.Message);
 				}
@@ -364,7 +358,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 
 						Context.SaveAsync(fetchedPayingUserData, (res) =>
 						{
-							if (res.Exception != null && Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
+							if (res.Exception != null)
 							{
 								DebugLogs("UpdatePayingUserData SaveAsync", res.Exception.Message);
 							}
@@ -375,10 +369,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 				}
 				else
 				{
-					if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-					{
-						DebugLogs("UpdatePayingUserData LoadAsync", result.Exception.Message);
-					}
+					DebugLogs("UpdatePayingUserData LoadAsync", result.Exception.Message);
 				}
 			});
 		}
@@ -422,10 +413,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 				{
 					if (result.Exception != null)
 					{
-						if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-						{
-							DebugLogs("InsertSupportData", result.Exception.Message);
-						}
+						DebugLogs("InsertSupportData", result.Exception.Message);
 						if (callback != null)
 							callback(RequestStatus.Exception);
 					}
@@ -479,10 +467,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 			{
 				if (result.Exception != null)
 				{
-					if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-					{
-						DebugLogs("InsertFeedbackData", result.Exception.Message);
-					}
+					DebugLogs("InsertFeedbackData", result.Exception.Message);
 					if (callback != null)
 						callback(RequestStatus.Exception);
 				}
@@ -539,7 +524,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 
 			Context.SaveAsync(crossPlatformBannersData, (result) =>
 			{
-				if (result.Exception != null && Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
+				if (result.Exception != null)
 				{
 					DebugLogs("InsertCrossPlatformAdsData", result.Exception.Message);
 				}
@@ -595,7 +580,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 
 						Context.SaveAsync(crossPlatformBannersData, (result1) =>
 						{
-							if (result1.Exception != null && Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
+							if (result1.Exception != null)
 							{
 								DebugLogs("UpdateCrossPlatformAdsData SaveAsync", result1.Exception.Message);
 							}
@@ -604,10 +589,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 				}
 				else
 				{
-					if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-					{
-						DebugLogs("UpdateCrossPlatformAdsData LoadAsync", result.Exception.Message);
-					}
+					DebugLogs("UpdateCrossPlatformAdsData LoadAsync", result.Exception.Message);
 				}
 
 			});
@@ -632,10 +614,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 						{
 							if (result1.Exception != null)
 							{
-								if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-								{
-									DebugLogs("UpdateCrossPlatformAdsStatus SaveAsync", result1.Exception.Message);
-								}
+								DebugLogs("UpdateCrossPlatformAdsStatus SaveAsync", result1.Exception.Message);
 							}
 							else
 							{
@@ -646,10 +625,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 				}
 				else
 				{
-					if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-					{
-						DebugLogs("UpdateCrossPlatformAdsStatus LoadAsync", result.Exception.Message);
-					}
+					DebugLogs("UpdateCrossPlatformAdsStatus LoadAsync", result.Exception.Message);
 				}
 
 			});

@@ -104,10 +104,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 										
 										if (result1.Exception != null)
 										{
-											if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-											{
-												DebugLogs("UpdateAssignedLevelData SaveAsync", result1.Exception.Message);
-											}
+											DebugLogs("UpdateAssignedLevelData SaveAsync", result1.Exception.Message);
 										}
 										else
 										{
@@ -122,10 +119,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 						}
 						else
 						{
-							if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-							{
-								DebugLogs("UpdateAssignedLevelData LoadAsync", result.Exception.Message);
-							}
+							DebugLogs("UpdateAssignedLevelData LoadAsync", result.Exception.Message);
 						}
 					});
 				}
@@ -296,10 +290,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 					{
 						if (result.Exception != null)
 						{
-							if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-							{
-								DebugLogs("InsertUserShopDetails", result.Exception.Message);
-							}
+							DebugLogs("InsertUserShopDetails", result.Exception.Message);
 						}
 					});
 			}
@@ -658,7 +649,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 			cheatData.CheatingType = detectedCheat;
 			Context.SaveAsync<AntiCheatToolKitData>(cheatData, (AmazonDynamoDBResult result) =>
 				{
-				if (result.Exception != null && Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
+				if (result.Exception != null)
 					{
 					DebugLogs("InsertAntiCheatData SaveAsync", result.Exception.Message);
 					}

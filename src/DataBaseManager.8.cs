@@ -164,10 +164,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
         {
             if (result.Exception != null)
             {
-                if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                {
-                    DebugLogs("UpdateGiftEventCompleteUser", result.Exception.Message);
-                }
+                DebugLogs("UpdateGiftEventCompleteUser", result.Exception.Message);
             }
             else
             {
@@ -209,10 +206,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
         {
             if (result.Exception != null)
             {
-                if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                {
-                    DebugLogs("UpdateGiftButtonClick", result.Exception.Message);
-                }
+                DebugLogs("UpdateGiftButtonClick", result.Exception.Message);
             }
             else
             {
@@ -377,10 +371,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
         {
             if (result.Exception != null)
             {
-                if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                {
-                    DebugLogs(caller, result.Exception.Message);
-                }
+                DebugLogs(caller, result.Exception.Message);
             }
             else
             {
@@ -414,10 +405,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
         {
             if (result.Exception != null)
             {
-                if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                {
-                    DebugLogs("UpdateLevelTournamentCompleteUser", result.Exception.Message);
-                }
+                DebugLogs("UpdateLevelTournamentCompleteUser", result.Exception.Message);
             }
             else
             {
@@ -462,10 +450,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
         {
             if (result.Exception != null)
             {
-                if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                {
-                    DebugLogs("UpdateLevelTournamenrtButtonClick", result.Exception.Message);
-                }
+                DebugLogs("UpdateLevelTournamenrtButtonClick", result.Exception.Message);
             }
             else
             {
@@ -507,10 +492,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
         {
             if (result.Exception != null)
             {
-                if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                {
-                    DebugLogs("UpdateUserTournamentCount", result.Exception.Message);
-                }
+                DebugLogs("UpdateUserTournamentCount", result.Exception.Message);
             }
             else
             {
@@ -544,10 +526,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
         {
             if (result.Exception != null)
             {
-                if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                {
-                    DebugLogs("UpdateUserTournamentRetries", result.Exception.Message);
-                }
+                DebugLogs("UpdateUserTournamentRetries", result.Exception.Message);
             }
             else
             {
@@ -581,10 +560,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
         {
             if (result.Exception != null)
             {
-                if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                {
-                    DebugLogs("UpdateUserTournamentTotalRetries", result.Exception.Message);
-                }
+                DebugLogs("UpdateUserTournamentTotalRetries", result.Exception.Message);
             }
             else
             {

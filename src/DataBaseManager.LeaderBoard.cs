@@ -101,8 +101,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
             if (result.Exception != null)
             {
                 doFetchDataForLeaderBoard = false;
-                if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                    DebugLogs("CheckExistingUserLastUnlockedLevel", result.Exception.Message);
+                DebugLogs("CheckExistingUserLastUnlockedLevel", result.Exception.Message);
                 return;
             }
 
@@ -234,8 +233,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
             }
             else
             {
-                if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                    DebugLogs("GetLevelScoreFronUID", result.Exception.Message);
+                DebugLogs("GetLevelScoreFronUID", result.Exception.Message);
             }
 
             // Every rival counts once, answered or failed, so the scores are written in any case.

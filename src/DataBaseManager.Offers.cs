@@ -117,8 +117,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
         {
             if (result.Exception != null)
             {
-                if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                    DebugLogs(functionName + " LoadAsync", result.Exception.Message);
+                DebugLogs(functionName + " LoadAsync", result.Exception.Message);
                 return;
             }
 
@@ -140,7 +139,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 
             Context.SaveAsync(offerData, (res) =>
             {
-                if (res.Exception != null && Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
+                if (res.Exception != null)
                 {
                     DebugLogs(functionName + " SaveAsync", res.Exception.Message);
                 }
@@ -202,7 +201,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 
         _client.UpdateItemAsync(request, result =>
         {
-            if (result.Exception != null && Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
+            if (result.Exception != null)
             {
                 DebugLogs("UpdateAllUsersOfferTable", result.Exception.Message);
             }
@@ -268,7 +267,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 
         Context.SaveAsync(starterOfferData, (result) =>
         {
-            if (result.Exception != null && Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
+            if (result.Exception != null)
             {
                 DebugLogs("InsertStarterOfferData", result.Exception.Message);
             }
@@ -374,7 +373,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 
         _client.UpdateItemAsync(request, result =>
         {
-            if (result.Exception != null && Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
+            if (result.Exception != null)
             {
                 DebugLogs(functionName, result.Exception.Message);
             }
@@ -415,10 +414,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
             }
             else
             {
-                if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                {
-                    DebugLogs("DownloadSpotAdBanners Exception", responseObj.Exception != null ? responseObj.Exception.Message : null);
-                }
+                DebugLogs("DownloadSpotAdBanners Exception", responseObj.Exception != null ? responseObj.Exception.Message : null);
             }
         });
     }
@@ -462,7 +458,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 
         _client.UpdateItemAsync(request, result =>
         {
-            if (result.Exception != null && Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
+            if (result.Exception != null)
             {
                 DebugLogs("SetPlayersAvatarId", result.Exception.Message);
             }

@@ -489,10 +489,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 
                                 if (result.Exception != null)
                                 {
-                                    if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                                    {
-                                        DebugLogs("GetIdentityIdAsync", result.Exception.Message);
-                                    }
+                                    DebugLogs("GetIdentityIdAsync", result.Exception.Message);
                                     // On failure uniqueId stays empty, so the next call will try
                                     // again.
                                     callback(RequestStatus.Exception);
@@ -662,10 +659,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
             }
             else
             {
-                if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                {
-                    DebugLogs("GetFriendsLastUnlockedLevelsHelper Query", result.Exception.Message);
-                }
+                DebugLogs("GetFriendsLastUnlockedLevelsHelper Query", result.Exception.Message);
             }
         }, null);
     }
@@ -765,10 +759,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
             }
             else
             {
-                if (IpAddressManager.Instance.gameUserType != IpAddressManager.GameUser.Live)
-                {
-                    DebugLogs("GetUserCoinDataHelper LoadAsync", callresult.Exception.Message);
-                }
+                DebugLogs("GetUserCoinDataHelper LoadAsync", callresult.Exception.Message);
             }
         }, null);
     }
