@@ -41,7 +41,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 			{
 				string responseBody = null;
 				var response = responseObj.Response;
-				if (response.ResponseStream != null)
+				if (response != null && response.ResponseStream != null)
 				{
 					using (var reader = new StreamReader(response.ResponseStream))
 					{
@@ -104,10 +104,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 										
 										if (result1.Exception != null)
 										{
-											if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-											{
-												DebugLogs("UpdateAssignedLevelData SaveAsync", result1.Exception.Message);
-											}
+											DebugLogs("UpdateAssignedLevelData SaveAsync", result1.Exception.Message);
 										}
 										else
 										{
@@ -122,10 +119,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 						}
 						else
 						{
-							if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-							{
-								DebugLogs("UpdateAssignedLevelData LoadAsync", result.Exception.Message);
-							}
+							DebugLogs("UpdateAssignedLevelData LoadAsync", result.Exception.Message);
 						}
 					});
 				}
@@ -150,7 +144,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 	#region !XML Download Episode
 	/// <summary>
 	/// This is raised once a batch's pending download count returns to zero. It passes the episode
-	/// folder and the name of the last file saved.
+	/// folder and the name of the last file handled.
 	/// </summary>
 	public static event Action<string, string> OnEpisodeXMLDownloaded;
 	public void GetEpisodesTotalXML(string episodebucket)
@@ -184,8 +178,8 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 						if (!string.IsNullOrEmpty(key))
 						{
 							// The pending count is raised before each download starts. Each
-							// successful save lowers it again, and the event fires when it reaches
-							// zero.
+							// finished download, saved or failed, lowers it again, and the event
+							// fires when it reaches zero.
 							totalXMLToBeDownloaded++;
 							DownloadEpisodeXMLHelper(episodebucket, key);
 						}
@@ -223,7 +217,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 		{
 			string responseBody = null;
 			var response = responseObj.Response;
-			if (response.ResponseStream != null)
+			if (response != null && response.ResponseStream != null)
 			{
 				using (var reader = new StreamReader(response.ResponseStream))
 				{
@@ -248,6 +242,11 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 				if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
 				{
 					DebugLogs("UpdateManager DownloadEpisodeXML Exception", null);
+				}
+				totalXMLToBeDownloaded--;
+				if (totalXMLToBeDownloaded == 0 && OnEpisodeXMLDownloaded != null)
+				{
+					OnEpisodeXMLDownloaded(episodebucket, xmlname);
 				}
 			}
 		});
@@ -291,10 +290,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 					{
 						if (result.Exception != null)
 						{
-							if (Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
-							{
-								DebugLogs("InsertUserShopDetails", result.Exception.Message);
-							}
+							DebugLogs("InsertUserShopDetails", result.Exception.Message);
 						}
 					});
 			}
@@ -653,7 +649,7 @@ public partial class DataBaseManager : Singleton<DataBaseManager>
 			cheatData.CheatingType = detectedCheat;
 			Context.SaveAsync<AntiCheatToolKitData>(cheatData, (AmazonDynamoDBResult result) =>
 				{
-				if (result.Exception != null && Singleton<IpAddressManager>.Instance.gameUserType != IpAddressManager.GameUser.Live)
+				if (result.Exception != null)
 					{
 					DebugLogs("InsertAntiCheatData SaveAsync", result.Exception.Message);
 					}
