@@ -63,7 +63,7 @@ public class OfferController : Singleton<OfferController>
 
     /// <summary>
     /// Maps offer type ("Coin" or "Bundle") to a 1-based banner number from remote config; static,
-    /// so it survives and is filled once per run.
+    /// so it survives the controller; the remote values are read once per run.
     /// </summary>
     public static Dictionary<string, int> ImageToDisplay = new Dictionary<string, int>();
 
@@ -74,10 +74,12 @@ public class OfferController : Singleton<OfferController>
 
     void OnEnable()
     {
+        FirebaseController.OnFirebaseRemoteConfigServiceReady += OnFirebaseRemoteConfigServiceReadyEvent;
     }
 
     void OnDisable()
     {
+        FirebaseController.OnFirebaseRemoteConfigServiceReady -= OnFirebaseRemoteConfigServiceReadyEvent;
     }
 
     void OnFirebaseRemoteConfigServiceReadyEvent()
@@ -87,11 +89,12 @@ public class OfferController : Singleton<OfferController>
 
     public void GetOfferbannerInfoFromFirebase()
     {
-        // Runs at most once, and only after banners are loaded, because the keys come from the
-        // banner list; an empty list leaves the flag false so a later call can still fill the map.
+        // Runs only after banners are loaded, because the keys come from the banner list; an empty
+        // list, or a remote config not yet fetched, leaves the flag false so the ready event can
+        // still read the remote values.
         if (!isFirebaseDataDownloaded && bannerSpriteList.Count > 0)
         {
-            isFirebaseDataDownloaded = true;
+            isFirebaseDataDownloaded = FirebaseController.remoteConfig.isServiceReady;
 
             for (int i = 0; i < bannerSpriteList.Count; i++)
             {
@@ -101,10 +104,15 @@ public class OfferController : Singleton<OfferController>
                 // default of 1 picks the first banner when the key is absent.
                 index = (int)FirebaseController.remoteConfig.GetLongValue("offerbanner_" + bannerSpriteList[i].OfferType.ToLower(), 1);
 
-                // Guards against adding a type twice, since Add throws on a duplicate key.
+                // Add throws on a duplicate key, so a type already there (a default read before
+                // the fetch) takes the new value instead.
                 if (!ImageToDisplay.ContainsKey(bannerSpriteList[i].OfferType))
                 {
                     ImageToDisplay.Add(bannerSpriteList[i].OfferType, index);
+                }
+                else
+                {
+                    ImageToDisplay[bannerSpriteList[i].OfferType] = index;
                 }
             }
         }
